@@ -78,14 +78,14 @@ namespace Alrenix.Framework.Menu
 			void Reload (object sender = null, GameEventArgs args = null)
 			{
 				int score = Stats.StatManager.Instance.GetStatValue(ScoreName).GetValue<int>();
-				int scoreBest = Stats.StatManager.Instance.GetStatValue(ScoreBestName).GetValue<int>();
+				int bestScore = Stats.StatManager.Instance.GetStatValue(ScoreBestName).GetValue<int>();
 
 				//if new score not zero or first run
 				if (score != 0 || firstUpdate) {
 					firstUpdate = false;
 					scoreCurrent.text = score.ToString ();
 				}
-				scoreBest.text = scoreBest.ToString ();
+				scoreBest.text = bestScore.ToString ();
 
 				//..Broadcast reload events to all gameobjects on menu
 				BroadcastMessage ("OnReloadEvent", SendMessageOptions.DontRequireReceiver);			

@@ -55,9 +55,7 @@ namespace Alrenix.Framework.Menu {
 			float accuracy = (float)score;
 			int highscore = Stats.StatManager.Instance.GetStatValue("TotalRuns").GetValue<int>();
 			
-			// CheckScore takes parameters in the order (minReqScore, score, highscore, totalRuns),
-			// so the values here land in those positions in this order.
-			CheckScore((int)accuracy, minReqScore, score, highscore);
+			CheckScore(minReqScore, score, highscore, (int)accuracy);
 		}
 
 		public void OnScreenShotTakenEndPoint(object sender, GameEventArgs args){

@@ -1,6 +1,5 @@
 using Alrenix.Framework.Menu;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
 
 namespace Alrenix.Framework.Menu

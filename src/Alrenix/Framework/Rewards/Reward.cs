@@ -1,11 +1,8 @@
 using Alrenix.Framework.Analytics;
 using Alrenix.Framework.Events;
 using Alrenix.Framework.Menu;
-using Alrenix.Framework.Save;
-using Alrenix.Framework.Store;
 using Alrenix.Framework.Stats;
 using Alrenix.Framework.Utility;
-using Alrenix.Templates.Utility;
 using I2.Loc;
 using System;
 using System.Collections.Generic;

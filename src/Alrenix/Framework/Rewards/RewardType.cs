@@ -4,7 +4,6 @@ using UnityEngine;
 using Alrenix.Framework.Menu;
 using Alrenix.Framework.Events;
 using Alrenix.Framework.Utility;
-using Alrenix.Templates.Utility;
 
 namespace Alrenix.Framework.Rewards
 {

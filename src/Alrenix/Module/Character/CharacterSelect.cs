@@ -6,9 +6,7 @@ using Alrenix.Framework.Utility;
 using Alrenix.Framework.Menu;
 using Alrenix.Framework.Events;
 using Alrenix.Framework.Stats;
-using Alrenix.Framework.Currency;
 using Alrenix.StackJump.UI;
-using Alrenix.StackJump.Using;
 using Alrenix.StackJump.Themes;
 using Alrenix.StackJump.Gameplay;
 

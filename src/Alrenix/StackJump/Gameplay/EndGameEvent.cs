@@ -3,14 +3,9 @@ using Alrenix.StackJump.RateUs;
 using Alrenix.Framework.Events;
 using Alrenix.StackJump.Level;
 using Alrenix.Framework;
-using Alrenix.Security;
-using Alrenix.Module.Analytics;
 using Alrenix.StackJump.UI;
 using Alrenix.Module.Character;
 using Alrenix.Framework.Utility;
-using Alrenix.Framework.IapPurchaseCrossPromo;
-using UnityEngine.Purchasing;
-using Alrenix.Framework.UI.Pages;
 
 namespace Alrenix.StackJump.Gameplay {
 	/// <summary>

@@ -385,7 +385,7 @@ namespace Alrenix.StackJump.Gameplay
 			forceQuit = false;
 			chunksManager.DoReset();
 			CameraFollow.instance.resetDistance();
-			SingletonClass<GameEventManager>.Instance.NotifyWithPriority("OnGameEnd", new GameEventArgs(1), true);
+			SingletonClass<GameEventManager>.Instance.NotifyWithPriority("OnGameEnd", new GameEventArgs(1, chunksManager.Score), true);
 			LevelingManager.Instance.UpdateIndicators();
 			if (Singleton<ScoreIndicatorManager>.InstanceExists())
 			{
@@ -431,9 +431,9 @@ namespace Alrenix.StackJump.Gameplay
 
 		void restartLevel()
 		{
-			if (CharacterMenu.instance.SelectRandomCharacter==true)
+			if (CharacterSelect.instance.SelectRandomCharacter==true)
 			{
-				ThemeBuilder.instance.setCharacter(CharacterMenu.instance.GetRandomCharacter());
+				ThemeBuilder.instance.setCharacter(CharacterSelect.instance.GetRandomCharacter());
 			}
 			
 			CameraFollow.instance.resetDistance();

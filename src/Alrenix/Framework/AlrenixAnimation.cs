@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Alrenix.Framework
+{
+    // Base of the UI animations a menu screen plays in and out.
+    public abstract class AlrenixAnimation : MonoBehaviour
+    {
+        public abstract void DoAnimate();
+        public abstract void DoAnimateBackwardsWithoutDelay();
+        public abstract void DoAnimateBackwardsWithNewDelay(float delay);
+    }
+}

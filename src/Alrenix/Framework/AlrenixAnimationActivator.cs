@@ -1,0 +1,40 @@
+using System;
+
+namespace Alrenix.Framework
+{
+    // Plays several animators together.
+    public class AlrenixAnimationActivator : AlrenixAnimation
+    {
+        [Serializable]
+        public class MultiAnimation
+        {
+            public AlrenixAnimator animator;
+        }
+
+        public MultiAnimation[] multiAnimations = new MultiAnimation[0];
+
+        public override void DoAnimate()
+        {
+            foreach (MultiAnimation m in multiAnimations)
+            {
+                m.animator.DoAnimate();
+            }
+        }
+
+        public override void DoAnimateBackwardsWithoutDelay()
+        {
+            foreach (MultiAnimation m in multiAnimations)
+            {
+                m.animator.DoAnimateBackwardsWithoutDelay();
+            }
+        }
+
+        public override void DoAnimateBackwardsWithNewDelay(float delay)
+        {
+            foreach (MultiAnimation m in multiAnimations)
+            {
+                m.animator.DoAnimateBackwardsWithNewDelay(delay);
+            }
+        }
+    }
+}

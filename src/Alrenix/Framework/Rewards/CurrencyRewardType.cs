@@ -1,0 +1,23 @@
+using Alrenix.Framework.Events;
+
+namespace Alrenix.Framework.Rewards
+{
+    // Currency reward: granted through the game's UpdateCurrency event.
+    public class CurrencyRewardType : RewardType
+    {
+        public override string GetRewardType
+        {
+            get { return "Currency"; }
+        }
+
+        public override TypeFlags Flags
+        {
+            get { return TypeFlags.AllowRanges; }
+        }
+
+        public override void GrantReward(Reward reward)
+        {
+            GameEventManager.Instance.Notify("UpdateCurrency", new GameEventArgs(reward.GetValue(), 492876847));
+        }
+    }
+}

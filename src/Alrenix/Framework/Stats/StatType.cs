@@ -1,0 +1,8 @@
+namespace Alrenix.Framework.Stats
+{
+    public enum StatType
+    {
+        NULL,
+        Int
+    }
+}

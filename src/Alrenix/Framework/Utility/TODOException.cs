@@ -1,0 +1,11 @@
+using System;
+
+namespace Alrenix.Framework.Utility
+{
+    public class TODOException : Exception
+    {
+        public TODOException(string message) : base(message)
+        {
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+
+namespace Alrenix.Framework.Utility
+{
+    // One haptic pulse per call; no device here, so the pulse is printed.
+    public class VibrationManager : Singleton<VibrationManager>
+    {
+        public enum VibrationType
+        {
+            Light,
+            Medium,
+            Heavy,
+            Success
+        }
+
+        public void Vibrate(VibrationType type)
+        {
+            Console.WriteLine("[Vibrate] " + type);
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Alrenix.StackJump.LevelManager
+{
+    // The levels, in categories, and the settings of the level modes.
+    [CreateAssetMenu(fileName = "LevelSettings", menuName = "Alrenix Template/Level Settings")]
+    public class LevelSettings : ScriptableObject
+    {
+        // Standard is the endless mode; every other mode is a level run.
+        public enum GameMode { Standard, Normal, PerfectJumps, SlowMotion, HighSpeed }
+
+        [Serializable]
+        public class LevelCategory
+        {
+            public string name;
+            public List<LevelData> levels;
+        }
+
+        public List<LevelCategory> categories;
+
+        public float slowTimeScale = 0.5f;
+        public float fastTimeScale = 1.5f;
+        public GameObject fireParticles; //put on the player when a fireball gets it
+    }
+}

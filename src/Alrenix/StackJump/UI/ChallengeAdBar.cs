@@ -1,0 +1,22 @@
+using UnityEngine;
+
+namespace Alrenix.StackJump.UI
+{
+    // The challenge bar over the banner ad; Activate shows it.
+    public class ChallengeAdBar : MonoBehaviour
+    {
+        public static ChallengeAdBar Instance;
+
+        public GameObject bar;
+
+        void Awake()
+        {
+            Instance = this;
+        }
+
+        public void Activate()
+        {
+            bar.SetActive(true);
+        }
+    }
+}

@@ -1,0 +1,87 @@
+using Dalmevan.Sauce.Internal.Utils;
+using System;
+
+namespace Dalmevan.Sauce.Internal.Ads
+{
+    // Base for banners, like InterstitialAd: subclasses do the mediation calls and report back through the protected callbacks.
+    public class BannerAd
+    {
+        private const string TAG = "BannerAd";
+
+        public Action OnAdClicked;
+        public Action OnAdLoaded;
+        public Action OnAdFailed;
+
+        protected string _adUnit;
+        protected bool _isShowing;
+        private string _mediation;
+
+        public BannerAd(string mediation, string adUnit)
+        {
+            _mediation = mediation;
+            _adUnit = adUnit;
+            DebugLog("Creating a banner");
+        }
+
+        public virtual void Show()
+        {
+            DebugLog("Show");
+            _isShowing = true;
+        }
+
+        public virtual void Hide()
+        {
+            DebugLog("Hide");
+            _isShowing = false;
+        }
+
+        public virtual void Destroy()
+        {
+            DebugLog("Destroy");
+            _isShowing = false;
+            UnregisterEvents();
+        }
+
+        protected virtual void RegisterEvents()
+        {
+            DebugLog("RegisterEvents");
+        }
+
+        protected virtual void UnregisterEvents()
+        {
+            DebugLog("UnregisterEvents");
+            OnAdClicked = null;
+            OnAdLoaded = null;
+            OnAdFailed = null;
+        }
+
+        protected void OnAdFailedCallback(string error)
+        {
+            DebugLog("OnAdFailedCallback: " + error);
+
+            if (OnAdFailed != null)
+                OnAdFailed();
+        }
+
+        protected void OnAdLoadedCallback(float height)
+        {
+            DebugLog("OnAdLoadedCallback, height " + height);
+
+            if (OnAdLoaded != null)
+                OnAdLoaded();
+        }
+
+        protected void OnAdClickedCallback()
+        {
+            DebugLog("OnAdClickedCallback");
+
+            if (OnAdClicked != null)
+                OnAdClicked();
+        }
+
+        protected void DebugLog(string message)
+        {
+            DalmevanLog.Log(TAG, "BannerAd - Mediation: " + _mediation + " - AdUnit: " + _adUnit + " - " + message);
+        }
+    }
+}

@@ -1,0 +1,125 @@
+// Stand-in for the Unity engine (UnityEngine): plain headless version, no rendering.
+// Plain physics: bodies move by velocity and gravity, box overlaps raise OnCollisionEnter; no resolution, no rotation.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    [Flags]
+    public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
+
+    public static class Physics
+    {
+        const float ContactOffset = 0.01f;
+
+        public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+        internal static HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
+
+        internal static void Step(float dt)
+        {
+            List<Collider> colliders = new List<Collider>();
+            foreach (GameObject go in Engine.AllGameObjects())
+                if (go.activeInHierarchy)
+                {
+                    Rigidbody body = go.GetComponent<Rigidbody>();
+                    if (body != null && !body.isKinematic) body.Step(dt);
+                    foreach (Collider c in go.GetComponents<Collider>())
+                        if (c.enabled) colliders.Add(c);
+                }
+            HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
+            List<(Collider, Collider, Vector3)> entered = new List<(Collider, Collider, Vector3)>();
+            for (int i = 0; i < colliders.Count; i++)
+                for (int j = i + 1; j < colliders.Count; j++)
+                {
+                    Collider a = colliders[i], b = colliders[j];
+                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    if (ra == null && rb == null || ra == rb) continue;
+                    Bounds x = a.bounds, y = b.bounds;
+                    Vector3 lo = Vector3.Max(x.min, y.min), hi = Vector3.Min(x.max, y.max);
+                    if (lo.x > hi.x + ContactOffset || lo.y > hi.y + ContactOffset || lo.z > hi.z + ContactOffset) continue;
+                    now.Add((a, b));
+                    if (!contacts.Contains((a, b))) entered.Add((a, b, (lo + hi) * 0.5f));
+                }
+            contacts = now;
+            foreach ((Collider a, Collider b, Vector3 p) in entered)
+            {
+                Hit(a, b, p);
+                Hit(b, a, p);
+            }
+        }
+
+        static void Hit(Collider self, Collider other, Vector3 point)
+        {
+            if (!self || !other) return;
+            Collision col = new Collision(other, point);
+            foreach (MonoBehaviour b in self.GetComponents<MonoBehaviour>()) Engine.Send(b, "OnCollisionEnter", col);
+        }
+    }
+
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity { get; set; }
+        public Vector3 angularVelocity { get; set; }
+        public bool isKinematic { get; set; }
+        public bool useGravity { get; set; } = true;
+        public RigidbodyConstraints constraints { get; set; }
+        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+
+        public void MovePosition(Vector3 position) { transform.position = position; }
+
+        // ForceMode.Force on a body of mass 1; no torque.
+        public void AddForceAtPosition(Vector3 force, Vector3 position) { velocity += force * Time.fixedDeltaTime; }
+
+        internal void Step(float dt)
+        {
+            Vector3 v = velocity + (useGravity ? Physics.gravity * dt : Vector3.zero);
+            if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0f;
+            if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0f;
+            if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0f;
+            velocity = v;
+            transform.position += v * dt;
+        }
+    }
+
+    public class Collider : Component
+    {
+        public bool enabled { get; set; } = true;
+        public Rigidbody attachedRigidbody { get { Rigidbody[] r = GetComponentsInParent<Rigidbody>(); return r.Length > 0 ? r[0] : null; } }
+        public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public Vector3 size { get; set; } = Vector3.one;
+
+        // World box from position and lossy scale; the rotation is ignored.
+        public override Bounds bounds
+        {
+            get
+            {
+                Vector3 s = transform.lossyScale;
+                return new Bounds(transform.position + Vector3.Scale(s, center), Vector3.Scale(new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)), size));
+            }
+        }
+    }
+
+    public struct ContactPoint
+    {
+        public Vector3 point { get; internal set; }
+    }
+
+    public class Collision
+    {
+        internal Collision(Collider other, Vector3 point)
+        {
+            collider = other;
+            contacts = new[] { new ContactPoint { point = point } };
+        }
+
+        public Collider collider { get; }
+        public Transform transform { get { return collider.transform; } }
+        public GameObject gameObject { get { return collider.gameObject; } }
+        public ContactPoint[] contacts { get; }
+    }
+}
