@@ -121,9 +121,7 @@ namespace Alrenix.Module.Revive
 
             menuScreen = t;
 
-            // After a swap the video button reference points at the whole new screen root, so its
-            // fill update reaches the first Image found under that root.
-            VideoButton = t;
+            VideoButton = t.transform.Find(VideoButton.name).gameObject;
 
             // Throws if the new copy lacks a buttonRevive child with an iconHeartFill child.
             YesButton = t.transform.Find("buttonRevive").Find("iconHeartFill").gameObject;

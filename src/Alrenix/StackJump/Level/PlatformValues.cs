@@ -10,7 +10,7 @@ namespace Alrenix.StackJump.Level
         public float levelHeight = 1f;
         public float radius = 6f;
         public float startAngle = 60f;
-        public float travelTime = 1.5f;
+        public float travelTime = 1f;
         public int fireballChance;
     }
 }
