@@ -1,0 +1,487 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Alrenix.Framework;
+using Alrenix.Framework.Events;
+using Alrenix.Framework.Interface;
+using Alrenix.Framework.Menu;
+using Alrenix.Framework.Progress;
+using Alrenix.Framework.Rewards;
+using Alrenix.Framework.Stats;
+using GameAnalyticsSDK;
+using I2.Loc;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+static class Rig
+{
+    public static void Fresh()
+    {
+        Environment.SetEnvironmentVariable("STACKJUMP_DATA", Path.Combine(Path.GetTempPath(), "stackjump-fw-" + Guid.NewGuid()));
+        Engine.Reset();
+    }
+
+    public static GameObject Go(string name, GameObject parent = null, bool active = true)
+    {
+        GameObject go = new GameObject(name);
+        if (parent != null)
+            go.transform.SetParent(parent.transform);
+        go.SetActive(active);
+        return go;
+    }
+
+    // As a loaded scene: the fields are set before the component wakes.
+    public static T Add<T>(GameObject go, Action<T> fill) where T : Component
+    {
+        bool active = go.activeSelf;
+        go.SetActive(false);
+        T component = go.AddComponent<T>();
+        fill(component);
+        go.SetActive(active);
+        return component;
+    }
+
+    public static Text Label(string name, GameObject parent) { return Go(name, parent).AddComponent<Text>(); }
+
+    public static MenuScreenManager Menus() { return Add<MenuScreenManager>(Go("Menus"), m => { }); }
+
+    public static StatManager Stats() { return Add<StatManager>(Go("Stats"), s => s.statsData = StatsData.CreateDefault()); }
+
+    public static void Notify(string evt, params object[] args) { GameEventManager.Instance.Notify(evt, new GameEventArgs(args)); }
+
+    public static int Value(string stat) { return StatManager.Instance.GetStatValue(stat).GetValue<int>(); }
+}
+
+public class MenuScreenTests
+{
+    // The screen's panel holds one scaling animator per (duration, delay) pair.
+    static MenuScreenBase Screen(string name, params float[] timing)
+    {
+        GameObject root = Rig.Go(name), panel = Rig.Go("Panel", root, false);
+        List<AlrenixAnimation> anims = new List<AlrenixAnimation>();
+        for (int i = 0; i < timing.Length; i += 2)
+            anims.Add(Rig.Add<AlrenixAnimator>(Rig.Go("Anim", panel), a => { a.animationWrapper.duration = timing[i]; a.animationWrapper.startDelay = timing[i + 1]; }));
+        return Rig.Add<MenuScreenBase>(root, s => { s.menuScreen = panel; s.inAnimations = anims.ToArray(); });
+    }
+
+    [Fact]
+    public void OpenAndCloseLastAsLongAsTheLongestAnimation()
+    {
+        Rig.Fresh();
+        Rig.Menus();
+        MenuScreenBase screen = Screen("Shop", 0.5f, 0.25f, 0.3f, 0f);
+        Transform slow = screen.inAnimations[0].transform, fast = screen.inAnimations[1].transform;
+        Engine.Frame();
+        screen.OpenMenu();
+        Assert.True(screen.menuScreen.activeSelf);
+        Engine.Run(0.7f);
+        Assert.True(screen.isAnimating && !screen.canvasGroup.interactable);
+        Engine.Run(0.1f);
+        Assert.True(screen.canvasGroup.interactable);
+        Assert.Equal(1f, slow.localScale.x, 3);
+
+        screen.CloseMenu();
+        Engine.Run(0.4f);
+        Assert.Equal(0.2f, slow.localScale.x, 2);
+        Assert.Equal(1f, fast.localScale.x);
+        Engine.Run(0.45f);
+        Assert.False(screen.menuScreen.activeSelf);
+        Assert.True(screen.canvasGroup.interactable && !screen.isAnimating);
+    }
+
+    [Fact]
+    public void BackClosesTheCurrentScreenThenReopensThePreviousOne()
+    {
+        Rig.Fresh();
+        MenuScreenManager manager = Rig.Menus();
+        MenuScreenBase main = Screen("Main", 0.2f, 0f), shop = Screen("Shop", 0.4f, 0f);
+        Engine.Frame();
+        main.OpenMenu();
+        Engine.Run(0.3f);
+        main.CloseMenu();
+        shop.OpenMenuWithDelay();
+        Engine.Run(0.7f);
+        manager.GoToPreviousScreen();
+        Engine.Run(0.3f);
+        Assert.False(main.menuScreen.activeSelf);
+        Engine.Run(0.2f);
+        Assert.True(main.menuScreen.activeSelf);
+        Assert.False(shop.menuScreen.activeSelf);
+        Assert.Same(main, manager.GetCurrentScreen);
+        Assert.Equal(new[] { main }, manager.screensVisitedTrace);
+    }
+
+    [Fact]
+    public void RevisitingCutsTheTrailAndScreensOutsideItAreSkipped()
+    {
+        Rig.Fresh();
+        MenuScreenManager manager = Rig.Menus();
+        MenuScreenBase a = Screen("A"), b = Screen("B"), c = Screen("C"), popup = Screen("Popup");
+        popup.includedInBreadcrumbs = false;
+        Engine.Frame();
+        foreach (MenuScreenBase s in new[] { a, b, c, b, popup })
+            s.OpenMenu();
+        Assert.Equal(new[] { a, b }, manager.screensVisitedTrace);
+        popup.CloseMenu();
+        Assert.Same(b, manager.GetCurrentScreen);
+        manager.GoToPreviousScreen();
+        Assert.Same(a, manager.GetCurrentScreen);
+    }
+}
+
+public class MenuStatsTests
+{
+    [Fact]
+    public void MenuFrontShowsScoreAndBestAndKeepsTheLastScoreOnZero()
+    {
+        Rig.Fresh();
+        Rig.Menus();
+        Rig.Stats();
+        GameObject root = Rig.Go("Front"), panel = Rig.Go("Panel", root);
+        MenuFront front = Rig.Add<MenuFront>(root, f => { f.menuScreen = panel; f.scoreCurrent = Rig.Label("Score", panel); f.scoreBest = Rig.Label("Best", panel); });
+        Engine.Frame();
+        Rig.Notify("UpdateScore", 12);
+        Assert.Equal(("12", "12"), (front.scoreCurrent.text, front.scoreBest.text));
+        Rig.Notify("UpdateScore", 5);
+        Assert.Equal(("5", "12"), (front.scoreCurrent.text, front.scoreBest.text));
+        Rig.Notify("UpdateScore", 0);
+        Assert.Equal("5", front.scoreCurrent.text);
+    }
+
+    [Fact]
+    public void MenuCurrencyShowsTheCurrencyAndCountsToItOnlyAfterFiveSeconds()
+    {
+        Rig.Fresh();
+        Rig.Stats();
+        Text text = Rig.Go("Coins").AddComponent<NumbersUpdate>().GetComponent<Text>();
+        Rig.Add<MenuCurrency>(Rig.Go("Currency"), m => m.currencyText = text);
+        Engine.Frame();
+        Rig.Notify("UpdateCurrency", 30, 492876847);
+        Assert.Equal("30", text.text);
+        Engine.Run(5.1f);
+        Rig.Notify("UpdateCurrency", 20);
+        Assert.Equal("30", text.text);
+        Engine.Run(0.25f);
+        Assert.InRange(int.Parse(text.text), 31, 49);
+        Engine.Run(0.3f);
+        Assert.Equal("50", text.text);
+    }
+}
+
+public class SettingsTests
+{
+    static MenuSettings Build()
+    {
+        GameObject root = Rig.Go("Settings");
+        return Rig.Add<MenuSettings>(root, s =>
+        {
+            s.menuScreen = root;
+            s.SFX_mixerGroupSettings = Group("SFX");
+            s.Music_mixerGroupSettings = Group("Music");
+            (s.SFX_toggle = Rig.Go("Sound", root).AddComponent<Toggle>()).onValueChanged.AddListener(s.OnButtonPressedSound);
+            (s.Music_toggle = Rig.Go("Music", root).AddComponent<Toggle>()).onValueChanged.AddListener(s.OnButtonPressedMusic);
+        });
+    }
+
+    static AudioMixerGroupSettings Group(string name)
+    {
+        AudioMixerGroupSettings group = ScriptableObject.CreateInstance<AudioMixerGroupSettings>();
+        group.name = name;
+        return group;
+    }
+
+    [Fact]
+    public void TogglesSwitchTheirMixerGroupAndStartFromTheRememberedState()
+    {
+        Rig.Fresh();
+        MenuSettings settings = Build();
+        Engine.Frame();
+        Assert.True(settings.SFX_toggle.isOn && settings.Music_toggle.isOn);
+        Assert.True(Engine.Click(settings.Music_toggle.gameObject));
+        Assert.False(settings.Music_mixerGroupSettings.isOn);
+        Assert.True(settings.SFX_mixerGroupSettings.isOn);
+
+        Engine.Reset();
+        settings = Build();
+        Engine.Frame();
+        Assert.True(settings.SFX_toggle.isOn);
+        Assert.False(settings.Music_toggle.isOn);
+    }
+}
+
+public class ProgressTests
+{
+    class Item : ProgressItem
+    {
+        public int done, total;
+        public override string GetName { get { return ID; } }
+        protected override ProgressFraction GetProgress() { return new ProgressFraction(done, total); }
+    }
+
+    static Item Add(string id, int done, int total, int priority, bool enabled = true)
+    {
+        return Rig.Add<Item>(Rig.Go(id), i => { i.ID = id; i.done = done; i.total = total; i.SortPriority = priority; i.Enabled = enabled; });
+    }
+
+    static Text StatText(string stat, GameObject parent)
+    {
+        GameObject go = Rig.Label(stat, parent).gameObject;
+        go.AddComponent<ProgressStatItem>().StatName = stat;
+        return go.GetComponent<Text>();
+    }
+
+    [Fact]
+    public void OverallPercentageWeighsEnabledItemsEquallyAndFollowsSetDirty()
+    {
+        Rig.Fresh();
+        ProgressManager manager = Rig.Add<ProgressManager>(Rig.Go("Progress"), p => { });
+        Item runs = Add("Runs", 1, 2, 0);
+        Add("Jumps", 4, 4, 5);
+        Add("Hidden", 0, 1, 9, false);
+        Engine.Frame();
+        Assert.Equal(75f, manager.ProgressPercentage, 3);
+        Assert.Equal(new[] { "Jumps", "Runs" }, manager.ProgressItemNames);
+        runs.done = 2;
+        Engine.Frame();
+        Assert.Equal(75f, manager.ProgressPercentage, 3);
+        manager.SetDirty();
+        Engine.Frame();
+        Assert.Equal(100f, manager.ProgressPercentage, 3);
+    }
+
+    [Fact]
+    public void ProgressScreenFillsStackedCircleSegmentsAndStatsWhenItemsChange()
+    {
+        Rig.Fresh();
+        Rig.Menus();
+        Rig.Stats();
+        GameObject bar = Rig.Go("Bar", null, false), circle = Rig.Go("Circle", null, false);
+        bar.AddComponent<RectTransform>();
+        bar.AddComponent<Image>();
+        bar.AddComponent<AlrenixAnimator>();
+        Rig.Label("Name", bar).gameObject.AddComponent<Localize>();
+        Rig.Label("Value", bar);
+        circle.AddComponent<Image>();
+        GameObject root = Rig.Go("ProgressScreen"), panel = Rig.Go("Panel", root, false);
+        GameObject circles = Rig.Go("Circles", panel), stats = Rig.Go("Stats", panel);
+        Rig.Go("Centre", circles);
+        Text runs = StatText("TotalRuns", stats), missing = StatText("Nothing", stats);
+        ProgressScreen screen = Rig.Add<ProgressScreen>(root, s =>
+        {
+            s.menuScreen = panel;
+            s.StatBarPrefab = bar;
+            s.CircleBarPrefab = circle;
+            s.StatBarHolder = Rig.Go("Bars", panel).transform;
+            s.CircleBarHolder = circles.transform;
+            s.StatsPanel = stats.transform;
+            s.TotalPercentageText = Rig.Label("Total", panel);
+        });
+        ProgressManager manager = Rig.Add<ProgressManager>(Rig.Go("Progress"), p => { });
+        Item item = Add("Runs", 1, 2, 0);
+        Add("Jumps", 4, 4, 5);
+        Engine.Frame();
+        Rig.Notify("UpdateRuns", 2);
+        screen.OpenMenu();
+        Engine.Run(0.5f);
+        Assert.Equal("75%", screen.TotalPercentageText.text);
+        item.total = 8;
+        manager.SetDirty();
+        Engine.Frame();
+
+        Assert.Equal("56%", screen.TotalPercentageText.text);
+        Assert.Equal(new[] { 0.5f, 0.5625f }, circles.GetComponentsInChildren<Image>().Select(i => i.fillAmount).OrderBy(f => f));
+        Assert.Equal(("2", "0"), (runs.text, missing.text));
+    }
+}
+
+public class RewardTests
+{
+    static Reward Make(bool isFixed, int value, int min = 0, int max = 0, int roundTo = 0)
+    {
+        Reward reward = ScriptableObject.CreateInstance<Reward>();
+        reward.rewardType.RewardTypeString = "Currency";
+        reward.isFixed = isFixed;
+        reward.intValue = value;
+        reward.minValue = min;
+        reward.maxValue = max;
+        reward.roundTo = roundTo;
+        return reward;
+    }
+
+    [Fact]
+    public void ValueStringShowsTheRangeRoundedDownOnceItsFlagsAreSetOrElseTheValue()
+    {
+        Rig.Fresh();
+        Reward reward = Make(false, 25, 15, 47, 10);
+        Assert.Equal("25", reward.GetValueString());
+        reward.rewardType.SetFlags();
+        Assert.Equal("10-40", reward.GetValueString());
+        reward.isFixed = true;
+        Assert.Equal("25", reward.GetValueString());
+    }
+
+    [Fact]
+    public void GrantRaisesTheCurrencyByTheFixedValueOrADrawnMultiple()
+    {
+        Rig.Fresh();
+        Rig.Stats();
+        object[] total = null;
+        GameEventManager.Instance.Subscribe("RewardTotalCurrency", (s, a) => total = new[] { a.GetArg(0), a.GetArg(1) });
+        Reward reward = Make(true, 25);
+        reward.GrantReward();
+        Assert.Equal(25, Rig.Value("Currency"));
+        Assert.Same(reward, Reward.LastReward);
+        Assert.Equal(new object[] { 25, 492876847 }, total);
+        Assert.Contains("Reward:Currency = 25", GameAnalytics.DesignEvents);
+
+        Make(false, 0, 10, 50, 10).GrantReward();
+        int drawn = Rig.Value("Currency") - 25;
+        Assert.True(drawn % 10 == 0 && drawn >= 10 && drawn <= 40, "drawn " + drawn);
+    }
+}
+
+public class GameEventTests
+{
+    const string End = "OnGameEnd";
+
+    [Fact]
+    public void OnGameEndRunsTierByTierEachAfterACallbackOfTheOneBefore()
+    {
+        Rig.Fresh();
+        GameEventManager events = GameEventManager.Instance;
+        List<string> log = new List<string>();
+        int plain = 0;
+        events.SubscribeWithPriority(End, (s, a) => log.Add("end"), 2);
+        events.SubscribeWithPriority(End, (s, a) => log.Add("unlock"), 2);
+        events.SubscribeWithPriority(End, (s, a) => log.Add("highscore"), 1);
+        events.Subscribe(End, (s, a) => plain++);
+        GameEventArgs args = new GameEventArgs(1);
+        events.NotifyWithPriority(End, args, true);
+        Assert.Equal(new[] { "highscore" }, log);
+        Assert.Equal(1, plain);
+        events.NotifyCallback(End, new GameEventArgs(1));
+        Assert.Single(log);
+        events.NotifyCallback(End, args);
+        Assert.Equal(new[] { "highscore", "end", "unlock" }, log);
+        events.NotifyCallback(End, args);
+        Assert.Equal(3, log.Count);
+
+        events.NotifyWithPriority(End, new GameEventArgs(1), false);
+        Assert.Equal(6, log.Count);
+    }
+
+    [Fact]
+    public void CallbackInsideATierGoesOnAtOnceAndEachGameEndStartsAfresh()
+    {
+        Rig.Fresh();
+        GameEventManager events = GameEventManager.Instance;
+        List<string> log = new List<string>();
+        GameEventHandler end = (s, a) => log.Add("end");
+        events.SubscribeWithPriority(End, (s, a) => { log.Add("highscore"); events.NotifyCallback(End, a); }, 1);
+        events.SubscribeWithPriority(End, end, 5);
+        events.NotifyWithPriority(End, new GameEventArgs(1), true);
+        events.NotifyWithPriority(End, new GameEventArgs(1), true);
+        Assert.Equal(new[] { "highscore", "end", "highscore", "end" }, log);
+        events.Unsubscribe(End, end);
+        events.NotifyWithPriority(End, new GameEventArgs(1), true);
+        Assert.Equal(5, log.Count);
+    }
+}
+
+public class StatTests
+{
+    [Fact]
+    public void GameEventsFeedTheStatsWhichRaiseTheirOwnEvents()
+    {
+        Rig.Fresh();
+        StatManager stats = Rig.Stats();
+        List<int> seen = new List<int>();
+        GameEventManager.Instance.Subscribe(stats.GetStatFromName("Currency").GetStatEvent(), (s, a) => seen.Add((int)a.GetArg(0)));
+        Rig.Notify("UpdateScore", 7);
+        Rig.Notify("UpdateScore", 3);
+        Rig.Notify("UpdateRuns", 1);
+        Rig.Notify("UpdateRuns", 1);
+        Rig.Notify("UpdateCurrency", 10, 492876847);
+        Rig.Notify("UpdateCurrency", 5);
+        Rig.Notify("OnPayEvent", 4);
+        Assert.Equal(new[] { 3, 7, 2, 11 }, new[] { "Score", "TopScore", "TotalRuns", "TotalCurrency" }.Select(Rig.Value));
+        Assert.Equal(new[] { 10, 15, 11 }, seen);
+        Assert.Equal(StatType.NULL, stats.GetStatValue("Nothing").type);
+    }
+
+    [Fact]
+    public void SpendingTakesCurrencyOnlyWhenThereIsEnough()
+    {
+        Rig.Fresh();
+        StatManager stats = Rig.Stats();
+        Rig.Notify("UpdateCurrency", 30);
+        Stat wallet = stats.GetStatFromName("TotalCurrency");
+        int changes = 0;
+        GameEventManager.Instance.Subscribe(wallet.GetStatEvent(), (s, a) => changes++);
+        Assert.False(wallet.TrySpendCurrency(31));
+        Assert.True(wallet.CanSpendCurrency(30));
+        Assert.True(wallet.TrySpendCurrency(30));
+        Assert.Equal(0, Rig.Value("Currency"));
+        Assert.Equal(1, changes);
+    }
+
+    [Fact]
+    public void StatsAreSavedAfterTheDelayAndLoadedAtTheNextStart()
+    {
+        Rig.Fresh();
+        StatManager stats = Rig.Stats();
+        Rig.Notify("UpdateCurrency", 40);
+        Rig.Notify("UpdateScore", 9);
+        stats.SaveAllStatsAsyncDelay(0.5f);
+        Engine.Run(0.6f);
+        Rig.Notify("UpdateCurrency", 2);
+        stats.SaveAllStatsAsyncDelay(0.5f);
+        Engine.Run(0.4f);
+
+        Engine.Reset();
+        Rig.Stats();
+        Assert.Equal(new[] { 40, 9 }, new[] { "Currency", "TopScore" }.Select(Rig.Value));
+    }
+}
+
+public class TermListTests
+{
+    static LanguageSource Source(params string[] terms)
+    {
+        LanguageSource source = Rig.Go("I2Languages").AddComponent<LanguageSource>();
+        foreach (string term in terms)
+            source.mTerms.Add(new TermData { Term = term });
+        return source;
+    }
+
+    static string[] Names(List<TermData> terms) { return terms.Select(t => t.Term).ToArray(); }
+
+    [Fact]
+    public void NewTermsTakeTheNextFreeNumberWithoutGoingBack()
+    {
+        Rig.Fresh();
+        TermList tips = new TermList(Source("Tip1", "Tip2", "Tip4", "Tips", "Hint3"), "Tip");
+        Assert.Equal(new[] { "Tip1", "Tip2", "Tip4" }, Names(tips.listOfTerms));
+        Assert.Equal("Tip3", tips.AddAnother().Term);
+        Assert.Equal("Tip5", tips.AddAnother().Term);
+        tips.RemoveTerm("Tip2");
+        Assert.Equal("Tip6", tips.AddAnother().Term);
+        Assert.Equal(new[] { "Tip1", "Tip4", "Tip3", "Tip5", "Tip6" }, Names(tips.listOfTerms));
+    }
+
+    [Fact]
+    public void AnEmptiedListNumbersFromOneAgain()
+    {
+        Rig.Fresh();
+        LanguageSource source = Source("Tip1", "Tip2");
+        TermList tips = new TermList(source, "Tip");
+        tips.AddAnother();
+        tips.RemoveAt(0);
+        while (tips.listOfTerms.Count > 0)
+            tips.RemoveLast();
+        Assert.Equal("Tip1", tips.AddAnother().Term);
+        Assert.Equal(new[] { "Tip1" }, Names(source.mTerms));
+    }
+}
