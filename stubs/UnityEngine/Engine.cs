@@ -24,6 +24,7 @@ namespace UnityEngine
         public const float FrameTime = 1f / 60f;
         public static event Action Resetting;
         public static readonly List<GameObject> PointerOverUI = new List<GameObject>();
+        public static readonly List<Exception> Exceptions = new List<Exception>(); // what the scripts threw since Reset
 
         internal struct Invocation { public MonoBehaviour target; public string name; public double at; }
 
@@ -64,6 +65,7 @@ namespace UnityEngine
             Physics.contacts.Clear();
             Input.Clear();
             PointerOverUI.Clear();
+            Exceptions.Clear();
             EventSystem.current = null;
         }
 
@@ -141,7 +143,7 @@ namespace UnityEngine
             catch (Exception ex) { LogException(ex); }
         }
 
-        internal static void LogException(Exception ex) { Console.Error.WriteLine("[Exception] " + ex); }
+        internal static void LogException(Exception ex) { Exceptions.Add(ex); Console.Error.WriteLine("[Exception] " + ex); }
 
         // Messages: the most derived declaration of the name (public or private, base classes included) with at most one parameter.
         internal static void Send(Object target, string name, object arg = null)

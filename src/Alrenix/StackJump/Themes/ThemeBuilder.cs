@@ -1,3 +1,4 @@
+using Alrenix.Framework.Events;
 using Alrenix.Module.Character;
 using Alrenix.StackJump.Gameplay;
 using UnityEngine;
@@ -21,6 +22,12 @@ namespace Alrenix.StackJump.Themes
         void Awake()
         {
             instance = this;
+        }
+
+        void Start()
+        {
+            // Each run starts with a fresh player: the chosen character, or a new random one.
+            GameEventManager.Instance.Subscribe("OnGameEnd", (sender, args) => handleTheme(false, true));
         }
 
         void Update()

@@ -32,7 +32,7 @@ namespace Alrenix.StackJump.UI
                     LevelData data = category.levels[l];
                     GameObject button = Instantiate(levelButtonPrefab, levelButtonParent);
                     button.name = "Level" + (c + 1) + "-" + (l + 1);
-                    button.GetComponentInChildren<Text>().text = category.name + " " + (l + 1);
+                    button.GetComponentInChildren<Text>(true).text = category.name + " " + (l + 1);
                     button.GetComponent<Button>().onClick.AddListener(() => StartLevel(category, data));
                 }
             }
