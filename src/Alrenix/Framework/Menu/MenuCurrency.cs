@@ -18,9 +18,6 @@ namespace Alrenix.Framework.Menu
 				// The currency stat's event keeps the text in sync with later changes.
 				GameEventManager.Instance.Subscribe(Stats.StatManager.Instance.GetStatFromName(currencyStatName).GetStatEvent(), OnUpdateCurrencyText);
 				OnUpdateCurrencyText();
-				// Overwrites the text set just above with "0"; the animated flag stays off for the
-				// first five seconds.
-				currencyText.text = "0";
 				//Added only so animations only occur on reload later
 				Invoke("DisableFirstTime", 5);
 			}
