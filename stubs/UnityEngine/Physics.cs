@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): plain headless version, no rendering.
-// Plain physics: bodies move by velocity and gravity, box overlaps raise OnCollisionEnter; no resolution, no rotation.
+// Plain physics: bodies move by velocity and gravity, box overlaps raise OnCollisionEnter; no rotation,
+// and no resolution but one: a falling body stops on the top of a collider without a body.
 using System;
 using System.Collections.Generic;
 
@@ -10,7 +11,7 @@ namespace UnityEngine
 
     public static class Physics
     {
-        const float ContactOffset = 0.01f;
+        internal const float ContactOffset = 0.01f;
 
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
         internal static HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
@@ -78,6 +79,26 @@ namespace UnityEngine
             if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0f;
             velocity = v;
             transform.position += v * dt;
+            if (v.y < 0f) Land(v.y * dt);
+        }
+
+        // The highest top without a body that the step's fall crossed, within the body's x and z.
+        void Land(float dy)
+        {
+            Collider own = GetComponent<Collider>();
+            if (own == null) return;
+            Bounds b = own.bounds;
+            float top = float.MinValue;
+            foreach (GameObject go in Engine.AllGameObjects())
+                foreach (Collider c in go.GetComponents<Collider>())
+                {
+                    Bounds o = c.bounds;
+                    if (go.activeInHierarchy && c.enabled && c.attachedRigidbody == null && b.min.y - dy >= o.max.y - Physics.ContactOffset && b.min.y < o.max.y
+                        && b.max.x > o.min.x && b.min.x < o.max.x && b.max.z > o.min.z && b.min.z < o.max.z) top = Math.Max(top, o.max.y);
+                }
+            if (top == float.MinValue) return;
+            transform.position += Vector3.up * (top - b.min.y);
+            velocity = new Vector3(velocity.x, 0f, velocity.z);
         }
     }
 

@@ -1,0 +1,210 @@
+using System;
+using Alrenix.Framework.Saving;
+using Alrenix.Framework.Stats;
+using Alrenix.StackJump.Ads;
+using Alrenix.StackJump.Gameplay;
+using Alrenix.StackJump.Level;
+using Alrenix.StackJump.LevelManager;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// Levels, leveling, interstitials between runs and the launch rules, played through the scene.
+public class LevelTests
+{
+    static int Stat(string name) { return StatManager.Instance.GetStatValue(name).GetValue<int>(); }
+
+    // A relaunch clears Engine.Exceptions: the session before it must have thrown nothing.
+    static void Relaunch(string cohort = null)
+    {
+        Assert.Empty(Engine.Exceptions);
+        Play.Relaunch(cohort);
+    }
+
+    // Frames until done, at most 15 s.
+    static void Until(Func<bool> done)
+    {
+        for (int i = 0; i < 900 && !done(); i++)
+            Engine.Frame();
+    }
+
+    // From the level screen: the Normal level (10 platforms) landed to its end, then the popup closed.
+    static int CompleteNormalLevel(Scene s)
+    {
+        Play.Click("Level1-1");
+        Engine.Run(0.2f);
+        for (int i = 0; i < 10; i++)
+        {
+            Play.Tap();
+            Engine.Run(0.85f);
+        }
+        Assert.True(s.GameManager.clearedGame);
+        int currency = Stat("Currency"), coins = Player.Instance.currencyCount;
+        Engine.Run(8f);
+        Play.Click("Continue");
+        Engine.Run(1f);
+        Assert.NotNull(Scene.Find<Button>("Level1-1"));
+        return currency - coins;
+    }
+
+    [Fact]
+    public void LevelCompletedRewardsOnceAndIsSaved()
+    {
+        Scene s = Play.Launch("Currency");
+        Play.Click("Levels");
+        Engine.Run(1f);
+        Assert.Equal(75 + s.GameManager.levelCompleteReward, CompleteNormalLevel(s));
+        int currency = Stat("Currency");
+        CompleteNormalLevel(s);
+        Assert.Equal(currency, Stat("Currency"));
+        Relaunch("Currency");
+        Assert.True(LevelManager.instance.GetLevelCompleted(0, 0));
+        Assert.False(LevelManager.instance.GetLevelCompleted(0, 1));
+        Assert.Equal(currency, Stat("Currency"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void FailedLevelStartsAgainAndPaysNoRewardOutsideCurrencyCohort()
+    {
+        Scene s = Play.Launch();
+        Play.Click("Levels");
+        Engine.Run(1f);
+        Play.Click("Level1-3");
+        Engine.Run(0.4f);
+        Play.Tap();
+        Engine.Run(3f);
+        Assert.False(s.GameManager.gameStarted);
+        Assert.Equal(1, ChunksManager.instance.Score);
+        Assert.Null(Scene.Find<Button>("NoThanks"));
+        Until(() => s.GameManager.gameStarted);
+        Assert.Equal(LevelSettings.GameMode.SlowMotion, s.GameManager.gameMode);
+        Assert.Equal(5, s.GameManager.levelNumber);
+        Assert.Equal(0.5f, Time.timeScale);
+        Assert.Equal(0, ChunksManager.instance.Score);
+        Engine.Run(0.4f);
+        for (int i = 0; i < 5; i++)
+        {
+            Play.Tap();
+            Engine.Run(1.7f);
+        }
+        Assert.True(s.GameManager.clearedGame);
+        Assert.Equal(75, Stat("Currency"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void LevelingUpOnTheRunsLastPlatform()
+    {
+        Scene s = Play.Launch("LevelingProgression");
+        Play.Click("Play");
+        Engine.Run(0.2f);
+        Assert.NotNull(Scene.Find<Slider>("LevelSlider"));
+        int stacks = LevelingManager.Instance.GetAmountOfStacks();
+        for (int i = 0; i < stacks; i++)
+        {
+            Assert.False(SaveManager.Exists("LevelingManager-currentLevelSaveKey"));
+            Play.Tap();
+            Engine.Run(0.85f);
+        }
+        Assert.Equal(stacks, ChunksManager.instance.Score);
+        Assert.Equal(2, SaveManager.Load<int>("LevelingManager-currentLevelSaveKey"));
+        Assert.Equal(2, LevelingManager.Instance.BaseScore);
+        Engine.Run(8f);
+        Play.Click("Continue");
+        Engine.Run(1f);
+        Play.Click("Play");
+        Engine.Run(0.2f);
+        Play.Tap();
+        Engine.Run(0.85f);
+        Assert.Equal(stacks + 2, ChunksManager.instance.Score);
+        Assert.Equal("2", Scene.Find<Text>("CurrentLevel").text);
+        Assert.Equal(stacks + 2, LevelingManager.Instance.GetAmountOfStacks());
+        Relaunch("LevelingProgression");
+        Assert.Equal(2, LevelingManager.Instance.BaseScore);
+        Relaunch();
+        Assert.Null(Scene.Find<Slider>("LevelSlider"));
+        Assert.Equal(1, LevelingManager.Instance.BaseScore);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // Play, one landing, death, no revive: back at the front menu.
+    static void ShortRun()
+    {
+        Play.Click("Play");
+        Engine.Run(0.2f);
+        Play.Tap();
+        Engine.Run(3f);
+        Play.Click("NoThanks");
+        Engine.Run(4f);
+        Assert.NotNull(Scene.Find<Button>("Play"));
+    }
+
+    [Fact]
+    public void InterstitialNeedsRunsTimeALoadedAdAndAdsOn()
+    {
+        Scene s = Play.Launch();
+        int shown = 0;
+        float at = 0f;
+        MoPubManager.OnInterstitialShownEvent += unit => { shown++; at = Time.time; };
+        Engine.Run(s.GameManager.interstitialMinTime);
+        for (int i = 1; i < s.GameManager.minRunsForInterstitial; i++)
+            ShortRun();
+        Assert.Equal(0, shown);
+        ShortRun();
+        Assert.Equal(1, shown);
+        Assert.Equal(at, s.GameManager.lastInterstitialTime);
+        Assert.Null(Scene.Find<Text>("Loading"));
+        ShortRun();
+        Assert.Equal(1, shown);
+        Engine.Run(s.GameManager.interstitialMinTime);
+        Ad.Instance.AdsEnabled = false;
+        ShortRun();
+        Assert.Equal(1, shown);
+        Ad.Instance.AdsEnabled = true;
+        MoPubManager.FailLoads = true;
+        ShortRun();
+        Assert.Equal(2, shown);
+        Engine.Run(s.GameManager.interstitialMinTime);
+        ShortRun();
+        Assert.Equal(2, shown);
+        Assert.Equal(at, s.GameManager.lastInterstitialTime);
+        Assert.Null(Scene.Find<Text>("Loading"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    static void StageLastDay(int day, int count)
+    {
+        PlayerPrefs.SetInt("DayPlayLast", day);
+        PlayerPrefs.SetInt("DayPlayCount", count);
+    }
+
+    [Fact]
+    public void DailyStreakGrowsOnConsecutiveDays()
+    {
+        Scene s = Play.Launch();
+        int today = s.GameManager.GetCurrentDay();
+        Assert.Equal(1, Stat("DaysPlayedInARow"));
+        StageLastDay(today - 1, 3);
+        Relaunch();
+        Assert.Equal(4, Stat("DaysPlayedInARow"));
+        Relaunch();
+        Assert.Equal(4, Stat("DaysPlayedInARow"));
+        Assert.Equal(today, PlayerPrefs.GetInt("DayPlayLast"));
+        StageLastDay(today - 2, 4);
+        Relaunch();
+        Assert.Equal(1, Stat("DaysPlayedInARow"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void FirstLaunchCreditsStartCurrencyOnce()
+    {
+        Play.Launch();
+        Assert.Equal("75", Scene.Find<Text>("Currency").text);
+        Relaunch();
+        Assert.Equal("75", Scene.Find<Text>("Currency").text);
+        Assert.Equal(75, Stat("Currency"));
+        Assert.Empty(Engine.Exceptions);
+    }
+}
