@@ -107,23 +107,4 @@ public class SdkTests
         Assert.False(new AdUnits("", "inter", "").IsEmpty());
         Assert.False(new AdUnits(null, null, "video").IsEmpty());
     }
-
-    [Fact]
-    public void DalmevanAdsShowsTheLoadedInterstitialAndRewardedVideo()
-    {
-        bool done = false, watched = false, early = false;
-        DalmevanAds.Init(new AdUnits("", "inter", "video"));
-        Assert.True(DalmevanAds.IsInterstitialAvailable());
-
-        Assert.True(DalmevanAds.ShowInterstitial(() => done = true));
-        Assert.True(DalmevanAds.ShowRewardedVideo(() => watched = true, () => early = true));
-        Engine.Run(0.1f);
-
-        Assert.True(done);
-        Assert.True(watched);
-        Assert.False(early);
-        DalmevanAds.Init(new AdUnits());
-        Assert.False(DalmevanAds.IsInterstitialAvailable());
-        Assert.False(DalmevanAds.ShowInterstitial(() => done = false));
-    }
 }

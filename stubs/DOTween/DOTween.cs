@@ -7,17 +7,17 @@ namespace DG.Tweening
 {
     public static class DOTween
     {
-        static readonly List<Tween> tweens = new List<Tween>();
+        static readonly List<Tweener> tweens = new List<Tweener>();
         static TweenRunner runner;
 
         static DOTween()
         {
-            Engine.Resetting += () => { tweens.Clear(); runner = null; };
+            Engine.Resetting += tweens.Clear;
         }
 
         public static int Restart(object targetOrId, bool includeDelay = true) => Each(targetOrId, t => t.Restart(includeDelay));
 
-        public static int Rewind(object targetOrId, bool includeDelay = true) => Each(targetOrId, t => t.Rewind(includeDelay));
+        public static int Rewind(object targetOrId) => Each(targetOrId, t => t.Rewind());
 
         public static int Pause(object targetOrId) => Each(targetOrId, t => t.playing = false);
 
@@ -35,10 +35,10 @@ namespace DG.Tweening
             return t;
         }
 
-        internal static int Each(object targetOrId, Action<Tween> action)
+        internal static int Each(object targetOrId, Action<Tweener> action)
         {
             int n = 0;
-            foreach (Tween t in tweens)
+            foreach (Tweener t in tweens)
             {
                 if (!t.killed && (ReferenceEquals(t.target, targetOrId) || Equals(t.id, targetOrId)))
                 {
@@ -51,7 +51,7 @@ namespace DG.Tweening
 
         internal static void Step(float dt)
         {
-            foreach (Tween t in tweens)
+            foreach (Tweener t in tweens)
             {
                 try
                 {

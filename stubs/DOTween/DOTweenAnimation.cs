@@ -1,12 +1,11 @@
 // Stand-in for DOTween Pro's DOTweenAnimation (DG.Tweening): the inspector tween component, built on its object's values when it starts.
 using System;
 using UnityEngine;
-using UnityEngine.UI;
 using DG.Tweening.Core;
 
 namespace DG.Tweening.Core
 {
-    public enum DOTweenAnimationType { Move, LocalMove, Rotate, LocalRotate, Scale, Color, Fade }
+    public enum DOTweenAnimationType { Move, Scale }
 }
 
 namespace DG.Tweening
@@ -24,8 +23,7 @@ namespace DG.Tweening
         public bool autoKill = true;
         public float endValueFloat;
         public Vector3 endValueV3;
-        public Color endValueColor = Color.white;
-        [NonSerialized] public Tween tween;
+        Tweener tween;
 
         void Start()
         {
@@ -34,10 +32,6 @@ namespace DG.Tweening
 
         public void DORestart(bool fromHere = false)
         {
-            if (fromHere)
-            {
-                ReEvaluateRelativeTweenStart();
-            }
             Live()?.Restart(true);
         }
 
@@ -53,7 +47,7 @@ namespace DG.Tweening
 
         public void DORewind()
         {
-            Live()?.Rewind(true);
+            Live()?.Rewind();
         }
 
         public void DOPause()
@@ -73,7 +67,7 @@ namespace DG.Tweening
             }
         }
 
-        Tween Live()
+        Tweener Live()
         {
             if (tween == null)
             {
@@ -85,37 +79,14 @@ namespace DG.Tweening
         Action<float> Setup()
         {
             Transform tr = transform;
-            switch (animationType)
+            bool move = animationType == DOTweenAnimationType.Move;
+            Vector3 from = move ? tr.position : tr.localScale;
+            Vector3 to = isRelative ? from + endValueV3 : endValueV3;
+            if (move)
             {
-                case DOTweenAnimationType.Move: return Lerp(tr.position, v => tr.position = v, false);
-                case DOTweenAnimationType.LocalMove: return Lerp(tr.localPosition, v => tr.localPosition = v, false);
-                case DOTweenAnimationType.Rotate: return Lerp(tr.eulerAngles, v => tr.rotation = Quaternion.Euler(v), true);
-                case DOTweenAnimationType.LocalRotate: return Lerp(tr.localEulerAngles, v => tr.localEulerAngles = v, true);
-                case DOTweenAnimationType.Scale: return Lerp(tr.localScale, v => tr.localScale = v, false);
+                return p => tr.position = Vector3.LerpUnclamped(from, to, p);
             }
-            CanvasGroup group = GetComponent<CanvasGroup>();
-            if (animationType == DOTweenAnimationType.Fade && group != null)
-            {
-                float a = group.alpha, b = isRelative ? a + endValueFloat : endValueFloat;
-                return p => group.alpha = a + (b - a) * p;
-            }
-            Graphic g = GetComponent<Graphic>();
-            Color from = g.color, to = endValueColor;
-            if (animationType == DOTweenAnimationType.Fade)
-            {
-                to = from;
-                to.a = isRelative ? from.a + endValueFloat : endValueFloat;
-            }
-            return p => g.color = Color.Lerp(from, to, p);
+            return p => tr.localScale = Vector3.LerpUnclamped(from, to, p);
         }
-
-        Action<float> Lerp(Vector3 from, Action<Vector3> set, bool angles)
-        {
-            Vector3 e = endValueV3;
-            Vector3 to = isRelative ? from + e : angles ? from + new Vector3(Turn(e.x - from.x), Turn(e.y - from.y), Turn(e.z - from.z)) : e;
-            return p => set(Vector3.LerpUnclamped(from, to, p));
-        }
-
-        static float Turn(float d) => ((d % 360) + 540) % 360 - 180;
     }
 }

@@ -21,39 +21,32 @@ namespace DG.Tweening
 
         public static int DOKill(this Component target, bool complete = false)
         {
-            return DOTween.Each(target, t =>
-            {
-                if (complete)
-                {
-                    t.Goto(1);
-                }
-                t.killed = true;
-            });
+            return DOTween.Each(target, t => t.killed = true);
         }
     }
 
     public static class TweenSettingsExtensions
     {
-        public static T SetEase<T>(this T t, Ease ease) where T : Tween
+        public static Tweener SetEase(this Tweener t, Ease ease)
         {
             t.ease = ease;
             return t;
         }
 
-        public static T SetEase<T>(this T t, AnimationCurve animCurve) where T : Tween
+        public static Tweener SetEase(this Tweener t, AnimationCurve animCurve)
         {
             t.ease = Ease.INTERNAL_Custom;
             t.curve = animCurve;
             return t;
         }
 
-        public static T SetDelay<T>(this T t, float delay) where T : Tween
+        public static Tweener SetDelay(this Tweener t, float delay)
         {
             t.delay = delay;
             return t;
         }
 
-        public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion) where T : Tween
+        public static Tweener SetAutoKill(this Tweener t, bool autoKillOnCompletion)
         {
             t.autoKill = autoKillOnCompletion;
             return t;
@@ -62,13 +55,13 @@ namespace DG.Tweening
 
     public static class TweenExtensions
     {
-        public static T Play<T>(this T t) where T : Tween
+        public static Tweener Play(this Tweener t)
         {
             t.playing = true;
             return t;
         }
 
-        public static CustomYieldInstruction WaitForCompletion(this Tween t)
+        public static CustomYieldInstruction WaitForCompletion(this Tweener t)
         {
             return new TweenWait { tween = t };
         }

@@ -4,9 +4,9 @@ using UnityEngine;
 
 namespace DG.Tweening
 {
-    public enum Ease { Linear, InQuad, OutQuad, InOutQuad, InBack, OutBack, INTERNAL_Custom }
+    public enum Ease { OutQuad, INTERNAL_Custom }
 
-    public abstract class Tween
+    public class Tweener
     {
         internal object id, target;
         internal float duration, delay, waited, t;
@@ -64,14 +64,14 @@ namespace DG.Tweening
             playing = true;
         }
 
-        internal void Rewind(bool includeDelay)
+        internal void Rewind()
         {
             t = 0;
             if (started)
             {
                 Goto(0);
             }
-            waited = includeDelay ? 0 : delay;
+            waited = 0;
             playing = backwards = false;
         }
 
@@ -81,29 +81,12 @@ namespace DG.Tweening
             playing = true;
         }
 
-        float Eased()
-        {
-            float x = t;
-            switch (ease)
-            {
-                case Ease.Linear: return x;
-                case Ease.InQuad: return x * x;
-                case Ease.InOutQuad: return x < 0.5f ? 2 * x * x : 1 - 2 * (1 - x) * (1 - x);
-                case Ease.InBack: return x * x * (2.70158f * x - 1.70158f);
-                case Ease.OutBack: x -= 1; return 1 + x * x * (2.70158f * x + 1.70158f);
-                case Ease.INTERNAL_Custom: return curve.Evaluate(x);
-                default: return x * (2 - x);
-            }
-        }
-    }
-
-    public class Tweener : Tween
-    {
+        float Eased() => ease == Ease.INTERNAL_Custom ? curve.Evaluate(t) : t * (2 - t);
     }
 
     class TweenWait : CustomYieldInstruction
     {
-        internal Tween tween;
+        internal Tweener tween;
 
         public override bool keepWaiting => !tween.killed && tween.t < 1;
     }

@@ -31,7 +31,7 @@ namespace I2.Loc
             foreach (LanguageSource source in Sources)
             {
                 TermData data = source.GetTermData(term);
-                if (data != null && data.Languages.Length > 0 && data.Languages[0] != null)
+                if (data != null && data.Languages[0] != null)
                     return data.Languages[0];
             }
             return term;

@@ -15,7 +15,7 @@ namespace MovementEffects
 
         static Timing()
         {
-            Engine.Resetting += () => { running[0].Clear(); running[1].Clear(); runner = null; };
+            Engine.Resetting += () => { running[0].Clear(); running[1].Clear(); };
         }
 
         public static void RunCoroutine(IEnumerator<float> coroutine, Segment timing = Segment.Update)

@@ -38,7 +38,6 @@ public class MoPubManager : MonoBehaviour
     public static event Action<string> OnInterstitialDismissedEvent;
     public static event Action<string> OnRewardedVideoLoadedEvent;
     public static event Action<string, string> OnRewardedVideoFailedEvent;
-    public static event Action<string> OnRewardedVideoShownEvent;
     public static event Action<string> OnRewardedVideoReceivedRewardEvent;
     public static event Action<string> OnRewardedVideoClosedEvent;
 
@@ -60,7 +59,6 @@ public class MoPubManager : MonoBehaviour
             OnInterstitialDismissedEvent = null;
             OnRewardedVideoLoadedEvent = null;
             OnRewardedVideoFailedEvent = null;
-            OnRewardedVideoShownEvent = null;
             OnRewardedVideoReceivedRewardEvent = null;
             OnRewardedVideoClosedEvent = null;
         };
@@ -74,12 +72,16 @@ public class MoPubManager : MonoBehaviour
             OnAdLoadedEvent?.Invoke(adUnitId, 50f);
     }
 
-    internal static void LoadInterstitial(string adUnitId)
+    internal static void LoadInterstitial(string adUnitId) { Load(adUnitId, OnInterstitialLoadedEvent, OnInterstitialFailedEvent); }
+
+    internal static void LoadRewardedVideo(string adUnitId) { Load(adUnitId, OnRewardedVideoLoadedEvent, OnRewardedVideoFailedEvent); }
+
+    static void Load(string adUnitId, Action<string> loaded, Action<string, string> failed)
     {
         if (FailLoads)
-            OnInterstitialFailedEvent?.Invoke(adUnitId, "no fill");
+            failed?.Invoke(adUnitId, "no fill");
         else
-            OnInterstitialLoadedEvent?.Invoke(adUnitId);
+            loaded?.Invoke(adUnitId);
     }
 
     internal static void ShowInterstitial(string adUnitId)
@@ -89,18 +91,9 @@ public class MoPubManager : MonoBehaviour
         NextFrame(() => OnInterstitialDismissedEvent?.Invoke(adUnitId));
     }
 
-    internal static void LoadRewardedVideo(string adUnitId)
-    {
-        if (FailLoads)
-            OnRewardedVideoFailedEvent?.Invoke(adUnitId, "no fill");
-        else
-            OnRewardedVideoLoadedEvent?.Invoke(adUnitId);
-    }
-
     internal static void ShowRewardedVideo(string adUnitId)
     {
         Console.WriteLine("[MoPub] rewarded video " + adUnitId + " shown");
-        OnRewardedVideoShownEvent?.Invoke(adUnitId);
         NextFrame(() =>
         {
             OnRewardedVideoReceivedRewardEvent?.Invoke(adUnitId);

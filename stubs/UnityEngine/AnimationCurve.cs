@@ -3,25 +3,18 @@ using System;
 
 namespace UnityEngine
 {
-    [Serializable]
     public struct Keyframe
     {
         public float time;
         public float value;
-        public float inTangent;
-        public float outTangent;
 
-        public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
-        public Keyframe(float time, float value, float inTangent, float outTangent)
-        {
-            this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent;
-        }
+        public Keyframe(float time, float value) { this.time = time; this.value = value; }
     }
 
     [Serializable]
     public class AnimationCurve
     {
-        public Keyframe[] keys;
+        readonly Keyframe[] keys;
 
         public AnimationCurve() : this(new Keyframe[0]) { }
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
@@ -34,9 +27,8 @@ namespace UnityEngine
             {
                 Keyframe a = keys[i - 1], b = keys[i];
                 if (time > b.time) continue;
-                float dt = b.time - a.time, t = (time - a.time) / dt, t2 = t * t, t3 = t2 * t;
-                return (2f * t3 - 3f * t2 + 1f) * a.value + (t3 - 2f * t2 + t) * dt * a.outTangent
-                    + (-2f * t3 + 3f * t2) * b.value + (t3 - t2) * dt * b.inTangent;
+                float t = (time - a.time) / (b.time - a.time), t2 = t * t, t3 = t2 * t;
+                return (2f * t3 - 3f * t2 + 1f) * a.value + (-2f * t3 + 3f * t2) * b.value;
             }
             return keys[keys.Length - 1].value;
         }

@@ -3,9 +3,8 @@ namespace UnityEngine
 {
     public class Animator : Behaviour
     {
-        public float speed { get; set; } = 1f;
-        public string playingState { get; private set; }
+        public float speed { get; set; }
 
-        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { playingState = stateName; }
+        public void Play(string stateName, int layer, float normalizedTime) { }
     }
 }

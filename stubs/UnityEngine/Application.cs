@@ -7,7 +7,7 @@ namespace UnityEngine
     public static class Application
     {
         public static string identifier { get { return "com.alrenix.stackjump"; } }
-        public static int targetFrameRate { get; set; } = -1;
+        public static int targetFrameRate { get; set; }
 
         public static string persistentDataPath
         {

@@ -3,21 +3,18 @@ namespace UnityEngine
 {
     public sealed class Camera : Behaviour
     {
-        public float fieldOfView { get; set; } = 60f;
+        public float fieldOfView { get; } = 60f;
 
         public static Camera main
         {
             get
             {
-                Camera first = null;
                 foreach (GameObject go in Engine.AllGameObjects())
                 {
                     Camera cam = go.activeInHierarchy ? go.GetComponent<Camera>() : null;
-                    if (cam == null || !cam.enabled) continue;
-                    if (go.name == "Main Camera") return cam;
-                    if (first == null) first = cam;
+                    if (cam != null && cam.enabled) return cam;
                 }
-                return first;
+                return null;
             }
         }
     }

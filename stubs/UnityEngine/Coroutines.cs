@@ -5,17 +5,15 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class YieldInstruction { }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
+    public sealed class WaitForFixedUpdate { }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
+    public sealed class WaitForEndOfFrame { }
 
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -39,9 +37,9 @@ namespace UnityEngine
         public override bool keepWaiting { get { return predicate(); } }
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
-        internal enum Wait { Frame, Seconds, Fixed, EndOfFrame, Routine }
+        internal enum Wait { Frame, Seconds, Fixed, EndOfFrame }
 
         internal readonly MonoBehaviour owner;
         internal readonly IEnumerator root;
@@ -50,7 +48,6 @@ namespace UnityEngine
         internal Wait wait;
         double until;
         int frame;
-        Coroutine other;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
@@ -61,9 +58,8 @@ namespace UnityEngine
 
         internal bool Ready(Wait phase)
         {
-            if (done || !owner || wait != phase && !(phase == Wait.Frame && (wait == Wait.Seconds || wait == Wait.Routine))) return false;
-            if (phase != Wait.Frame) return true;
-            return frame < Time.frameCount && (wait == Wait.Frame || wait == Wait.Seconds && Engine.time >= until || wait == Wait.Routine && other.done);
+            if (done || !owner || wait != phase && !(phase == Wait.Frame && wait == Wait.Seconds)) return false;
+            return phase != Wait.Frame || frame < Time.frameCount && (wait == Wait.Frame || Engine.time >= until);
         }
 
         // Advances the routine to its next yield; a nested IEnumerator (or CustomYieldInstruction) runs inside it.
@@ -85,9 +81,8 @@ namespace UnityEngine
                 object y = e.Current;
                 if (y is IEnumerator nested) { stack.Push(nested); continue; }
                 frame = Time.frameCount;
-                wait = y is WaitForSeconds ? Wait.Seconds : y is WaitForFixedUpdate ? Wait.Fixed : y is WaitForEndOfFrame ? Wait.EndOfFrame : y is Coroutine ? Wait.Routine : Wait.Frame;
+                wait = y is WaitForSeconds ? Wait.Seconds : y is WaitForFixedUpdate ? Wait.Fixed : y is WaitForEndOfFrame ? Wait.EndOfFrame : Wait.Frame;
                 if (y is WaitForSeconds w) until = Engine.time + w.seconds;
-                other = y as Coroutine;
                 return;
             }
         }

@@ -3,13 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-    public interface ILogger
-    {
-        bool logEnabled { get; set; }
-        void Log(object message);
-    }
-
-    public class Logger : ILogger
+    public class Logger
     {
         public bool logEnabled { get; set; } = true;
 
@@ -21,7 +15,7 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static ILogger unityLogger { get; } = new Logger();
+        public static Logger unityLogger { get; } = new Logger();
 
         static Debug() { Engine.Resetting += () => unityLogger.logEnabled = true; }
 

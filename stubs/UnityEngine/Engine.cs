@@ -64,9 +64,8 @@ namespace UnityEngine
             Physics.gravity = new Vector3(0f, -9.81f, 0f);
             Physics.contacts.Clear();
             Input.Clear();
-            PointerOverUI.Clear();
             Exceptions.Clear();
-            EventSystem.current = null;
+            PointerOverUI.Clear();
         }
 
         public static void Frame()
@@ -114,19 +113,17 @@ namespace UnityEngine
                 foreach (IPointerClickHandler h in target.GetComponents<IPointerClickHandler>())
                 {
                     any = true;
-                    Guard(() => h.OnPointerClick(new PointerEventData(EventSystem.current) { position = new Vector2(Input.mousePosition.x, Input.mousePosition.y) }));
+                    Guard(() => h.OnPointerClick(new PointerEventData(EventSystem.current)));
                 }
             return any;
         }
 
         public static void Drag(GameObject target, float dx)
         {
-            PointerEventData data = new PointerEventData(EventSystem.current) { position = new Vector2(Input.mousePosition.x, Input.mousePosition.y) };
+            PointerEventData data = new PointerEventData(EventSystem.current);
             foreach (IBeginDragHandler h in target.GetComponents<IBeginDragHandler>()) Guard(() => h.OnBeginDrag(data));
-            data.delta = new Vector2(dx, 0f);
-            data.position = new Vector2(data.position.x + dx, data.position.y);
+            data.position = new Vector2(dx, 0f);
             foreach (IDragHandler h in target.GetComponents<IDragHandler>()) Guard(() => h.OnDrag(data));
-            data.delta = Vector2.zero;
             foreach (IEndDragHandler h in target.GetComponents<IEndDragHandler>()) Guard(() => h.OnEndDrag(data));
         }
 

@@ -37,11 +37,11 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
-        public Component AddComponent(System.Type type)
+        Component AddComponent(System.Type type)
         {
             if (type == typeof(RectTransform)) return transform is RectTransform r ? r : transform.SwapToRect();
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
+                if (!components.Exists(r.m_Type0.IsInstanceOfType)) AddComponent(r.m_Type0);
             Component c = (Component)Activator.CreateInstance(type, true);
             Attach(c);
             FillSerialized(c, 0);
@@ -54,13 +54,6 @@ namespace UnityEngine
             foreach (Component c in components)
                 if (c is T t) return t;
             return default(T);
-        }
-
-        public Component GetComponent(System.Type type)
-        {
-            foreach (Component c in components)
-                if (type.IsInstanceOfType(c)) return c;
-            return null;
         }
 
         public T[] GetComponents<T>()
@@ -91,22 +84,6 @@ namespace UnityEngine
             foreach (Transform child in transform.children)
                 if (includeInactive || child.gameObject.active) child.gameObject.Collect(list, includeInactive);
         }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            List<T> list = new List<T>();
-            for (Transform t = transform; t != null; t = t.parent)
-                if (includeInactive || t.gameObject.activeInHierarchy)
-                    foreach (Component c in t.gameObject.components)
-                        if (c is T x) list.Add(x);
-            return list.ToArray();
-        }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options)
-        {
-            foreach (MonoBehaviour b in GetComponentsInChildren<MonoBehaviour>())
-                Engine.Send(b, methodName);
-        }
     }
 
     public class Component : Object
@@ -117,11 +94,21 @@ namespace UnityEngine
         public Transform transform { get { return go.transform; } }
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(System.Type type) { return go.GetComponent(type); }
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
+        public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) { return go.GetComponentsInParent<T>(includeInactive); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { go.BroadcastMessage(methodName, options); }
+
+        public T[] GetComponentsInParent<T>()
+        {
+            List<T> list = new List<T>();
+            for (Transform t = transform; t != null; t = t.parent)
+                if (t.gameObject.activeInHierarchy) list.AddRange(t.gameObject.GetComponents<T>());
+            return list.ToArray();
+        }
+
+        public void BroadcastMessage(string methodName, SendMessageOptions options)
+        {
+            foreach (MonoBehaviour b in GetComponentsInChildren<MonoBehaviour>()) Engine.Send(b, methodName);
+        }
     }
 }

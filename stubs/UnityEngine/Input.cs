@@ -3,13 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum KeyCode
-    {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Delete = 127, UpArrow = 273, DownArrow, RightArrow, LeftArrow
-    }
+    public enum KeyCode { L = 108 }
 
     // Input comes from the host (Engine.Tap, Engine.PressKey) and holds for the one frame after it.
     public static class Input
@@ -27,7 +21,7 @@ namespace UnityEngine
         internal static void BeginFrame()
         {
             mouseDown = tap.HasValue;
-            if (mouseDown) mousePosition = new Vector3(tap.Value.x, tap.Value.y, 0f);
+            if (mouseDown) mousePosition = tap.Value;
             tap = null;
             down = keys;
             keys = new HashSet<KeyCode>();

@@ -7,19 +7,6 @@ namespace UnityEngine
     {
         readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
 
-        public Material(Shader shader)
-        {
-            this.shader = shader;
-            colors["_Color"] = Color.white;
-        }
-
-        public Material(Material source)
-        {
-            shader = source.shader;
-            name = source.name;
-            colors = new Dictionary<string, Color>(source.colors);
-        }
-
         public Shader shader { get; set; }
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 
@@ -33,10 +20,7 @@ namespace UnityEngine
         }
     }
 
-    public class Shader : Object
-    {
-        public static Shader Find(string name) { return new Shader { name = name }; }
-    }
+    public class Shader : Object { }
 
     public class Sprite : Object { }
 

@@ -29,8 +29,6 @@ namespace UnityEngine
 
         public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.target == (object)this && i.name == methodName); }
 
-        public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.target == (object)this); }
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (!gameObject.activeInHierarchy)
@@ -50,11 +48,6 @@ namespace UnityEngine
                 if (c.owner == (object)this && c.root == routine) c.done = true;
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null) routine.done = true;
-        }
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in Engine.coroutines)
@@ -64,8 +57,7 @@ namespace UnityEngine
 
     public sealed class CanvasGroup : Behaviour
     {
-        public float alpha { get; set; } = 1f;
         public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
+        public bool blocksRaycasts { get; set; }
     }
 }

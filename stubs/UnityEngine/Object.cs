@@ -6,9 +6,9 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
+    public enum HideFlags { HideAndDontSave = 61 }
 
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+    public enum SendMessageOptions { DontRequireReceiver }
 
     public class Object
     {
@@ -46,39 +46,30 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object target) { }
 
-        public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, null, Quaternion.identity); }
+        public static GameObject Instantiate(GameObject original) { return Clone(original, null, null, Quaternion.identity); }
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clone(original, parent, null, Quaternion.identity); }
+        public static GameObject Instantiate(GameObject original, Transform parent) { return Clone(original, parent, null, Quaternion.identity); }
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone(original, null, position, rotation); }
+        public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation) { return Clone(original, null, position, rotation); }
 
         // Clones the hierarchy, copying what Unity serializes (engine stand-ins: all their fields) and remapping references into the clone.
-        static Object Clone(Object original, Transform parent, Vector3? position, Quaternion rotation)
+        static GameObject Clone(GameObject original, Transform parent, Vector3? position, Quaternion rotation)
         {
-            if (original is ScriptableObject)
-            {
-                Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
-                CopyFields(original, copy, new Dictionary<Object, Object>(), 0);
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
-            GameObject src = original is Component oc ? oc.gameObject : (GameObject)original;
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             List<KeyValuePair<Component, Component>> pairs = new List<KeyValuePair<Component, Component>>();
-            GameObject clone = CloneTree(src, map, pairs);
+            GameObject clone = CloneTree(original, map, pairs);
             foreach (KeyValuePair<Component, Component> p in pairs) CopyFields(p.Key, p.Value, map, 0);
-            clone.name = src.name + "(Clone)";
+            clone.name = original.name + "(Clone)";
             Transform t = clone.transform;
             if (parent != null) t.SetParentQuiet(parent, false);
             if (position.HasValue) { t.position = position.Value; t.rotation = rotation; }
             Engine.Refresh(clone);
-            return map[original];
+            return clone;
         }
 
         static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map, List<KeyValuePair<Component, Component>> pairs)
         {
             GameObject go = new GameObject(src.name, src.transform is RectTransform) { active = src.activeSelf };
-            go.hideFlags = src.hideFlags;
             map[src] = go;
             Transform st = src.transform, t = go.transform;
             map[st] = t;
@@ -165,11 +156,9 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
-
-        public static ScriptableObject CreateInstance(System.Type type)
+        public static T CreateInstance<T>() where T : ScriptableObject
         {
-            ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
+            T so = (T)Activator.CreateInstance(typeof(T), true);
             so.name = "";
             FillSerialized(so, 0);
             Engine.Send(so, "Awake");

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     [Flags]
-    public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
+    public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionZ = 8, FreezeRotation = 112 }
 
     public static class Physics
     {
@@ -24,8 +24,7 @@ namespace UnityEngine
                 {
                     Rigidbody body = go.GetComponent<Rigidbody>();
                     if (body != null && !body.isKinematic) body.Step(dt);
-                    foreach (Collider c in go.GetComponents<Collider>())
-                        if (c.enabled) colliders.Add(c);
+                    colliders.AddRange(go.GetComponents<Collider>());
                 }
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
             List<(Collider, Collider, Vector3)> entered = new List<(Collider, Collider, Vector3)>();
@@ -64,7 +63,7 @@ namespace UnityEngine
         public bool isKinematic { get; set; }
         public bool useGravity { get; set; } = true;
         public RigidbodyConstraints constraints { get; set; }
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+        public Vector3 position { get { return transform.position; } }
 
         public void MovePosition(Vector3 position) { transform.position = position; }
 
@@ -75,7 +74,6 @@ namespace UnityEngine
         {
             Vector3 v = velocity + (useGravity ? Physics.gravity * dt : Vector3.zero);
             if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0f;
-            if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0f;
             if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0f;
             velocity = v;
             transform.position += v * dt;
@@ -93,7 +91,7 @@ namespace UnityEngine
                 foreach (Collider c in go.GetComponents<Collider>())
                 {
                     Bounds o = c.bounds;
-                    if (go.activeInHierarchy && c.enabled && c.attachedRigidbody == null && b.min.y - dy >= o.max.y - Physics.ContactOffset && b.min.y < o.max.y
+                    if (go.activeInHierarchy && c.attachedRigidbody == null && b.min.y - dy >= o.max.y - Physics.ContactOffset && b.min.y < o.max.y
                         && b.max.x > o.min.x && b.min.x < o.max.x && b.max.z > o.min.z && b.min.z < o.max.z) top = Math.Max(top, o.max.y);
                 }
             if (top == float.MinValue) return;
@@ -104,14 +102,12 @@ namespace UnityEngine
 
     public class Collider : Component
     {
-        public bool enabled { get; set; } = true;
         public Rigidbody attachedRigidbody { get { Rigidbody[] r = GetComponentsInParent<Rigidbody>(); return r.Length > 0 ? r[0] : null; } }
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
     }
 
     public class BoxCollider : Collider
     {
-        public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
 
         // World box from position and lossy scale; the rotation is ignored.
@@ -120,7 +116,7 @@ namespace UnityEngine
             get
             {
                 Vector3 s = transform.lossyScale;
-                return new Bounds(transform.position + Vector3.Scale(s, center), Vector3.Scale(new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)), size));
+                return new Bounds(transform.position, Vector3.Scale(new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)), size));
             }
         }
     }
@@ -132,13 +128,14 @@ namespace UnityEngine
 
     public class Collision
     {
+        readonly Collider collider;
+
         internal Collision(Collider other, Vector3 point)
         {
             collider = other;
             contacts = new[] { new ContactPoint { point = point } };
         }
 
-        public Collider collider { get; }
         public Transform transform { get { return collider.transform; } }
         public GameObject gameObject { get { return collider.gameObject; } }
         public ContactPoint[] contacts { get; }

@@ -35,30 +35,19 @@ namespace UnityEngine
 
         static void Set<T>(Dictionary<string, T> dict, string key, T value)
         {
-            DeleteKey(key);
+            store.ints.Remove(key);
+            store.floats.Remove(key);
+            store.strings.Remove(key);
             dict[key] = value;
             Save();
         }
 
-        static T Get<T>(Dictionary<string, T> dict, string key, T defaultValue)
-        {
-            T value;
-            return dict.TryGetValue(key, out value) ? value : defaultValue;
-        }
-
-        public static int GetInt(string key, int defaultValue = 0) { return Get(Data.ints, key, defaultValue); }
-        public static float GetFloat(string key, float defaultValue = 0f) { return Get(Data.floats, key, defaultValue); }
-        public static string GetString(string key, string defaultValue = "") { return Get(Data.strings, key, defaultValue); }
+        public static int GetInt(string key, int defaultValue = 0) { return Data.ints.GetValueOrDefault(key, defaultValue); }
+        public static float GetFloat(string key, float defaultValue = 0f) { return Data.floats.GetValueOrDefault(key, defaultValue); }
+        public static string GetString(string key, string defaultValue) { return Data.strings.GetValueOrDefault(key, defaultValue); }
         public static void SetInt(string key, int value) { Set(Data.ints, key, value); }
         public static void SetFloat(string key, float value) { Set(Data.floats, key, value); }
         public static void SetString(string key, string value) { Set(Data.strings, key, value); }
-
-        public static void DeleteKey(string key)
-        {
-            Data.ints.Remove(key);
-            store.floats.Remove(key);
-            store.strings.Remove(key);
-        }
 
         public static void Save() { File.WriteAllText(Path.Combine(Application.persistentDataPath, "prefs.json"), JsonSerializer.Serialize(Data)); }
     }

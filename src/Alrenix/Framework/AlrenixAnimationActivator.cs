@@ -11,7 +11,7 @@ namespace Alrenix.Framework
             public AlrenixAnimator animator;
         }
 
-        public MultiAnimation[] multiAnimations = new MultiAnimation[0];
+        public MultiAnimation[] multiAnimations;
 
         public override void DoAnimate()
         {

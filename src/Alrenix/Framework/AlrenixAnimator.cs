@@ -17,18 +17,9 @@ namespace Alrenix.Framework
 
         public string animationId = string.Empty;
         public AnimationWrapper animationWrapper = new AnimationWrapper();
-        public bool playOnEnable;
 
         bool playing, backwards;
         float elapsed;
-
-        void OnEnable()
-        {
-            if (playOnEnable)
-            {
-                DoAnimate();
-            }
-        }
 
         public float TotalDuration(bool withDelay)
         {
@@ -69,10 +60,6 @@ namespace Alrenix.Framework
         public void StopAnimation(Action onStopped)
         {
             playing = false;
-            if (onStopped != null)
-            {
-                onStopped();
-            }
         }
 
         public void ResetAnimation(AnimationWrapper wrapper)

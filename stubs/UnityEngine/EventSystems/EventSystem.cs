@@ -3,39 +3,28 @@ using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
 {
-    public interface IEventSystemHandler { }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
-    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
-    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+    public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IBeginDragHandler { void OnBeginDrag(PointerEventData eventData); }
+    public interface IDragHandler { void OnDrag(PointerEventData eventData); }
+    public interface IEndDragHandler { void OnEndDrag(PointerEventData eventData); }
 
-    public struct RaycastResult
-    {
-        public GameObject gameObject;
-    }
+    public struct RaycastResult { }
 
     public class PointerEventData
     {
         public PointerEventData(EventSystem eventSystem) { }
 
         public Vector2 position { get; set; }
-        public Vector2 delta { get; set; }
     }
 
-    // The UI under the pointer is what the host lists in Engine.PointerOverUI.
-    public class EventSystem : MonoBehaviour
+    // The UI under the pointer is what the host puts in Engine.PointerOverUI (none by default).
+    public class EventSystem
     {
-        static EventSystem instance;
-
-        public static EventSystem current
-        {
-            get { return instance ? instance : instance = new GameObject("EventSystem").AddComponent<EventSystem>(); }
-            internal set { instance = value; }
-        }
+        public static EventSystem current { get; } = new EventSystem();
 
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
-            foreach (GameObject go in Engine.PointerOverUI) raycastResults.Add(new RaycastResult { gameObject = go });
+            foreach (GameObject go in Engine.PointerOverUI) raycastResults.Add(new RaycastResult());
         }
     }
 }

@@ -23,7 +23,7 @@ namespace UnityEngine.UI
         [Serializable]
         public class ButtonClickedEvent : UnityEvent { }
 
-        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+        public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
 
         public void OnPointerClick(PointerEventData eventData)
         {
@@ -38,7 +38,7 @@ namespace UnityEngine.UI
 
         bool on;
 
-        public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
+        public ToggleEvent onValueChanged { get; } = new ToggleEvent();
 
         public bool isOn
         {
@@ -71,6 +71,6 @@ namespace UnityEngine.UI
 
     public class LayoutElement : MonoBehaviour
     {
-        public float minHeight { get; set; } = -1f;
+        public float minHeight { get; set; }
     }
 }

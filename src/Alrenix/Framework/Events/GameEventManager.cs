@@ -91,10 +91,6 @@ namespace Alrenix.Framework.Events
                     handler(this, chain.args);
             }
             chain.running = false;
-            int next;
-            Chain current;
-            if (NextTier(evt, chain.priority, out next) == null && chains.TryGetValue(evt, out current) && current == chain)
-                chains.Remove(evt);
         }
 
         List<GameEventHandler> NextTier(string evt, int after, out int priority)

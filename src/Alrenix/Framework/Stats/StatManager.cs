@@ -18,9 +18,7 @@ namespace Alrenix.Framework.Stats
         {
             foreach (StatsData.StatDefinition definition in statsData.Stats)
             {
-                string key = SaveKey(definition.Name);
-                int value = SaveManager.Exists(key) ? SaveManager.Load<int>(key) : definition.InitialValue;
-                Stat stat = new Stat(definition.Name, new StatValue(definition.Type, value));
+                Stat stat = new Stat(definition.Name, new StatValue(StatType.Int, SaveManager.Load<int>(SaveKey(definition.Name))));
                 stats[definition.Name] = stat;
                 if (!string.IsNullOrEmpty(definition.Alias))
                     stats[definition.Alias] = stat;

@@ -4,8 +4,8 @@ using UnityEngine;
 
 namespace Alrenix.Framework.Stats
 {
-    // The stat definitions: each stat has a name (and an optional second name for the same value),
-    // a type, an initial value and the events that feed it; an event's first argument is the amount.
+    // The stat definitions: each stat has a name (and an optional second name for the same value)
+    // and the events that feed it; an event's first argument is the amount.
     [CreateAssetMenu(fileName = "StatsData", menuName = "Alrenix Template/Stats Data")]
     public class StatsData : ScriptableObject
     {
@@ -29,8 +29,6 @@ namespace Alrenix.Framework.Stats
         {
             public string Name;
             public string Alias;
-            public StatType Type = StatType.Int;
-            public int InitialValue;
             public List<StatInput> Inputs = new List<StatInput>();
         }
 

@@ -107,7 +107,7 @@ namespace Alrenix.Module.Character
         {
             foreach (CharacterItem c in CharacterSettings.Characters)
             {
-                if (c.UnlockRequirement && !UnlockData[c.ID].CharacterUnlocked && Singleton<StatManager>.Instance.GetStatValue(c.Statistic).GetValue<int>() >= c.Value)
+                if (c.UnlockRequirement && !UnlockData[c.ID].CharacterUnlocked && StatManager.Instance.GetStatValue(c.Statistic).GetValue<int>() >= c.Value)
                 {
                     Unlock(c);
                     GameEventManager.Instance.Notify("OnChallengeCompleted", new GameEventArgs(1));

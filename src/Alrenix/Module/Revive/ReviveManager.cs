@@ -18,7 +18,6 @@ namespace Alrenix.Module.Revive
         public Transform UIParent;
         public float reviveTime = 5f;
         public int revivePrice = 50;
-        [Tooltip("A score or challenge at this share of its target or more is almost reached.")]
         public float almostShare = 0.75f;
 
         public int CurrentScore { get; private set; }
@@ -57,7 +56,7 @@ namespace Alrenix.Module.Revive
 
         void OnReviveRequest(object sender, GameEventArgs args)
         {
-            bool canPay = GameManager.instance.CurrencyEnabled() && Singleton<StatManager>.Instance.GetStatFromName("TotalCurrency").CanSpendCurrency(revivePrice);
+            bool canPay = GameManager.instance.CurrencyEnabled() && StatManager.Instance.GetStatFromName("TotalCurrency").CanSpendCurrency(revivePrice);
             bool canWatch = DalmevanAds.IsRewardedVideoAvailable();
             CanDoRevive status = GetStatus(canPay || canWatch);
             if (status == CanDoRevive.No)
@@ -94,7 +93,7 @@ namespace Alrenix.Module.Revive
                 {
                     continue;
                 }
-                int value = Singleton<StatManager>.Instance.GetStatValue(c.Statistic).GetValue<int>();
+                int value = StatManager.Instance.GetStatValue(c.Statistic).GetValue<int>();
                 if (c.Statistic == "TopScore")
                 {
                     value = Mathf.Max(value, CurrentScore);

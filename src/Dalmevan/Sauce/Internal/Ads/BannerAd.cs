@@ -8,7 +8,6 @@ namespace Dalmevan.Sauce.Internal.Ads
     {
         private const string TAG = "BannerAd";
 
-        public Action OnAdClicked;
         public Action OnAdLoaded;
         public Action OnAdFailed;
 
@@ -50,7 +49,6 @@ namespace Dalmevan.Sauce.Internal.Ads
         protected virtual void UnregisterEvents()
         {
             DebugLog("UnregisterEvents");
-            OnAdClicked = null;
             OnAdLoaded = null;
             OnAdFailed = null;
         }
@@ -58,25 +56,18 @@ namespace Dalmevan.Sauce.Internal.Ads
         protected void OnAdFailedCallback(string error)
         {
             DebugLog("OnAdFailedCallback: " + error);
-
-            if (OnAdFailed != null)
-                OnAdFailed();
+            OnAdFailed?.Invoke();
         }
 
         protected void OnAdLoadedCallback(float height)
         {
             DebugLog("OnAdLoadedCallback, height " + height);
-
-            if (OnAdLoaded != null)
-                OnAdLoaded();
+            OnAdLoaded?.Invoke();
         }
 
         protected void OnAdClickedCallback()
         {
             DebugLog("OnAdClickedCallback");
-
-            if (OnAdClicked != null)
-                OnAdClicked();
         }
 
         protected void DebugLog(string message)

@@ -6,8 +6,6 @@ namespace Dalmevan.Sauce.Internal.Utils
 {
     public static class ExponentialBackoff
     {
-        private const float BaseDelay = 1f;
-
         // Hosts the delays, which run on game time.
         private class Runner : MonoBehaviour
         {
@@ -36,7 +34,7 @@ namespace Dalmevan.Sauce.Internal.Utils
             // Each failure doubles the delay before the retry: 1, 2, 4, 8... seconds.
             public void Start()
             {
-                float delay = BaseDelay * Mathf.Pow(2f, _failures++);
+                float delay = Mathf.Pow(2f, _failures++);
                 DalmevanLog.Log(_tag, "Retrying in " + delay + " s");
                 Cancel();
                 if (!_runner)

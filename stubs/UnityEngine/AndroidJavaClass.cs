@@ -3,24 +3,19 @@ using System;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject
+    public class AndroidJavaClass
     {
         readonly string className;
 
-        public AndroidJavaObject(string className, params object[] args)
+        public AndroidJavaClass(string className)
         {
             this.className = className;
-            Console.WriteLine("[Android] new " + className + "(" + string.Join(", ", args) + ")");
+            Console.WriteLine("[Android] new " + className + "()");
         }
 
         public void CallStatic(string methodName, params object[] args)
         {
             Console.WriteLine("[Android] " + className + "." + methodName + "(" + string.Join(", ", args) + ")");
         }
-    }
-
-    public class AndroidJavaClass : AndroidJavaObject
-    {
-        public AndroidJavaClass(string className) : base(className) { }
     }
 }
