@@ -87,6 +87,21 @@ public class RunTests
         Assert.Empty(Engine.Exceptions);
     }
 
+    [Fact]
+    public void ATapOverTheUiDoesNotJump()
+    {
+        Play.Launch();
+        Play.Click("Play");
+        Engine.Run(0.2f);
+        Engine.PointerOverUI.Add(new GameObject("Panel"));
+        Play.Tap();
+        Assert.Equal(0, Player.Instance.jumpCount);
+        Engine.PointerOverUI.Clear();
+        Play.Tap();
+        Assert.Equal(1, Player.Instance.jumpCount);
+        Assert.Empty(Engine.Exceptions);
+    }
+
     // Paid (Currency cohort) or watched, the run goes on; with no answer the countdown refuses and the run ends.
     [Theory]
     [InlineData("buttonRevive", 25)]
