@@ -95,6 +95,7 @@ public static class Program
     static void PrintScreen(TextWriter output)
     {
         output.WriteLine("[screen]");
+        Vector3 eye = Camera.main.transform.position;
         foreach (GameObject go in Engine.AllGameObjects())
         {
             if (!go.activeInHierarchy)
@@ -104,7 +105,7 @@ public static class Program
             Text text = go.GetComponent<Text>();
             TextMesh mesh = go.GetComponent<TextMesh>();
             // World texts far off (the effects' pools park theirs at 99999) are not in view.
-            bool inView = (go.transform.position - Camera.main.transform.position).magnitude < 1000f;
+            bool inView = (go.transform.position - eye).magnitude < 1000f;
             string shown = text != null && text.enabled ? text.text : mesh != null && inView ? mesh.text : null;
             if (!string.IsNullOrEmpty(shown))
             {

@@ -79,7 +79,7 @@ namespace Alrenix.Module.Revive
             }
 
             CurrentScore = ChunksManager.instance.Score;
-            HighScore = PlayerPrefs.GetInt("PPHighScore", 0);
+            HighScore = ChunksManager.instance.highScore;
             if (CurrentScore < HighScore && CurrentScore >= HighScore * almostShare)
             {
                 return CanDoRevive.YesHighScore;
@@ -98,9 +98,10 @@ namespace Alrenix.Module.Revive
                 {
                     value = Mathf.Max(value, CurrentScore);
                 }
-                if ((float)value / c.Value > best)
+                float share = (float)value / c.Value;
+                if (share > best)
                 {
-                    best = (float)value / c.Value;
+                    best = share;
                     CurrentChallengeValue = value;
                     CurrentChallengeRequired = c.Value;
                 }
