@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Alrenix.Framework.Events;
-using Alrenix.Framework.Stats;
 using Alrenix.Module.Character;
 using Alrenix.StackJump.Gameplay;
 using UnityEngine;
@@ -9,10 +8,6 @@ using Xunit;
 
 public class CharacterTests
 {
-    static int Currency() { return StatManager.Instance.GetStatValue("Currency").GetValue<int>(); }
-
-    static string Shown(string name) { return Scene.Find<Text>(name).text; }
-
     // As a reward pays it.
     static void Earn(int amount) { GameEventManager.Instance.Notify("UpdateCurrency", new GameEventArgs(amount, 492876847)); }
 
@@ -47,16 +42,16 @@ public class CharacterTests
         OpenCharacters();
         foreach (int price in new[] { 100, 150, 200 })
         {
-            int before = Currency();
-            Assert.Equal(price.ToString(), Shown("BuyPrice"));
+            int before = Rig.Value("Currency");
+            Assert.Equal(price.ToString(), Play.Shown("BuyPrice"));
             Buy();
-            Assert.Equal(before - price, Currency());
+            Assert.Equal(before - price, Rig.Value("Currency"));
         }
-        Assert.Equal("200", Shown("BuyPrice"));
-        Assert.Equal("4/5", Shown("Unlocked"));
+        Assert.Equal("200", Play.Shown("BuyPrice"));
+        Assert.Equal("4/5", Play.Shown("Unlocked"));
         Buy();
-        Assert.Equal(25, Currency());
-        Assert.Equal("4/5", Shown("Unlocked"));
+        Assert.Equal(25, Rig.Value("Currency"));
+        Assert.Equal("4/5", Play.Shown("Unlocked"));
         Play.Relaunch("Currency");
         Assert.Equal(200, CharacterManager.Instance.CharacterBuyCost);
         Assert.Empty(Engine.Exceptions);
@@ -104,14 +99,14 @@ public class CharacterTests
         CharacterItem star = s.Characters.Characters[3];
         Run(10);
         Assert.True(CharacterManager.Instance.UnlockData[star.ID].CharacterUnlocked);
-        Assert.Contains(Shown("UnlockedCharacter"), new[] { "Ball", "Cone" });
+        Assert.Contains(Play.Shown("UnlockedCharacter"), new[] { "Ball", "Cone" });
         Assert.True(s.MainMenu.isOpen);
         Engine.Run(2f);
         Run();
         Assert.Null(Scene.Find<Text>("UnlockedCharacter"));
         Play.Relaunch();
         OpenCharacters();
-        Assert.Equal("3/5", Shown("Unlocked"));
+        Assert.Equal("3/5", Play.Shown("Unlocked"));
         Assert.Empty(Engine.Exceptions);
     }
 }

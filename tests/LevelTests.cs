@@ -1,6 +1,5 @@
 using System;
 using Alrenix.Framework.Saving;
-using Alrenix.Framework.Stats;
 using Alrenix.StackJump.Ads;
 using Alrenix.StackJump.Gameplay;
 using Alrenix.StackJump.Level;
@@ -12,15 +11,6 @@ using Xunit;
 // Levels, leveling, interstitials between runs and the launch rules, played through the scene.
 public class LevelTests
 {
-    static int Stat(string name) { return StatManager.Instance.GetStatValue(name).GetValue<int>(); }
-
-    // A relaunch clears Engine.Exceptions: the session before it must have thrown nothing.
-    static void Relaunch(string cohort = null)
-    {
-        Assert.Empty(Engine.Exceptions);
-        Play.Relaunch(cohort);
-    }
-
     // Frames until done, at most 15 s.
     static void Until(Func<bool> done)
     {
@@ -39,7 +29,7 @@ public class LevelTests
             Engine.Run(0.85f);
         }
         Assert.True(s.GameManager.clearedGame);
-        int currency = Stat("Currency"), coins = Player.Instance.currencyCount;
+        int currency = Rig.Value("Currency"), coins = Player.Instance.currencyCount;
         Engine.Run(8f);
         Play.Click("Continue");
         Engine.Run(1f);
@@ -54,13 +44,13 @@ public class LevelTests
         Play.Click("Levels");
         Engine.Run(1f);
         Assert.Equal(75 + s.GameManager.levelCompleteReward, CompleteNormalLevel(s));
-        int currency = Stat("Currency");
+        int currency = Rig.Value("Currency");
         CompleteNormalLevel(s);
-        Assert.Equal(currency, Stat("Currency"));
-        Relaunch("Currency");
+        Assert.Equal(currency, Rig.Value("Currency"));
+        Play.Relaunch("Currency");
         Assert.True(LevelManager.instance.GetLevelCompleted(0, 0));
         Assert.False(LevelManager.instance.GetLevelCompleted(0, 1));
-        Assert.Equal(currency, Stat("Currency"));
+        Assert.Equal(currency, Rig.Value("Currency"));
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -89,7 +79,7 @@ public class LevelTests
             Engine.Run(1.7f);
         }
         Assert.True(s.GameManager.clearedGame);
-        Assert.Equal(75, Stat("Currency"));
+        Assert.Equal(75, Rig.Value("Currency"));
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -118,11 +108,11 @@ public class LevelTests
         Play.Tap();
         Engine.Run(0.85f);
         Assert.Equal(stacks + 2, ChunksManager.instance.Score);
-        Assert.Equal("2", Scene.Find<Text>("CurrentLevel").text);
+        Assert.Equal("2", Play.Shown("CurrentLevel"));
         Assert.Equal(stacks + 2, LevelingManager.Instance.GetAmountOfStacks());
-        Relaunch("LevelingProgression");
+        Play.Relaunch("LevelingProgression");
         Assert.Equal(2, LevelingManager.Instance.BaseScore);
-        Relaunch();
+        Play.Relaunch();
         Assert.Null(Scene.Find<Slider>("LevelSlider"));
         Assert.Equal(1, LevelingManager.Instance.BaseScore);
         Assert.Empty(Engine.Exceptions);
@@ -184,16 +174,16 @@ public class LevelTests
     {
         Scene s = Play.Launch();
         int today = s.GameManager.GetCurrentDay();
-        Assert.Equal(1, Stat("DaysPlayedInARow"));
+        Assert.Equal(1, Rig.Value("DaysPlayedInARow"));
         StageLastDay(today - 1, 3);
-        Relaunch();
-        Assert.Equal(4, Stat("DaysPlayedInARow"));
-        Relaunch();
-        Assert.Equal(4, Stat("DaysPlayedInARow"));
+        Play.Relaunch();
+        Assert.Equal(4, Rig.Value("DaysPlayedInARow"));
+        Play.Relaunch();
+        Assert.Equal(4, Rig.Value("DaysPlayedInARow"));
         Assert.Equal(today, PlayerPrefs.GetInt("DayPlayLast"));
         StageLastDay(today - 2, 4);
-        Relaunch();
-        Assert.Equal(1, Stat("DaysPlayedInARow"));
+        Play.Relaunch();
+        Assert.Equal(1, Rig.Value("DaysPlayedInARow"));
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -201,10 +191,10 @@ public class LevelTests
     public void FirstLaunchCreditsStartCurrencyOnce()
     {
         Play.Launch();
-        Assert.Equal("75", Scene.Find<Text>("Currency").text);
-        Relaunch();
-        Assert.Equal("75", Scene.Find<Text>("Currency").text);
-        Assert.Equal(75, Stat("Currency"));
+        Assert.Equal("75", Play.Shown("Currency"));
+        Play.Relaunch();
+        Assert.Equal("75", Play.Shown("Currency"));
+        Assert.Equal(75, Rig.Value("Currency"));
         Assert.Empty(Engine.Exceptions);
     }
 }

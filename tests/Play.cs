@@ -9,16 +9,18 @@ static class Play
 {
     public static string Data;
 
-    // A first launch: a new data folder, the cohort given, the scene built and its front menu open.
+    // A first launch: a new data folder, the cohort given, the scene built and its front menu open; what ran before is not checked.
     public static Scene Launch(string cohort = null)
     {
         Data = Path.Combine(Path.GetTempPath(), "stackjump-test-" + Guid.NewGuid());
+        Engine.Exceptions.Clear();
         return Relaunch(cohort);
     }
 
-    // The app started again on the same data.
+    // The app started again on the same data. The start clears Engine.Exceptions: the session before it must have thrown nothing.
     public static Scene Relaunch(string cohort = null)
     {
+        Assert.Empty(Engine.Exceptions);
         Environment.SetEnvironmentVariable("STACKJUMP_DATA", Data);
         Environment.SetEnvironmentVariable("STACKJUMP_COHORT", cohort);
         Scene scene = Scene.Build();
@@ -31,6 +33,8 @@ static class Play
         Button button = Scene.Find<Button>(name);
         Assert.True(button != null && Engine.Click(button.gameObject), "no active button " + name);
     }
+
+    public static string Shown(string name) { return Scene.Find<Text>(name).text; }
 
     public static void Tap()
     {

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using Alrenix.Framework.Menu;
-using Alrenix.Framework.Stats;
 using Alrenix.Module.Revive;
 using Alrenix.StackJump.Gameplay;
 using Alrenix.StackJump.Level;
@@ -13,10 +12,6 @@ using Xunit;
 public class RunTests
 {
     static int Score => ChunksManager.instance.Score;
-
-    static int Stat(string name) => StatManager.Instance.GetStatValue(name).GetValue<int>();
-
-    static string Label(string name) => Scene.Find<Text>(name).text;
 
     static ReviveScreen Offer => MenuScreenManager.Instance.GetMenuScreen<ReviveScreen>();
 
@@ -67,13 +62,13 @@ public class RunTests
         Engine.Run(3f);
         Assert.False(s.GameManager.gameStarted);
         Assert.Equal((3, 3, 1, 3f), Stored);
-        Assert.Equal((1, 3, 3), (Stat("TotalRuns"), Stat("Score"), Stat("TopScore")));
-        Assert.Equal("3", Label("HighScoreValue"));
+        Assert.Equal((1, 3, 3), (Rig.Value("TotalRuns"), Rig.Value("Score"), Rig.Value("TopScore")));
+        Assert.Equal("3", Play.Shown("HighScoreValue"));
         Assert.False(s.MainMenu.isOpen);
         Play.Click("Continue");
         Engine.Run(1f);
         Assert.True(s.MainMenu.isOpen);
-        Assert.Equal(("3", "3"), (Label("Score"), Label("Best")));
+        Assert.Equal(("3", "3"), (Play.Shown("Score"), Play.Shown("Best")));
 
         // A lower run: the best and today's scores stay, the average is the mean, no popup holds the menu.
         Play.Click("Play");
@@ -81,9 +76,9 @@ public class RunTests
         Play.Click("NoThanks");
         Engine.Run(3f);
         Assert.Equal((3, 3, 2, 2f), Stored);
-        Assert.Equal((2, 1, 3), (Stat("TotalRuns"), Stat("Score"), Stat("TopScore")));
+        Assert.Equal((2, 1, 3), (Rig.Value("TotalRuns"), Rig.Value("Score"), Rig.Value("TopScore")));
         Assert.True(s.MainMenu.isOpen);
-        Assert.Equal(("1", "3"), (Label("Score"), Label("Best")));
+        Assert.Equal(("1", "3"), (Play.Shown("Score"), Play.Shown("Best")));
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -118,7 +113,7 @@ public class RunTests
         {
             Engine.Run(5f);
             Assert.False(s.GameManager.gameStarted);
-            Assert.Equal((1, currency), (Stat("TotalRuns"), Stat("Currency")));
+            Assert.Equal((1, currency), (Rig.Value("TotalRuns"), Rig.Value("Currency")));
         }
         else
         {
@@ -129,7 +124,7 @@ public class RunTests
             Engine.Frame();
             Console.SetOut(stdout);
             Assert.Equal(choice == "Video", console.ToString().Contains("rewarded video"));
-            Assert.Equal(currency, Stat("Currency"));
+            Assert.Equal(currency, Rig.Value("Currency"));
             Engine.Run(3.2f);
             Jumps(1);
             Assert.Equal(2, Score);
@@ -157,6 +152,7 @@ public class RunTests
         Assert.Equal(16, Score);
         Assert.Null(Fever);
         Assert.True(GameManager.instance.gameStarted);
+        Assert.Empty(Engine.Exceptions);
 
         Play.Launch();
         StartLevel("Level1-2");

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using Dalmevan.Sauce.Internal.Ads;
 using Dalmevan.Sauce.Internal.Ads.MopubMediation;
 using UnityEngine;
@@ -9,8 +8,7 @@ public class SdkTests
 {
     public SdkTests()
     {
-        Environment.SetEnvironmentVariable("STACKJUMP_DATA", Path.Combine(Path.GetTempPath(), "stackjump-sdk-" + Guid.NewGuid()));
-        Engine.Reset();
+        Rig.Fresh();
     }
 
     [Fact]

@@ -64,13 +64,7 @@ public class MoPubManager : MonoBehaviour
         };
     }
 
-    internal static void LoadBanner(string adUnitId)
-    {
-        if (FailLoads)
-            OnAdFailedEvent?.Invoke(adUnitId, "no fill");
-        else
-            OnAdLoadedEvent?.Invoke(adUnitId, 50f);
-    }
+    internal static void LoadBanner(string adUnitId) { Load(adUnitId, id => OnAdLoadedEvent?.Invoke(id, 50f), OnAdFailedEvent); }
 
     internal static void LoadInterstitial(string adUnitId) { Load(adUnitId, OnInterstitialLoadedEvent, OnInterstitialFailedEvent); }
 

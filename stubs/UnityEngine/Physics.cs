@@ -19,22 +19,28 @@ namespace UnityEngine
         internal static void Step(float dt)
         {
             List<Collider> colliders = new List<Collider>();
+            List<Rigidbody> moving = new List<Rigidbody>();
             foreach (GameObject go in Engine.AllGameObjects())
                 if (go.activeInHierarchy)
                 {
                     Rigidbody body = go.GetComponent<Rigidbody>();
-                    if (body != null && !body.isKinematic) body.Step(dt);
+                    if (body != null && !body.isKinematic) moving.Add(body);
                     colliders.AddRange(go.GetComponents<Collider>());
                 }
+            Rigidbody[] bodies = colliders.ConvertAll(c => c.attachedRigidbody).ToArray();
+            List<Bounds> ground = new List<Bounds>();
+            for (int i = 0; i < colliders.Count; i++)
+                if (bodies[i] == null) ground.Add(colliders[i].bounds);
+            foreach (Rigidbody body in moving) body.Step(dt, ground);
+            Bounds[] boxes = colliders.ConvertAll(c => c.bounds).ToArray();
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
             List<(Collider, Collider, Vector3)> entered = new List<(Collider, Collider, Vector3)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider a = colliders[i], b = colliders[j];
-                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-                    if (ra == null && rb == null || ra == rb) continue;
-                    Bounds x = a.bounds, y = b.bounds;
+                    if (bodies[i] == null && bodies[j] == null || bodies[i] == bodies[j]) continue;
+                    Bounds x = boxes[i], y = boxes[j];
                     Vector3 lo = Vector3.Max(x.min, y.min), hi = Vector3.Min(x.max, y.max);
                     if (lo.x > hi.x + ContactOffset || lo.y > hi.y + ContactOffset || lo.z > hi.z + ContactOffset) continue;
                     now.Add((a, b));
@@ -70,30 +76,26 @@ namespace UnityEngine
         // ForceMode.Force on a body of mass 1; no torque.
         public void AddForceAtPosition(Vector3 force, Vector3 position) { velocity += force * Time.fixedDeltaTime; }
 
-        internal void Step(float dt)
+        internal void Step(float dt, List<Bounds> ground)
         {
             Vector3 v = velocity + (useGravity ? Physics.gravity * dt : Vector3.zero);
             if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0f;
             if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0f;
             velocity = v;
             transform.position += v * dt;
-            if (v.y < 0f) Land(v.y * dt);
+            if (v.y < 0f) Land(v.y * dt, ground);
         }
 
-        // The highest top without a body that the step's fall crossed, within the body's x and z.
-        void Land(float dy)
+        // The highest ground top (a collider without a body) that the step's fall crossed, within the body's x and z.
+        void Land(float dy, List<Bounds> ground)
         {
             Collider own = GetComponent<Collider>();
             if (own == null) return;
             Bounds b = own.bounds;
             float top = float.MinValue;
-            foreach (GameObject go in Engine.AllGameObjects())
-                foreach (Collider c in go.GetComponents<Collider>())
-                {
-                    Bounds o = c.bounds;
-                    if (go.activeInHierarchy && c.attachedRigidbody == null && b.min.y - dy >= o.max.y - Physics.ContactOffset && b.min.y < o.max.y
-                        && b.max.x > o.min.x && b.min.x < o.max.x && b.max.z > o.min.z && b.min.z < o.max.z) top = Math.Max(top, o.max.y);
-                }
+            foreach (Bounds o in ground)
+                if (b.min.y - dy >= o.max.y - Physics.ContactOffset && b.min.y < o.max.y
+                    && b.max.x > o.min.x && b.min.x < o.max.x && b.max.z > o.min.z && b.min.z < o.max.z) top = Math.Max(top, o.max.y);
             if (top == float.MinValue) return;
             transform.position += Vector3.up * (top - b.min.y);
             velocity = new Vector3(velocity.x, 0f, velocity.z);
