@@ -19,7 +19,8 @@ public class LevelTests
     }
 
     // From the level screen: the Normal level (10 platforms) landed to its end, then the popup closed.
-    static int CompleteNormalLevel(Scene s)
+    // Returns what it paid and the reward the HUD's currency panel showed (null: no panel).
+    static (int, string) CompleteNormalLevel(Scene s)
     {
         Play.Click("Level1-1");
         Engine.Run(0.2f);
@@ -30,11 +31,12 @@ public class LevelTests
         }
         Assert.True(s.GameManager.clearedGame);
         int currency = Rig.Value("Currency"), coins = Player.Instance.currencyCount;
+        string shown = Scene.Find<Text>("CurrencyReward")?.text;
         Engine.Run(8f);
         Play.Click("Continue");
         Engine.Run(1f);
         Assert.NotNull(Scene.Find<Button>("Level1-1"));
-        return currency - coins;
+        return (currency - coins, shown);
     }
 
     [Fact]
@@ -43,9 +45,10 @@ public class LevelTests
         Scene s = Play.Launch("Currency");
         Play.Click("Levels");
         Engine.Run(1f);
-        Assert.Equal(75 + s.GameManager.levelCompleteReward, CompleteNormalLevel(s));
+        int reward = s.GameManager.levelCompleteReward;
+        Assert.Equal((75 + reward, "+" + reward), CompleteNormalLevel(s));
         int currency = Rig.Value("Currency");
-        CompleteNormalLevel(s);
+        Assert.Null(CompleteNormalLevel(s).Item2);
         Assert.Equal(currency, Rig.Value("Currency"));
         Play.Relaunch("Currency");
         Assert.True(LevelManager.instance.GetLevelCompleted(0, 0));
@@ -80,6 +83,27 @@ public class LevelTests
         }
         Assert.True(s.GameManager.clearedGame);
         Assert.Equal(75, Rig.Value("Currency"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ExitAfterAFailedLevelStaysAtTheLevelList()
+    {
+        Scene s = Play.Launch();
+        Play.Click("Levels");
+        Engine.Run(1f);
+        Play.Click("Level1-4");
+        Engine.Run(0.2f);
+        Play.Tap();
+        Engine.Run(0.6667f);
+        Play.Tap();
+        Engine.Run(3f);
+        Play.Click("Exit");
+        Until(() => s.GameManager.gameStarted);
+        Assert.False(s.GameManager.gameStarted);
+        Play.Click("Continue");
+        Engine.Run(1f);
+        Assert.NotNull(Scene.Find<Button>("Level1-4"));
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -83,6 +83,23 @@ public class RunTests
     }
 
     [Fact]
+    public void HighScoreTitleComparesTheScoreWithTheBest()
+    {
+        Play.Launch();
+        foreach ((int landings, string title) in new[] { (4, "New highscore!"), (3, "Great score!") })
+        {
+            Play.Click("Play");
+            LandThenDie(landings);
+            Play.Click("NoThanks");
+            Engine.Run(3f);
+            Assert.Equal((landings.ToString(), title), (Play.Shown("HighScoreValue"), Play.Shown("HighScoreTitle")));
+            Play.Click("Continue");
+            Engine.Run(1f);
+        }
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void ATapOverTheUiDoesNotJump()
     {
         Play.Launch();

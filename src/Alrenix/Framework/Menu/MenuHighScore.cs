@@ -53,7 +53,7 @@ namespace Alrenix.Framework.Menu {
 			int minReqScore = (int)args.GetArg(0);
 			int score = (int)args.GetArg(1);
 			float accuracy = (float)score;
-			int highscore = Stats.StatManager.Instance.GetStatValue("TotalRuns").GetValue<int>();
+			int highscore = Stats.StatManager.Instance.GetStatValue("TopScore").GetValue<int>();
 			
 			CheckScore(minReqScore, score, highscore, (int)accuracy);
 		}
@@ -88,11 +88,11 @@ namespace Alrenix.Framework.Menu {
 			if (score > minReqScore) {
 				OpenMenu ();
 
-				if (score > highscore) {
+				if (score >= highscore) {
 					highScoreText.SetTerm(ScriptLocalization.highscore);
 				}
 
-				if (score <= highscore) {
+				if (score < highscore) {
 					highScoreText.SetTerm(ScriptLocalization.greatscore);
 				}
 

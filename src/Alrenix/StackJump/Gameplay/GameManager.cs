@@ -654,10 +654,10 @@ namespace Alrenix.StackJump.Gameplay
 					SingletonClass<GameEventManager>.Instance.Notify("UpdateCurrency", new GameEventArgs(totalCurrency, 492876847 ));
 					CurrencyRewardText.Instance.SetCurrency(levelCompleteReward);
 					Singleton<StatManager>.Instance.SaveAllStatsAsyncDelay();
-				}
-				if (CurrencyPanel.instance)
-				{
-					CurrencyPanel.instance.Show();
+					if (CurrencyPanel.instance)
+					{
+						CurrencyPanel.instance.Show();
+					}
 				}
 				if (instance.gameMode != LevelSettings.GameMode.Standard)
 				{
@@ -688,6 +688,7 @@ namespace Alrenix.StackJump.Gameplay
 
 			// Setting forceQuit makes doReset go to the menu rather than restart the level.
 			forceQuit = true;
+			CancelInvoke("doReset");
 			Player.Instance.DisablePlayer();
 			gameStarted = false; //Stop game play
 			// Normal speed comes back at once so the reset and menu do not run in slow or fast
