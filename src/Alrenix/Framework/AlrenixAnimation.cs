@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace Alrenix.Framework
 {
-    // Base of the UI animations a menu screen plays in and out.
+    /// <summary>
+    /// Base of the UI animations a menu screen plays in and out.
+    /// </summary>
     public abstract class AlrenixAnimation : MonoBehaviour
     {
         public abstract void DoAnimate();

@@ -2,7 +2,9 @@ using System;
 
 namespace Alrenix.Framework
 {
-    // Plays several animators together.
+    /// <summary>
+    /// Plays several animators together.
+    /// </summary>
     public class AlrenixAnimationActivator : AlrenixAnimation
     {
         [Serializable]

@@ -3,7 +3,9 @@ using UnityEngine;
 
 namespace Alrenix.Framework
 {
-    // Scales its transform from one value to another over duration after startDelay, forwards or backwards.
+    /// <summary>
+    /// Scales its transform from one value to another over duration after startDelay, forwards or backwards.
+    /// </summary>
     public class AlrenixAnimator : AlrenixAnimation
     {
         [Serializable]

@@ -3,7 +3,9 @@ using I2.Loc;
 
 namespace Alrenix.Framework
 {
-    // Numbered terms sharing a prefix (Tip1, Tip2, ...) in a LanguageSource.
+    /// <summary>
+    /// Numbered terms sharing a prefix (Tip1, Tip2, ...) in a LanguageSource.
+    /// </summary>
     public static class EditorLocalizationHelper
     {
         public static List<TermData> GetTerms(LanguageSource source, string prefix)

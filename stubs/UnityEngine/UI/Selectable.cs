@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): plain headless version, no rendering.
+// Stand-in for the Unity engine (UnityEngine.UI): plain headless version, no rendering.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;

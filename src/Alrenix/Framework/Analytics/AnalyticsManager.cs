@@ -3,7 +3,9 @@ using GameAnalyticsSDK;
 
 namespace Alrenix.Framework.Analytics
 {
-    // The framework's analytics, sent as GameAnalytics design events.
+    /// <summary>
+    /// The framework's analytics, sent as GameAnalytics design events.
+    /// </summary>
     public static class AnalyticsManager
     {
         public static void ProgressUpdated(int percent)

@@ -5,9 +5,11 @@ namespace Alrenix.Framework.Events
 {
     public delegate void GameEventHandler(object sender, GameEventArgs args);
 
-    // String-named events, dispatched synchronously. NotifyWithPriority runs the priority
-    // subscribers tier by tier, lowest first; when waiting, a tier runs only after a handler of the
-    // tier before called NotifyCallback with the chain's args.
+    /// <summary>
+    /// String-named events, dispatched synchronously. NotifyWithPriority runs the priority
+    /// subscribers tier by tier, lowest first; when waiting, a tier runs only after a handler of the
+    /// tier before called NotifyCallback with the chain's args.
+    /// </summary>
     public class GameEventManager : SingletonClass<GameEventManager>
     {
         class Chain

@@ -3,7 +3,9 @@ using UnityEngine.UI;
 
 namespace Alrenix.Framework.Interface
 {
-    // Shows a number in its Text; when animated it counts there from the shown number over duration.
+    /// <summary>
+    /// Shows a number in its Text; when animated it counts there from the shown number over duration.
+    /// </summary>
     [RequireComponent(typeof(Text))]
     public class NumbersUpdate : MonoBehaviour
     {

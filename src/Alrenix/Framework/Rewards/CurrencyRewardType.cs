@@ -2,7 +2,9 @@ using Alrenix.Framework.Events;
 
 namespace Alrenix.Framework.Rewards
 {
-    // Currency reward: granted through the game's UpdateCurrency event.
+    /// <summary>
+    /// Currency reward: granted through the game's UpdateCurrency event.
+    /// </summary>
     public class CurrencyRewardType : RewardType
     {
         public override string GetRewardType

@@ -1,6 +1,8 @@
 namespace Alrenix.Framework.Saving
 {
-    // Saving facade over the save controller (Easy Save 2).
+    /// <summary>
+    /// Saving facade over the save controller (Easy Save 2).
+    /// </summary>
     public static class SaveManager
     {
         static readonly ISaveController controller = new EasySaveController();

@@ -2,7 +2,9 @@ using Alrenix.Framework.Events;
 
 namespace Alrenix.Framework.Stats
 {
-    // A named stat; every change of its value raises GetStatEvent() with the new value.
+    /// <summary>
+    /// A named stat; every change of its value raises GetStatEvent() with the new value.
+    /// </summary>
     public class Stat
     {
         public readonly string name;

@@ -6,8 +6,10 @@ using Alrenix.Framework.Utility;
 
 namespace Alrenix.Framework.Stats
 {
-    // Builds the stats of statsData (set it before Awake), loads their saved values and feeds
-    // them from the game's events.
+    /// <summary>
+    /// Builds the stats of statsData (set it before Awake), loads their saved values and feeds
+    /// them from the game's events.
+    /// </summary>
     public class StatManager : Singleton<StatManager>
     {
         public StatsData statsData;

@@ -2,7 +2,9 @@ using System;
 
 namespace Alrenix.Framework.Stats
 {
-    // A stat's number; the default one (type NULL) stands for a stat that does not exist.
+    /// <summary>
+    /// A stat's number; the default one (type NULL) stands for a stat that does not exist.
+    /// </summary>
     public class StatValue
     {
         public StatType type;

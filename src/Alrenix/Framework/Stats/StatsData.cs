@@ -4,8 +4,10 @@ using UnityEngine;
 
 namespace Alrenix.Framework.Stats
 {
-    // The stat definitions: each stat has a name (and an optional second name for the same value)
-    // and the events that feed it; an event's first argument is the amount.
+    /// <summary>
+    /// The stat definitions: each stat has a name (and an optional second name for the same value)
+    /// and the events that feed it; an event's first argument is the amount.
+    /// </summary>
     [CreateAssetMenu(fileName = "StatsData", menuName = "Alrenix Template/Stats Data")]
     public class StatsData : ScriptableObject
     {
@@ -34,7 +36,9 @@ namespace Alrenix.Framework.Stats
 
         public List<StatDefinition> Stats;
 
-        // The game's stats. The wallet is one value: the menus show "Currency", the shop spends "TotalCurrency".
+        /// <summary>
+        /// The game's stats. The wallet is one value: the menus show "Currency", the shop spends "TotalCurrency".
+        /// </summary>
         public static StatsData CreateDefault()
         {
             StatsData data = CreateInstance<StatsData>();

@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace Alrenix.Framework.Utility
 {
-    // MonoBehaviour singleton: the instance is set in Awake, before the subclass's AwakeSingleton.
+    /// <summary>
+    /// MonoBehaviour singleton: the instance is set in Awake, before the subclass's AwakeSingleton.
+    /// </summary>
     public class Singleton<T> : MonoBehaviour where T : Singleton<T>
     {
         static T instance;

@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace Alrenix.Framework.Utility
 {
-    // Plain-class singleton, created on first use; the host's Engine.Reset starts a fresh one.
+    /// <summary>
+    /// Plain-class singleton, created on first use; the host's Engine.Reset starts a fresh one.
+    /// </summary>
     public class SingletonClass<T> where T : class, new()
     {
         static T instance;

@@ -2,7 +2,9 @@ using System;
 
 namespace Alrenix.Framework.Utility
 {
-    // One haptic pulse per call; no device here, so the pulse is printed.
+    /// <summary>
+    /// One haptic pulse per call; no device here, so the pulse is printed.
+    /// </summary>
     public class VibrationManager : Singleton<VibrationManager>
     {
         public enum VibrationType

@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace Alrenix.Module.Character
 {
-    // Scene parent of the character select screen's 3D previews.
+    /// <summary>
+    /// Scene parent of the character select screen's 3D previews.
+    /// </summary>
     public class CharacterHolder : MonoBehaviour
     {
         public static CharacterHolder instance;

@@ -4,8 +4,10 @@ using UnityEngine.UI;
 
 namespace Alrenix.Module.Character
 {
-    // One playable character; Model is its player prefab. With UnlockRequirement it unlocks once
-    // the stat named Statistic reaches Value.
+    /// <summary>
+    /// One playable character; Model is its player prefab. With UnlockRequirement it unlocks once
+    /// the stat named Statistic reaches Value.
+    /// </summary>
     [CreateAssetMenu(fileName = "Character1", menuName = "Alrenix Template/Character")]
     public class CharacterItem : ScriptableObject
     {
@@ -26,7 +28,9 @@ namespace Alrenix.Module.Character
             return PreviewImage ? PreviewImage : CharacterManager.Instance.CharacterSettings.DefaultPreviewImage;
         }
 
-        // The description term may hold {0} for the target value.
+        /// <summary>
+        /// The description term may hold {0} for the target value.
+        /// </summary>
         public void SetUnlockDescription1(ref Localize l)
         {
             l.SetTerm(DescriptionTermData);

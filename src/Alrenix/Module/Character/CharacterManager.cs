@@ -7,8 +7,10 @@ using Alrenix.Framework.Utility;
 
 namespace Alrenix.Module.Character
 {
-    // Unlock state per character ID and the buy cost, both saved. Default characters (or all, with
-    // UnlockAll) start unlocked. Set CharacterSettings before Awake.
+    /// <summary>
+    /// Unlock state per character ID and the buy cost, both saved. Default characters (or all, with
+    /// UnlockAll) start unlocked. Set CharacterSettings before Awake.
+    /// </summary>
     public class CharacterManager : Singleton<CharacterManager>
     {
         public class CharacterUnlockData
@@ -52,7 +54,9 @@ namespace Alrenix.Module.Character
             SaveManager.Save(true, UnlockKey(c));
         }
 
-        // The locked characters of the categories in the unlocking machine (category -1: all of them).
+        /// <summary>
+        /// The locked characters of the categories in the unlocking machine (category -1: all of them).
+        /// </summary>
         List<CharacterItem> GetLockedCharacters(int category)
         {
             return CharacterSettings.Characters.FindAll(c => !UnlockData[c.ID].CharacterUnlocked && InUnlockingMachine(c) && (category < 0 || c.CategoryInt == category));
@@ -68,7 +72,9 @@ namespace Alrenix.Module.Character
             return GetLockedCharacters(-1).Count > 0;
         }
 
-        // Unlocks a random locked character; with playMachine the unlocking machine shows it.
+        /// <summary>
+        /// Unlocks a random locked character; with playMachine the unlocking machine shows it.
+        /// </summary>
         public CharacterItem UnlockRandomCharacter(int category, bool playMachine)
         {
             List<CharacterItem> locked = GetLockedCharacters(category);
@@ -91,7 +97,9 @@ namespace Alrenix.Module.Character
             return CharacterSettings.Characters.FindAll(c => UnlockData[c.ID].CharacterUnlocked).ToArray();
         }
 
-        // all: every character; otherwise only those of the unlocking machine's categories.
+        /// <summary>
+        /// all: every character; otherwise only those of the unlocking machine's categories.
+        /// </summary>
         public int GetUnlockedCount(bool all)
         {
             return CharacterSettings.Characters.FindAll(c => UnlockData[c.ID].CharacterUnlocked && (all || InUnlockingMachine(c))).Count;
@@ -102,7 +110,9 @@ namespace Alrenix.Module.Character
             return CharacterSettings.Characters.FindAll(c => all || InUnlockingMachine(c)).Count;
         }
 
-        // The challenges: a locked character with a requirement unlocks once its stat reaches its value.
+        /// <summary>
+        /// The challenges: a locked character with a requirement unlocks once its stat reaches its value.
+        /// </summary>
         public void UnlockCharactersBasedOnUnlockRequirements()
         {
             foreach (CharacterItem c in CharacterSettings.Characters)

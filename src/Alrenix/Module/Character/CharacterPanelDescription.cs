@@ -3,7 +3,9 @@ using UnityEngine.UI;
 
 namespace Alrenix.Module.Character
 {
-    // A panel's unlock description: the target a locked character's requirement asks for.
+    /// <summary>
+    /// A panel's unlock description: the target a locked character's requirement asks for.
+    /// </summary>
     public class CharacterPanelDescription : MonoBehaviour
     {
         public Text targetsText;

@@ -3,7 +3,9 @@ using UnityEngine.UI;
 
 namespace Alrenix.Module.Character
 {
-    // One character's panel in the select screen's scroll bar.
+    /// <summary>
+    /// One character's panel in the select screen's scroll bar.
+    /// </summary>
     public class CharacterPanelItem : MonoBehaviour
     {
         public Text nameText;

@@ -3,7 +3,9 @@ using UnityEngine.UI;
 
 namespace Alrenix.Module.Character
 {
-    // The unlock sequence: shows the unlocked character for a while; IsActive while it runs.
+    /// <summary>
+    /// The unlock sequence: shows the unlocked character for a while; IsActive while it runs.
+    /// </summary>
     public class CharacterUnlockMachine : MonoBehaviour
     {
         public static CharacterUnlockMachine Instance;
@@ -27,7 +29,9 @@ namespace Alrenix.Module.Character
             Invoke("Finish", duration);
         }
 
-        // The open character screen is rebuilt so the new character shows unlocked.
+        /// <summary>
+        /// The open character screen is rebuilt so the new character shows unlocked.
+        /// </summary>
         void Finish()
         {
             machinePanel.SetActive(false);

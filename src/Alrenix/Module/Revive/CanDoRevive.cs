@@ -1,6 +1,8 @@
 namespace Alrenix.Module.Revive
 {
-    // What the revive screen offers: no revive, a plain one, or one close to the high score or a challenge.
+    /// <summary>
+    /// What the revive screen offers: no revive, a plain one, or one close to the high score or a challenge.
+    /// </summary>
     public enum CanDoRevive
     {
         No,

@@ -9,9 +9,11 @@ using Dalmevan.Sauce.Internal.Ads;
 
 namespace Alrenix.Module.Revive
 {
-    // Answers the revive request: a revive is paid with currency (when currency is on and the player
-    // can afford the price) or by a rewarded video (when one is loaded); with neither it is refused and
-    // the run ends. The screen comes from UIData's prefab, placed under UIParent.
+    /// <summary>
+    /// Answers the revive request: a revive is paid with currency (when currency is on and the player
+    /// can afford the price) or by a rewarded video (when one is loaded); with neither it is refused and
+    /// the run ends. The screen comes from UIData's prefab, placed under UIParent.
+    /// </summary>
     public class ReviveManager : Singleton<ReviveManager>
     {
         public ReviveUIData UIData;

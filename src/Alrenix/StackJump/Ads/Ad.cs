@@ -4,8 +4,10 @@ using Dalmevan.Sauce.Internal.Ads;
 
 namespace Alrenix.StackJump.Ads
 {
-    // The game's ads through DalmevanAds, on the ad units set before Awake. Each play calls back
-    // once: onDone, or exactly one of onWatched and onClosedEarly (closed early too when no video is loaded).
+    /// <summary>
+    /// The game's ads through DalmevanAds, on the ad units set before Awake. Each play calls back
+    /// once: onDone, or exactly one of onWatched and onClosedEarly (closed early too when no video is loaded).
+    /// </summary>
     public class Ad : Singleton<Ad>
     {
         public AdUnits adUnits;

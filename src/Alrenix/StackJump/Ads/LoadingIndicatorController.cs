@@ -3,7 +3,9 @@ using Alrenix.Framework.Utility;
 
 namespace Alrenix.StackJump.Ads
 {
-    // The spinner shown while an ad is loading or playing.
+    /// <summary>
+    /// The spinner shown while an ad is loading or playing.
+    /// </summary>
     public class LoadingIndicatorController : Singleton<LoadingIndicatorController>
     {
         public GameObject indicator;

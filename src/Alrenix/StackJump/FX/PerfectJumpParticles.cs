@@ -2,8 +2,10 @@ using UnityEngine;
 
 namespace Alrenix.StackJump.FX
 {
-    // A perfect landing's effect: restarts the effect object of the streak's tier (the last one
-    // for higher tiers) and hides the others.
+    /// <summary>
+    /// A perfect landing's effect: restarts the effect object of the streak's tier (the last one
+    /// for higher tiers) and hides the others.
+    /// </summary>
     public class PerfectJumpParticles : MonoBehaviour
     {
         public GameObject[] tierEffects;

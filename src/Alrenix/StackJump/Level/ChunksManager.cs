@@ -4,10 +4,12 @@ using UnityEngine;
 
 namespace Alrenix.StackJump.Level
 {
-    // Runs the tower, on the GameManager object. Platform i (from 1) goes under container at local
-    // height i * levelHeight, coming from the left when i is odd and from the right when even; the
-    // next one comes once the player lands on it. A level ends on platform levelNumber, a leveled
-    // endless run on its stack count; other endless runs have no last platform.
+    /// <summary>
+    /// Runs the tower, on the GameManager object. Platform i (from 1) goes under container at local
+    /// height i * levelHeight, coming from the left when i is odd and from the right when even; the
+    /// next one comes once the player lands on it. A level ends on platform levelNumber, a leveled
+    /// endless run on its stack count; other endless runs have no last platform.
+    /// </summary>
     public class ChunksManager : MonoBehaviour
     {
         public static ChunksManager instance;
@@ -118,7 +120,9 @@ namespace Alrenix.StackJump.Level
             return idx >= GameManager.instance.levelNumber;
         }
 
-        // The side the platform after idx comes from: 1 right, -1 left, 0 after the last one.
+        /// <summary>
+        /// The side the platform after idx comes from: 1 right, -1 left, 0 after the last one.
+        /// </summary>
         public int getPlatformDirection(int idx)
         {
             return isLastPlatform(idx) ? 0 : Side(idx + 1);
@@ -134,7 +138,9 @@ namespace Alrenix.StackJump.Level
             return Random.Range(0, 100) < values.fireballChance;
         }
 
-        // Currency comes every currencyRangeMin to currencyRangeMax platforms, one for each pickup.
+        /// <summary>
+        /// Currency comes every currencyRangeMin to currencyRangeMax platforms, one for each pickup.
+        /// </summary>
         int NextCurrency(int idx)
         {
             return idx + Random.Range(GameManager.instance.currencyRangeMin, GameManager.instance.currencyRangeMax + 1);

@@ -2,7 +2,9 @@ using System;
 
 namespace Alrenix.StackJump.Level
 {
-    // A completed level, as LevelManager saves them in the list under "Levels".
+    /// <summary>
+    /// A completed level, as LevelManager saves them in the list under "Levels".
+    /// </summary>
     [Serializable]
     public class Level
     {

@@ -3,10 +3,12 @@ using UnityEngine;
 
 namespace Alrenix.StackJump.Level
 {
-    // One level of the tower. It comes in from its side turning about the tower's axis, which
-    // stands radius behind the player's column, and stops once its x reaches targetX: the column
-    // at first (y angle 180), or wherever the player lands on it. A fireball crosses to the
-    // mirrored place on the other side instead.
+    /// <summary>
+    /// One level of the tower. It comes in from its side turning about the tower's axis, which
+    /// stands radius behind the player's column, and stops once its x reaches targetX: the column
+    /// at first (y angle 180), or wherever the player lands on it. A fireball crosses to the
+    /// mirrored place on the other side instead.
+    /// </summary>
     public class Platform : MonoBehaviour
     {
         public int idx;
@@ -44,7 +46,9 @@ namespace Alrenix.StackJump.Level
             transform.localEulerAngles = new Vector3(0f, 180f - side * angle, 0f);
         }
 
-        // One step of travel; true once the platform stands at targetX.
+        /// <summary>
+        /// One step of travel; true once the platform stands at targetX.
+        /// </summary>
         public bool Move(float deltaTime)
         {
             if (side * (transform.position.x - targetX) <= 0f)
@@ -56,7 +60,9 @@ namespace Alrenix.StackJump.Level
             return false;
         }
 
-        // The side it comes from: 1 right, -1 left (a side hit knocks the player along its travel).
+        /// <summary>
+        /// The side it comes from: 1 right, -1 left (a side hit knocks the player along its travel).
+        /// </summary>
         public float GetDirection()
         {
             return side;
@@ -69,7 +75,9 @@ namespace Alrenix.StackJump.Level
             revived = true;
         }
 
-        // Counts once; byCollision is false for the revive's landing, which does not score.
+        /// <summary>
+        /// Counts once; byCollision is false for the revive's landing, which does not score.
+        /// </summary>
         public void onPlayerJumped(bool byCollision)
         {
             if (landed || isFireball)

@@ -2,8 +2,10 @@ using System;
 
 namespace Alrenix.StackJump.Level
 {
-    // How the platforms come: level height, the radius and start angle of their turn about the
-    // tower's axis, the time it takes to reach the column and the percent chance of a fireball.
+    /// <summary>
+    /// How the platforms come: level height, the radius and start angle of their turn about the
+    /// tower's axis, the time it takes to reach the column and the percent chance of a fireball.
+    /// </summary>
     [Serializable]
     public class PlatformValues
     {

@@ -3,8 +3,10 @@ using UnityEngine;
 
 namespace Alrenix.StackJump.Level
 {
-    // A marker beside the tower at the level where the next run reaches a stored score (the best,
-    // today's or the previous one).
+    /// <summary>
+    /// A marker beside the tower at the level where the next run reaches a stored score (the best,
+    /// today's or the previous one).
+    /// </summary>
     public class ScoreIndicator : MonoBehaviour
     {
         public enum Kind { Best, Today, Previous }
@@ -21,7 +23,9 @@ namespace Alrenix.StackJump.Level
             indicators[kind] = this;
         }
 
-        // A new score shows the marker (when above 0); the same score leaves it shown or reset.
+        /// <summary>
+        /// A new score shows the marker (when above 0); the same score leaves it shown or reset.
+        /// </summary>
         public void SetScore(int score, float y)
         {
             if (score != RawScore)

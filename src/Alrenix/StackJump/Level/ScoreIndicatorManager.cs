@@ -2,8 +2,10 @@ using Alrenix.Framework.Utility;
 
 namespace Alrenix.StackJump.Level
 {
-    // Puts the score markers in place at start and after each run, counting levels from the score
-    // the next run starts with (a leveled run still alive carries its score on).
+    /// <summary>
+    /// Puts the score markers in place at start and after each run, counting levels from the score
+    /// the next run starts with (a leveled run still alive carries its score on).
+    /// </summary>
     public class ScoreIndicatorManager : Singleton<ScoreIndicatorManager>
     {
         void Start()

@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace Alrenix.StackJump.Level
 {
-    // Moves a UI element down from where it started by an offset (room for the leveling bar).
+    /// <summary>
+    /// Moves a UI element down from where it started by an offset (room for the leveling bar).
+    /// </summary>
     public class ScoreIndicatorOffset : MonoBehaviour
     {
         RectTransform rect;

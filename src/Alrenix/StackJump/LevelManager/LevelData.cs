@@ -2,7 +2,9 @@ using System;
 
 namespace Alrenix.StackJump.LevelManager
 {
-    // One level: its game mode and how many platforms finish it.
+    /// <summary>
+    /// One level: its game mode and how many platforms finish it.
+    /// </summary>
     [Serializable]
     public class LevelData
     {

@@ -5,8 +5,10 @@ using UnityEngine;
 
 namespace Alrenix.StackJump.LevelManager
 {
-    // Starts the chosen level (GameManager takes its game mode, and its platform count as the
-    // level number) and keeps the completed levels, saved under "Levels".
+    /// <summary>
+    /// Starts the chosen level (GameManager takes its game mode, and its platform count as the
+    /// level number) and keeps the completed levels, saved under "Levels".
+    /// </summary>
     public class LevelManager : MonoBehaviour
     {
         public static LevelManager instance;
@@ -36,7 +38,9 @@ namespace Alrenix.StackJump.LevelManager
             StartGameWithLevelSettings();
         }
 
-        // Starts the active level, again after a failed run.
+        /// <summary>
+        /// Starts the active level, again after a failed run.
+        /// </summary>
         public void StartGameWithLevelSettings()
         {
             LevelData data = levelSettings.categories[ActiveCategoryID].levels[ActiveLevelID];

@@ -4,11 +4,15 @@ using UnityEngine;
 
 namespace Alrenix.StackJump.LevelManager
 {
-    // The levels, in categories, and the settings of the level modes.
+    /// <summary>
+    /// The levels, in categories, and the settings of the level modes.
+    /// </summary>
     [CreateAssetMenu(fileName = "LevelSettings", menuName = "Alrenix Template/Level Settings")]
     public class LevelSettings : ScriptableObject
     {
-        // Standard is the endless mode; every other mode is a level run.
+        /// <summary>
+        /// Standard is the endless mode; every other mode is a level run.
+        /// </summary>
         public enum GameMode { Standard, Normal, PerfectJumps, SlowMotion, HighSpeed }
 
         [Serializable]

@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace Alrenix.StackJump.RateUs
 {
-    // Asks for a rating at the requestsBeforePrompt-th end of a run; "Later" starts the count over.
+    /// <summary>
+    /// Asks for a rating at the requestsBeforePrompt-th end of a run; "Later" starts the count over.
+    /// </summary>
     public class RateUs : MonoBehaviour
     {
         public static RateUs instance;

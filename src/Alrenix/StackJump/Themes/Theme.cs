@@ -3,8 +3,10 @@ using UnityEngine;
 
 namespace Alrenix.StackJump.Themes
 {
-    // The look of one character category: its environment (with the ground the player starts on,
-    // under a root whose name holds "Environment") and its colours.
+    /// <summary>
+    /// The look of one character category: its environment (with the ground the player starts on,
+    /// under a root whose name holds "Environment") and its colours.
+    /// </summary>
     [Serializable]
     public class Theme
     {

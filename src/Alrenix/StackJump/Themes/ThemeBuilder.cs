@@ -5,8 +5,10 @@ using UnityEngine;
 
 namespace Alrenix.StackJump.Themes
 {
-    // Builds the theme of a character category (themes[CategoryInt]; "{X}" in sound names is its
-    // number, counted from 1) and puts the character's model in play as the player at playerSpawn.
+    /// <summary>
+    /// Builds the theme of a character category (themes[CategoryInt]; "{X}" in sound names is its
+    /// number, counted from 1) and puts the character's model in play as the player at playerSpawn.
+    /// </summary>
     public class ThemeBuilder : MonoBehaviour
     {
         public static ThemeBuilder instance;
@@ -54,9 +56,11 @@ namespace Alrenix.StackJump.Themes
             return themes[theme];
         }
 
-        // Shows the theme of c's category (force: even when it is the current one) and, withPlayer,
-        // puts c in play unless the character screen is open. Without c it takes the selected
-        // character, or a random unlocked one when there is none.
+        /// <summary>
+        /// Shows the theme of c's category (force: even when it is the current one) and, withPlayer,
+        /// puts c in play unless the character screen is open. Without c it takes the selected
+        /// character, or a random unlocked one when there is none.
+        /// </summary>
         public void handleTheme(bool force, bool withPlayer, CharacterItem c = null)
         {
             if (c == null)

@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace Alrenix.StackJump.UI
 {
-    // The challenge bar over the banner ad; Activate shows it.
+    /// <summary>
+    /// The challenge bar over the banner ad; Activate shows it.
+    /// </summary>
     public class ChallengeAdBar : MonoBehaviour
     {
         public static ChallengeAdBar Instance;

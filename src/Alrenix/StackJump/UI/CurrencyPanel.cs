@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace Alrenix.StackJump.UI
 {
-    // Shows the currency panel for a while after a completed level.
+    /// <summary>
+    /// Shows the currency panel for a while after a completed level.
+    /// </summary>
     public class CurrencyPanel : MonoBehaviour
     {
         public static CurrencyPanel instance;

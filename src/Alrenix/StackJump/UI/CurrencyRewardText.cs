@@ -3,7 +3,9 @@ using UnityEngine.UI;
 
 namespace Alrenix.StackJump.UI
 {
-    // The "+N" of a level's currency reward.
+    /// <summary>
+    /// The "+N" of a level's currency reward.
+    /// </summary>
     public class CurrencyRewardText : MonoBehaviour
     {
         public static CurrencyRewardText Instance;

@@ -6,8 +6,10 @@ using UnityEngine.UI;
 
 namespace Alrenix.StackJump.UI
 {
-    // The level screen: a button for each level of the LevelSettings (named "Level<category>-<level>",
-    // from 1) that closes it and starts that level. Runs of a level come back to it.
+    /// <summary>
+    /// The level screen: a button for each level of the LevelSettings (named "Level<category>-<level>",
+    /// from 1) that closes it and starts that level. Runs of a level come back to it.
+    /// </summary>
     public class LevelSelectMenu : MenuScreenBase
     {
         public static LevelSelectMenu instance;
@@ -44,7 +46,9 @@ namespace Alrenix.StackJump.UI
             GameManager.instance.GameStartLevel(category, data);
         }
 
-        // Back from a level run (cleared or left): normal speed for the menus, and this screen.
+        /// <summary>
+        /// Back from a level run (cleared or left): normal speed for the menus, and this screen.
+        /// </summary>
         public void OnLevelExit()
         {
             GameManager.instance.UpdateTimeScale(true);

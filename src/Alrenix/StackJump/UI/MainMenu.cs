@@ -2,7 +2,9 @@ using Alrenix.Framework.Menu;
 
 namespace Alrenix.StackJump.UI
 {
-    // The front menu (MenuFront's score panel), reopened at the end of an endless run.
+    /// <summary>
+    /// The front menu (MenuFront's score panel), reopened at the end of an endless run.
+    /// </summary>
     public class MainMenu : MenuFront
     {
         public static MainMenu instance;

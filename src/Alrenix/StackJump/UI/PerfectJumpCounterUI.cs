@@ -3,7 +3,9 @@ using UnityEngine.UI;
 
 namespace Alrenix.StackJump.UI
 {
-    // Shows the current perfect-landing streak.
+    /// <summary>
+    /// Shows the current perfect-landing streak.
+    /// </summary>
     public class PerfectJumpCounterUI : MonoBehaviour
     {
         public static PerfectJumpCounterUI instance;

@@ -4,7 +4,9 @@ using UnityEngine;
 
 namespace Alrenix.Framework.Inventory.Price
 {
-    // A table of named prices; an unknown name costs 0.
+    /// <summary>
+    /// A table of named prices; an unknown name costs 0.
+    /// </summary>
     [CreateAssetMenu(fileName = "PriceItem", menuName = "Alrenix Template/Price Item")]
     public class PriceItem : ScriptableObject
     {

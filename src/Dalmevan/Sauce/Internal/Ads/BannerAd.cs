@@ -3,7 +3,9 @@ using System;
 
 namespace Dalmevan.Sauce.Internal.Ads
 {
-    // Base for banners, like InterstitialAd: subclasses do the mediation calls and report back through the protected callbacks.
+    /// <summary>
+    /// Base for banners, like InterstitialAd: subclasses do the mediation calls and report back through the protected callbacks.
+    /// </summary>
     public class BannerAd
     {
         private const string TAG = "BannerAd";

@@ -3,7 +3,9 @@ using System;
 
 namespace Dalmevan.Sauce.Internal.Ads
 {
-    // The game's entry to the ads: one interstitial and one rewarded video, on the ad units given to Init (blank: none).
+    /// <summary>
+    /// The game's entry to the ads: one interstitial and one rewarded video, on the ad units given to Init (blank: none).
+    /// </summary>
     public static class DalmevanAds
     {
         private static MopubInterstitial _interstitial;
@@ -37,7 +39,9 @@ namespace Dalmevan.Sauce.Internal.Ads
             return _rewardedVideo != null && _rewardedVideo.IsLoaded();
         }
 
-        // False, and no callback, when no interstitial is loaded; otherwise onComplete runs once the ad closes.
+        /// <summary>
+        /// False, and no callback, when no interstitial is loaded; otherwise onComplete runs once the ad closes.
+        /// </summary>
         public static bool ShowInterstitial(Action onComplete)
         {
             if (!IsInterstitialAvailable())
@@ -48,7 +52,9 @@ namespace Dalmevan.Sauce.Internal.Ads
             return true;
         }
 
-        // False, and no callback, when no video is loaded; otherwise exactly one of the two runs once the video closes.
+        /// <summary>
+        /// False, and no callback, when no video is loaded; otherwise exactly one of the two runs once the video closes.
+        /// </summary>
         public static bool ShowRewardedVideo(Action onWatched, Action onClosedEarly)
         {
             if (!IsRewardedVideoAvailable())

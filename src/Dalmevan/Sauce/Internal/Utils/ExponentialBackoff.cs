@@ -6,7 +6,9 @@ namespace Dalmevan.Sauce.Internal.Utils
 {
     public static class ExponentialBackoff
     {
-        // Hosts the delays, which run on game time.
+        /// <summary>
+        /// Hosts the delays, which run on game time.
+        /// </summary>
         private class Runner : MonoBehaviour
         {
         }
@@ -31,7 +33,9 @@ namespace Dalmevan.Sauce.Internal.Utils
                 _tag = tag;
             }
 
-            // Each failure doubles the delay before the retry: 1, 2, 4, 8... seconds.
+            /// <summary>
+            /// Each failure doubles the delay before the retry: 1, 2, 4, 8... seconds.
+            /// </summary>
             public void Start()
             {
                 float delay = Mathf.Pow(2f, _failures++);

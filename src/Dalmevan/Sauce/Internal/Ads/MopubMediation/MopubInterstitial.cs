@@ -1,6 +1,8 @@
 namespace Dalmevan.Sauce.Internal.Ads.MopubMediation
 {
-    // Interstitial through MoPub on Android.
+    /// <summary>
+    /// Interstitial through MoPub on Android.
+    /// </summary>
     public class MopubInterstitial : InterstitialAd
     {
         public MopubInterstitial(string adUnit, bool autofetch) : base("Mopub", adUnit, autofetch)
@@ -25,6 +27,8 @@ namespace Dalmevan.Sauce.Internal.Ads.MopubMediation
             MoPubAndroid.ShowInterstitialAd(_adUnit);
         }
 
+        #region Events
+
         protected override void RegisterEvents()
         {
             base.RegisterEvents();
@@ -43,23 +47,39 @@ namespace Dalmevan.Sauce.Internal.Ads.MopubMediation
             MoPubManager.OnInterstitialDismissedEvent -= OnMoPubDismissed;
         }
 
-        // The MoPubManager events are shared by all ad units.
+        /// <summary>
+        /// The MoPubManager events are shared by all ad units.
+        /// </summary>
         private void OnMoPubLoaded(string adUnit)
         {
-            if (adUnit == _adUnit)
-                OnAdLoadedCallback();
+            if (adUnit != _adUnit)
+            {
+                return;
+            }
+
+            OnAdLoadedCallback();
         }
 
         private void OnMoPubFailed(string adUnit, string errorMsg)
         {
-            if (adUnit == _adUnit)
-                OnAdFailedCallback();
+            if (adUnit != _adUnit)
+            {
+                return;
+            }
+
+            OnAdFailedCallback();
         }
 
         private void OnMoPubDismissed(string adUnit)
         {
-            if (adUnit == _adUnit)
-                OnAdClosedCallback();
+            if (adUnit != _adUnit)
+            {
+                return;
+            }
+
+            OnAdClosedCallback();
         }
+
+        #endregion
     }
 }

@@ -1,6 +1,8 @@
 namespace Dalmevan.Sauce.Internal.Ads.MopubMediation
 {
-    // Rewarded video through MoPub on Android: the full-screen cycle of InterstitialAd, plus whether the reward came before the close.
+    /// <summary>
+    /// Rewarded video through MoPub on Android: the full-screen cycle of InterstitialAd, plus whether the reward came before the close.
+    /// </summary>
     public class MopubRewardedVideo : InterstitialAd
     {
         public bool Rewarded { get; private set; }
@@ -28,6 +30,8 @@ namespace Dalmevan.Sauce.Internal.Ads.MopubMediation
             MoPubAndroid.ShowRewardedVideo(_adUnit);
         }
 
+        #region Events
+
         protected override void RegisterEvents()
         {
             base.RegisterEvents();
@@ -50,26 +54,44 @@ namespace Dalmevan.Sauce.Internal.Ads.MopubMediation
 
         private void OnMoPubLoaded(string adUnit)
         {
-            if (adUnit == _adUnit)
-                OnAdLoadedCallback();
+            if (adUnit != _adUnit)
+            {
+                return;
+            }
+
+            OnAdLoadedCallback();
         }
 
         private void OnMoPubFailed(string adUnit, string errorMsg)
         {
-            if (adUnit == _adUnit)
-                OnAdFailedCallback();
+            if (adUnit != _adUnit)
+            {
+                return;
+            }
+
+            OnAdFailedCallback();
         }
 
         private void OnMoPubReward(string adUnit)
         {
-            if (adUnit == _adUnit)
-                Rewarded = true;
+            if (adUnit != _adUnit)
+            {
+                return;
+            }
+
+            Rewarded = true;
         }
 
         private void OnMoPubClosed(string adUnit)
         {
-            if (adUnit == _adUnit)
-                OnAdClosedCallback();
+            if (adUnit != _adUnit)
+            {
+                return;
+            }
+
+            OnAdClosedCallback();
         }
+
+        #endregion
     }
 }
