@@ -23,6 +23,7 @@ using DG.Tweening;
 using DG.Tweening.Core;
 using I2.Loc;
 using UnityEngine;
+using UnityEngine.Audio;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
@@ -183,10 +184,19 @@ public class Scene
         Btn("Levels", front, "Levels", s.MainMenu.CloseMenu, () => s.LevelSelect.OpenMenuWithDelay());
 
         Transform set = Screen("SettingsMenu", canvas, out s.Settings);
-        s.Settings.SFX_mixerGroupSettings = Asset<AudioMixerGroupSettings>("SFX");
-        s.Settings.Music_mixerGroupSettings = Asset<AudioMixerGroupSettings>("Music");
-        s.Settings.SFX_toggle = Tog<Toggle>("Sound", set, s.Settings.OnButtonPressedSound);
-        s.Settings.Music_toggle = Tog<Toggle>("Music", set, s.Settings.OnButtonPressedMusic);
+        AudioMixer mixer = new AudioMixer { name = "Mixer" };
+        s.Settings.SFX_mixerGroupSettings = MixerGroup("SFX", mixer);
+        s.Settings.Music_mixerGroupSettings = MixerGroup("Music", mixer);
+        // The toggles are on, as Unity makes them; a group stored off switches its toggle, and so its mixer group, off at start.
+        s.Settings.SFX_toggle = Tog<Toggle>("Sound", set, s.Settings.OnButtonPressedSound, true);
+        s.Settings.Music_toggle = Tog<Toggle>("Music", set, s.Settings.OnButtonPressedMusic, true);
+        Btn("RateUs", set, "Rate us", s.Settings.OnButtonPressedRateUs);
+        Btn("LikeUs", set, "Like us", s.Settings.OnButtonPressedLikeUs);
+        Btn("FollowUs", set, "Follow us", s.Settings.OnButtonPressedFollowUs);
+        s.Settings.FacebookPage = "fb://page/example";
+        s.Settings.FacebookURL = "https://example.com/facebook";
+        s.Settings.TwitterPage = "twitter://user?screen_name=example";
+        s.Settings.TwitterURL = "https://example.com/twitter";
         Btn("Back", set, "Back", GoBack);
 
         Transform high = Screen("HighScore", canvas, out s.HighScore);
@@ -346,6 +356,15 @@ public class Scene
         return new Theme { environment = environment, levelCompleteColor = color };
     }
 
+    // A mixer group's switch: the group on the mixer, its volume exposed as NAMEVolume.
+    static AudioMixerGroupSettings MixerGroup(string name, AudioMixer mixer)
+    {
+        AudioMixerGroupSettings settings = Asset<AudioMixerGroupSettings>(name);
+        settings.mixerGroup = new AudioMixerGroup { name = name, audioMixer = mixer };
+        settings.volumeParameter = name + "Volume";
+        return settings;
+    }
+
     static CharacterSettings.CharacterCategory Category(string name, List<CharacterItem> characters, bool machine)
     {
         return new CharacterSettings.CharacterCategory { Name = name, CategoryTermName = name, Characters = characters, IncludeInUnlockingMachine = machine, Color = Color.white };
@@ -401,10 +420,11 @@ public class Scene
         return b;
     }
 
-    static T Tog<T>(string name, Transform parent, UnityAction<bool> call) where T : Toggle
+    static T Tog<T>(string name, Transform parent, UnityAction<bool> call, bool isOn = false) where T : Toggle
     {
         T t = UI(name, parent).AddComponent<T>();
         Label(name, t.transform, name);
+        t.isOn = isOn;
         t.onValueChanged.AddListener(call);
         return t;
     }

@@ -172,42 +172,50 @@ public class MenuStatsTests
 
 public class SettingsTests
 {
-    static MenuSettings Build()
+    static (float, float) Volumes(Scene s)
     {
-        GameObject root = Rig.Go("Settings");
-        return Rig.Add<MenuSettings>(root, s =>
-        {
-            s.menuScreen = root;
-            s.SFX_mixerGroupSettings = Group("SFX");
-            s.Music_mixerGroupSettings = Group("Music");
-            (s.SFX_toggle = Rig.Go("Sound", root).AddComponent<Toggle>()).onValueChanged.AddListener(s.OnButtonPressedSound);
-            (s.Music_toggle = Rig.Go("Music", root).AddComponent<Toggle>()).onValueChanged.AddListener(s.OnButtonPressedMusic);
-        });
-    }
-
-    static AudioMixerGroupSettings Group(string name)
-    {
-        AudioMixerGroupSettings group = ScriptableObject.CreateInstance<AudioMixerGroupSettings>();
-        group.name = name;
-        return group;
+        float[] db = new float[2];
+        AudioMixerGroupSettings[] groups = { s.Settings.SFX_mixerGroupSettings, s.Settings.Music_mixerGroupSettings };
+        for (int i = 0; i < 2; i++)
+            groups[i].mixerGroup.audioMixer.GetFloat(groups[i].volumeParameter, out db[i]);
+        return (db[0], db[1]);
     }
 
     [Fact]
-    public void TogglesSwitchTheirMixerGroupAndStartFromTheRememberedState()
+    public void SoundOffSilencesTheSfxGroupAndStaysSoAtTheNextStart()
     {
-        Rig.Fresh();
-        MenuSettings settings = Build();
-        Engine.Frame();
-        Assert.True(settings.SFX_toggle.isOn && settings.Music_toggle.isOn);
-        Assert.True(Engine.Click(settings.Music_toggle.gameObject));
-        Assert.False(settings.Music_mixerGroupSettings.isOn);
-        Assert.True(settings.SFX_mixerGroupSettings.isOn);
+        Scene s = Play.Launch();
+        Play.Click("Settings");
+        Engine.Run(1f);
+        Assert.True(Engine.Click(Scene.Find<Toggle>("Sound").gameObject));
+        Assert.Equal((-80f, 0f), Volumes(s));
+        s = Play.Relaunch();
+        Assert.Equal((false, true), (s.Settings.SFX_toggle.isOn, s.Settings.Music_toggle.isOn));
+        Assert.Equal((-80f, 0f), Volumes(s));
+        Assert.Empty(Engine.Exceptions);
+    }
 
-        Engine.Reset();
-        settings = Build();
-        Engine.Frame();
-        Assert.True(settings.SFX_toggle.isOn);
-        Assert.False(settings.Music_toggle.isOn);
+    // The app link first; the web page a second later only when the app was not left meanwhile.
+    [Fact]
+    public void FollowUsOpensTheWebPageUnlessTheAppWasLeftInItsWait()
+    {
+        Scene s = Play.Launch();
+        Play.Click("Settings");
+        Engine.Run(1f);
+        TextWriter stdout = Console.Out;
+        StringWriter console = new StringWriter();
+        Console.SetOut(console);
+        Play.Click("FollowUs");
+        Engine.Run(1.1f);
+        Play.Click("FollowUs");
+        Engine.Run(0.3f);
+        Engine.ApplicationPause(true);
+        Engine.ApplicationPause(false);
+        Engine.Run(1f);
+        Console.SetOut(stdout);
+        string page = "[OpenURL] " + s.Settings.TwitterPage, web = "[OpenURL] " + s.Settings.TwitterURL;
+        Assert.Equal(new[] { page, web, page }, console.ToString().Split(Environment.NewLine).Where(l => l.StartsWith("[OpenURL]")));
+        Assert.Empty(Engine.Exceptions);
     }
 }
 
