@@ -6,6 +6,7 @@ using Alrenix.Framework;
 using Alrenix.Framework.Interface;
 using Alrenix.Framework.Inventory.Price;
 using Alrenix.Framework.Menu;
+using Alrenix.Framework.Progress;
 using Alrenix.Framework.Stats;
 using Alrenix.Framework.Utility;
 using Alrenix.Module.Character;
@@ -34,6 +35,7 @@ public class Scene
     public MainMenu MainMenu;
     public Button Play;
     public MenuSettings Settings;
+    public ProgressScreen Progress;
     public MenuHighScore HighScore;
     public CharacterSelect CharacterSelect;
     public LevelSelectMenu LevelSelect;
@@ -84,6 +86,7 @@ public class Scene
         CharacterSettings cs = s.Characters = Asset<CharacterSettings>("CharacterSettings");
         cs.StatsData = s.Stats;
         cs.PriceItem = price;
+        cs.IncludeInProgress = true;
         (string name, string stat, int value)[] chars = { ("Cube", "", 0), ("Ball", "", 0), ("Cone", "", 0), ("Star", "TopScore", 10), ("Rocket", "TotalJumps", 100) };
         for (int i = 0; i < chars.Length; i++)
         {
@@ -110,14 +113,16 @@ public class Scene
         levels.categories.Add(modes);
 
         LanguageSource loc = Root("Localization").AddComponent<LanguageSource>();
-        foreach ((string term, string text) in new[] { ("highscore", "New highscore!"), ("greatscore", "Great score!"), ("challenge_TopScore", "Reach a score of {0}"), ("challenge_TotalJumps", "Jump {0} times") })
+        foreach ((string term, string text) in new[] { ("highscore", "New highscore!"), ("greatscore", "Great score!"), ("challenge_TopScore", "Reach a score of {0}"), ("challenge_TotalJumps", "Jump {0} times"), ("progress_characters", "Characters") })
         {
             loc.mTerms.Add(new TermData { Term = term, Languages = new[] { text } });
         }
 
         // Managers.
         Root("StatManager").AddComponent<StatManager>().statsData = s.Stats;
-        Root("CharacterManager").AddComponent<CharacterManager>().CharacterSettings = cs;
+        GameObject characterManager = Root("CharacterManager");
+        characterManager.AddComponent<CharacterManager>().CharacterSettings = cs;
+        characterManager.AddComponent<CharacterProgressItem>().ID = "progress_characters";
         Root("MenuScreenManager").AddComponent<MenuScreenManager>();
         Root("VibrationManager").AddComponent<VibrationManager>();
         Root("Ad").AddComponent<Ad>().adUnits = new AdUnits("", "interstitial", "rewardedVideo");
@@ -182,6 +187,10 @@ public class Scene
         Btn("Settings", front, "Settings", s.MainMenu.CloseMenu, () => s.Settings.OpenMenuWithDelay());
         Btn("Characters", front, "Characters", s.MainMenu.CloseMenu, () => s.CharacterSelect.OpenMenuWithDelay());
         Btn("Levels", front, "Levels", s.MainMenu.CloseMenu, () => s.LevelSelect.OpenMenuWithDelay());
+        Button progressButton = Btn("Progress", front, "Progress", s.MainMenu.CloseMenu, () => s.Progress.OpenMenuWithDelay());
+        Text progressValue = Label("ProgressValue", progressButton.transform);
+        progressValue.gameObject.AddComponent<NumbersUpdate>();
+        progressButton.gameObject.AddComponent<ProgressMenuButton>().progressText = progressValue;
 
         Transform set = Screen("SettingsMenu", canvas, out s.Settings);
         AudioMixer mixer = new AudioMixer { name = "Mixer" };
@@ -198,6 +207,27 @@ public class Scene
         s.Settings.TwitterPage = "twitter://user?screen_name=example";
         s.Settings.TwitterURL = "https://example.com/twitter";
         Btn("Back", set, "Back", GoBack);
+
+        // The progress screen: a bar and a circle segment per progress item, the stat list and the total.
+        Transform prog = Screen("ProgressScreen", canvas, out s.Progress);
+        GameObject statBar = UI("StatBar", prefabs);
+        statBar.AddComponent<Image>();
+        statBar.AddComponent<AlrenixAnimator>();
+        Label("StatName", statBar.transform).gameObject.AddComponent<Localize>();
+        Label("StatProgress", statBar.transform);
+        s.Progress.StatBarPrefab = statBar;
+        s.Progress.CircleBarPrefab = UI("CircleBar", prefabs);
+        s.Progress.CircleBarPrefab.AddComponent<Image>();
+        s.Progress.StatListPrefab = Label("Stat", prefabs).gameObject;
+        s.Progress.StatListPrefab.AddComponent<ProgressStatItem>();
+        s.Progress.StatBarHolder = UI("StatBars", prog).transform;
+        s.Progress.CircleBarHolder = UI("Circle", prog).transform;
+        s.Progress.StatsPanel = UI("Stats", prog).transform;
+        GameObject runs = Object.Instantiate(s.Progress.StatListPrefab, s.Progress.StatsPanel);
+        runs.name = "TotalRuns";
+        runs.GetComponent<ProgressStatItem>().StatName = "TotalRuns";
+        s.Progress.TotalPercentageText = Label("TotalPercentage", prog);
+        Btn("Back", prog, "Back", GoBack);
 
         Transform high = Screen("HighScore", canvas, out s.HighScore);
         s.HighScore.highScoreText = Label("HighScoreTitle", high).gameObject.AddComponent<Localize>();
@@ -280,6 +310,9 @@ public class Scene
         ReviveManager revive = s.ReviveManager = Root("ReviveManager").AddComponent<ReviveManager>();
         revive.UIData = reviveUI;
         revive.UIParent = canvas;
+
+        // Started after the menus, so that it finds the progress screen.
+        Root("ProgressManager").AddComponent<ProgressManager>();
 
         GameObject events = Root("GameEvents");
         events.AddComponent<EndGameEvent>();

@@ -58,6 +58,23 @@ public class CharacterTests
     }
 
     [Fact]
+    public void BuyingACharacterRaisesTheProgressOnTheFrontMenuAndTheProgressScreen()
+    {
+        Play.Launch("Currency");
+        Earn(100);
+        Assert.Equal("20", Play.Shown("ProgressValue"));
+        OpenCharacters();
+        Buy();
+        Play.Click("Back");
+        Engine.Run(1f);
+        Assert.Equal("40", Play.Shown("ProgressValue"));
+        Play.Click("Progress");
+        Engine.Run(1.5f);
+        Assert.Equal(("40%", "2/5"), (Play.Shown("TotalPercentage"), Play.Shown("StatProgress")));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void RandomSwitchPicksEachRunsCharacterAndTheChoiceIsSaved()
     {
         Scene s = Play.Launch("Currency");

@@ -9,6 +9,7 @@ using Alrenix.Framework.Menu;
 using Alrenix.Framework.Progress;
 using Alrenix.Framework.Rewards;
 using Alrenix.Framework.Stats;
+using Alrenix.Module.Character;
 using GameAnalyticsSDK;
 using I2.Loc;
 using UnityEngine;
@@ -219,88 +220,47 @@ public class SettingsTests
     }
 }
 
+// The characters' progress item in the scene: unlocked characters over all five (one is unlocked at first).
 public class ProgressTests
 {
-    class Item : ProgressItem
-    {
-        public int done, total;
-        public override string GetName { get { return ID; } }
-        protected override ProgressFraction GetProgress() { return new ProgressFraction(done, total); }
-    }
-
-    static Item Add(string id, int done, int total, int priority, bool enabled = true)
-    {
-        return Rig.Add<Item>(Rig.Go(id), i => { i.ID = id; i.done = done; i.total = total; i.SortPriority = priority; i.Enabled = enabled; });
-    }
-
-    static Text StatText(string stat, GameObject parent)
-    {
-        GameObject go = Rig.Label(stat, parent).gameObject;
-        go.AddComponent<ProgressStatItem>().StatName = stat;
-        return go.GetComponent<Text>();
-    }
+    static CharacterItem Locked => CharacterManager.Instance.CharacterSettings.Characters.Find(c => !CharacterManager.Instance.UnlockData[c.ID].CharacterUnlocked);
 
     [Fact]
-    public void OverallPercentageWeighsEnabledItemsEquallyAndFollowsSetDirty()
+    public void OverallPercentageCountsTheIncludedItemAndFollowsSetDirty()
     {
-        Rig.Fresh();
-        ProgressManager manager = Rig.Add<ProgressManager>(Rig.Go("Progress"), p => { });
-        Item runs = Add("Runs", 1, 2, 0);
-        Add("Jumps", 4, 4, 5);
-        Add("Hidden", 0, 1, 9, false);
+        Play.Launch();
+        Scene s = Scene.Build();
+        s.Characters.IncludeInProgress = false;
+        Engine.Run(1.5f);
+        Assert.Empty(ProgressManager.Instance.ProgressItems);
+        Assert.Equal(0f, ProgressManager.Instance.ProgressPercentage);
+
+        Play.Relaunch();
+        ProgressManager manager = ProgressManager.Instance;
+        Assert.Equal(20f, manager.ProgressPercentage, 3);
+        Assert.Equal(new[] { "progress_characters" }, manager.ProgressItemNames);
+        CharacterManager.Instance.UnlockData[Locked.ID].CharacterUnlocked = true;
         Engine.Frame();
-        Assert.Equal(75f, manager.ProgressPercentage, 3);
-        Assert.Equal(new[] { "Jumps", "Runs" }, manager.ProgressItemNames);
-        runs.done = 2;
-        Engine.Frame();
-        Assert.Equal(75f, manager.ProgressPercentage, 3);
+        Assert.Equal(20f, manager.ProgressPercentage, 3);
         manager.SetDirty();
         Engine.Frame();
-        Assert.Equal(100f, manager.ProgressPercentage, 3);
+        Assert.Equal(40f, manager.ProgressPercentage, 3);
+        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
-    public void ProgressScreenFillsStackedCircleSegmentsAndStatsWhenItemsChange()
+    public void OpenProgressScreenFillsItsBarCircleAndStatsAndFollowsAnUnlock()
     {
-        Rig.Fresh();
-        Rig.Menus();
-        Rig.Stats();
-        GameObject bar = Rig.Go("Bar", null, false), circle = Rig.Go("Circle", null, false);
-        bar.AddComponent<RectTransform>();
-        bar.AddComponent<Image>();
-        bar.AddComponent<AlrenixAnimator>();
-        Rig.Label("Name", bar).gameObject.AddComponent<Localize>();
-        Rig.Label("Value", bar);
-        circle.AddComponent<Image>();
-        GameObject root = Rig.Go("ProgressScreen"), panel = Rig.Go("Panel", root, false);
-        GameObject circles = Rig.Go("Circles", panel), stats = Rig.Go("Stats", panel);
-        Rig.Go("Centre", circles);
-        Text runs = StatText("TotalRuns", stats), missing = StatText("Nothing", stats);
-        ProgressScreen screen = Rig.Add<ProgressScreen>(root, s =>
-        {
-            s.menuScreen = panel;
-            s.StatBarPrefab = bar;
-            s.CircleBarPrefab = circle;
-            s.StatBarHolder = Rig.Go("Bars", panel).transform;
-            s.CircleBarHolder = circles.transform;
-            s.StatsPanel = stats.transform;
-            s.TotalPercentageText = Rig.Label("Total", panel);
-        });
-        ProgressManager manager = Rig.Add<ProgressManager>(Rig.Go("Progress"), p => { });
-        Item item = Add("Runs", 1, 2, 0);
-        Add("Jumps", 4, 4, 5);
-        Engine.Frame();
+        Scene s = Play.Launch();
         Rig.Notify("UpdateRuns", 2);
-        screen.OpenMenu();
+        Play.Click("Progress");
+        Engine.Run(1.5f);
+        Assert.Equal(("20%", "1/5", "Characters", "2"), (Play.Shown("TotalPercentage"), Play.Shown("StatProgress"), Play.Shown("StatName"), Play.Shown("TotalRuns")));
+        CharacterManager.Instance.UnlockRandomCharacter(-1, false);
         Engine.Run(0.5f);
-        Assert.Equal("75%", screen.TotalPercentageText.text);
-        item.total = 8;
-        manager.SetDirty();
-        Engine.Frame();
-
-        Assert.Equal("56%", screen.TotalPercentageText.text);
-        Assert.Equal(new[] { 0.5f, 0.5625f }, circles.GetComponentsInChildren<Image>().Select(i => i.fillAmount).OrderBy(f => f));
-        Assert.Equal(("2", "0"), (runs.text, missing.text));
+        Assert.Equal(("40%", "2/5"), (Play.Shown("TotalPercentage"), Play.Shown("StatProgress")));
+        Assert.Equal(0.4f, Scene.Find<Image>("CircleBar(Clone)").fillAmount, 3);
+        Assert.Empty(Engine.Exceptions);
     }
 }
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Alrenix.Framework.Events;
+using Alrenix.Framework.Progress;
 using Alrenix.Framework.Saving;
 using Alrenix.Framework.Stats;
 using Alrenix.Framework.Utility;
@@ -52,6 +53,10 @@ namespace Alrenix.Module.Character
         {
             UnlockData[c.ID].CharacterUnlocked = true;
             SaveManager.Save(true, UnlockKey(c));
+            if (ProgressManager.InstanceExists())
+            {
+                ProgressManager.Instance.SetDirty();
+            }
         }
 
         /// <summary>
