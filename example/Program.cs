@@ -10,12 +10,13 @@ public static class Program
 {
     public static void Main()
     {
+        Scene.Build();
         Run(Console.In, Console.Out);
     }
 
+    // Drives the scene built last.
     public static void Run(TextReader input, TextWriter output)
     {
-        Scene.Build();
         string line;
         while ((line = input.ReadLine()) != null)
         {

@@ -106,11 +106,13 @@ public class Scene
 
         LevelSettings levels = s.Levels = Asset<LevelSettings>("LevelSettings");
         LevelSettings.LevelCategory modes = new LevelSettings.LevelCategory { name = "Modes", levels = new List<LevelData>() };
-        foreach ((LevelSettings.GameMode mode, int count) in new[] { (LevelSettings.GameMode.Normal, 10), (LevelSettings.GameMode.PerfectJumps, 5), (LevelSettings.GameMode.SlowMotion, 5), (LevelSettings.GameMode.HighSpeed, 5) })
+        // The later levels bring fireballs.
+        foreach ((LevelSettings.GameMode mode, int count, int fireballs) in new[] { (LevelSettings.GameMode.Normal, 10, 0), (LevelSettings.GameMode.PerfectJumps, 5, 0), (LevelSettings.GameMode.SlowMotion, 5, 20), (LevelSettings.GameMode.HighSpeed, 5, 20) })
         {
-            modes.levels.Add(new LevelData { gameMode = mode, platformCount = count });
+            modes.levels.Add(new LevelData { gameMode = mode, platformCount = count, fireballChance = fireballs });
         }
         levels.categories.Add(modes);
+        levels.fireParticles = Obj("FireParticles", prefabs);
 
         LanguageSource loc = Root("Localization").AddComponent<LanguageSource>();
         foreach ((string term, string text) in new[] { ("highscore", "New highscore!"), ("greatscore", "Great score!"), ("challenge_TopScore", "Reach a score of {0}"), ("challenge_TotalJumps", "Jump {0} times"), ("progress_characters", "Characters") })
@@ -132,9 +134,14 @@ public class Scene
         GameObject platform = Obj("Platform", prefabs);
         platform.AddComponent<BoxCollider>().size = new Vector3(2f, 1f, 2f);
         platform.AddComponent<Platform>();
+        GameObject fireball = Obj("Fireball", prefabs);
+        fireball.AddComponent<BoxCollider>().size = new Vector3(2f, 1f, 2f);
+        fireball.AddComponent<Platform>();
         GameObject gmo = Root("GameManager");
         ChunksManager chunks = gmo.AddComponent<ChunksManager>();
         chunks.platformPrefab = platform;
+        chunks.fireballPrefab = fireball;
+        chunks.values.fireballChance = 10;
         chunks.container = tower.transform;
         GameManager gm = s.GameManager = gmo.AddComponent<GameManager>();
         gm.stopOnCollision = true;
@@ -182,6 +189,9 @@ public class Scene
         Text currency = Label("Currency", front);
         currency.gameObject.AddComponent<NumbersUpdate>();
         currency.gameObject.AddComponent<MenuCurrency>().currencyText = currency;
+        GameObject currencyIcon = UI("CurrencyIcon", front);
+        currencyIcon.AddComponent<Image>();
+        currencyIcon.AddComponent<MenuTextAlign>().alignTarget = currency;
         s.Play = Btn("Play", front, "Play", s.MainMenu.CloseMenu, gm.DelayedGameStart);
         s.Play.onClick.AddListener(s.Play.gameObject.AddComponent<MenuPlay>().OnPlayButton);
         Btn("Settings", front, "Settings", s.MainMenu.CloseMenu, () => s.Settings.OpenMenuWithDelay());
@@ -199,9 +209,11 @@ public class Scene
         // The toggles are on, as Unity makes them; a group stored off switches its toggle, and so its mixer group, off at start.
         s.Settings.SFX_toggle = Tog<Toggle>("Sound", set, s.Settings.OnButtonPressedSound, true);
         s.Settings.Music_toggle = Tog<Toggle>("Music", set, s.Settings.OnButtonPressedMusic, true);
-        Btn("RateUs", set, "Rate us", s.Settings.OnButtonPressedRateUs);
-        Btn("LikeUs", set, "Like us", s.Settings.OnButtonPressedLikeUs);
-        Btn("FollowUs", set, "Follow us", s.Settings.OnButtonPressedFollowUs);
+        // The settings stay open on these: each takes one tap.
+        foreach (Button link in new[] { Btn("RateUs", set, "Rate us", s.Settings.OnButtonPressedRateUs), Btn("LikeUs", set, "Like us", s.Settings.OnButtonPressedLikeUs), Btn("FollowUs", set, "Follow us", s.Settings.OnButtonPressedFollowUs) })
+        {
+            link.gameObject.AddComponent<ButtonClickSpamPrevention>();
+        }
         s.Settings.FacebookPage = "fb://page/example";
         s.Settings.FacebookURL = "https://example.com/facebook";
         s.Settings.TwitterPage = "twitter://user?screen_name=example";
@@ -238,7 +250,9 @@ public class Scene
         Transform chs = Screen("CharacterSelect", canvas, out sel);
         s.CharacterSelect = sel;
         Btn("Back", chs, "Back", sel.DoCloseMenu, s.MainMenu.OpenMenuWithDelay);
+        // The screen stays open on Buy: it takes one tap.
         GameObject buy = Btn("Buy", chs, "Buy", sel.UnlockCharacterForCurrency).gameObject;
+        buy.AddComponent<ButtonClickSpamPrevention>();
         sel.CharacterBuyButton = buy;
         sel.CharacterBuyText = Label("BuyPrice", buy.transform);
         sel.CharacterBuyAnimation = buy.AddComponent<AlrenixAnimator>();
@@ -343,7 +357,12 @@ public class Scene
         rs.YesButtonPrice = Label("RevivePrice", yes.transform, "50");
         Button video = Btn("Video", content, "Watch video", () => Revive().OnClickVideoButton());
         video.gameObject.AddComponent<Image>();
-        Btn("NoThanks", content, "No thanks", () => Revive().OnClickRefuseRevive());
+        Button no = Btn("NoThanks", content, "No thanks", () => Revive().OnClickRefuseRevive());
+        // The offer's buttons take one tap each.
+        foreach (Button b in new[] { yes, video, no })
+        {
+            b.gameObject.AddComponent<ButtonClickSpamPrevention>();
+        }
         typeof(ReviveScreen).GetField("VideoButton", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(rs, video.gameObject);
         typeof(ReviveScreen).GetField("YesButton", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(rs, heart);
         return rs.gameObject;

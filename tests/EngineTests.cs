@@ -1,41 +1,43 @@
+using Alrenix.Framework.Events;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
+// The click-spam guard on the scene's buttons that leave their screen open: Buy, the settings' links.
 public class ButtonClickSpamPreventionTests
 {
-    static (GameObject, CanvasGroup, ButtonClickSpamPrevention) Build()
-    {
-        Engine.Reset();
-        var root = new GameObject("Play");
-        var group = root.AddComponent<CanvasGroup>();
-        var button = new GameObject("Button");
-        button.transform.SetParent(root.transform);
-        button.AddComponent<Button>();
-        var spam = root.AddComponent<ButtonClickSpamPrevention>();
-        Engine.Frame();
-        return (button, group, spam);
-    }
-
     [Fact]
     public void ClickBlocksTheButtonForItsIgnoreDuration()
     {
-        var (button, group, _) = Build();
-        Assert.True(Engine.Click(button));
-        Assert.False(group.interactable);
+        Play.Launch("Currency");
+        GameEventManager.Instance.Notify("UpdateCurrency", new GameEventArgs(400, 492876847));
+        Play.Click("Characters");
+        Engine.Run(1f);
+        Button buy = Scene.Find<Button>("Buy");
+        CanvasGroup group = buy.GetComponent<CanvasGroup>();
+        Play.Click("Buy");
+        Assert.False(group.interactable || buy.IsInteractable());
         Engine.Run(0.25f);
         Assert.False(group.interactable);
         Engine.Run(0.1f);
         Assert.True(group.interactable);
+        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
     public void DisablingCancelsThePendingReenable()
     {
-        var (button, group, spam) = Build();
-        Engine.Click(button);
-        spam.enabled = false;
+        Play.Launch();
+        Play.Click("Settings");
+        Engine.Run(1f);
+        CanvasGroup group = Scene.Find<Button>("FollowUs").GetComponent<CanvasGroup>();
+        Play.Click("FollowUs");
+        Play.Click("Back");
         Engine.Run(0.5f);
-        Assert.False(group.interactable);
+        Assert.False(group.gameObject.activeInHierarchy || group.interactable);
+        Play.Click("Settings");
+        Engine.Run(1f);
+        Assert.True(group.interactable);
+        Assert.Empty(Engine.Exceptions);
     }
 }

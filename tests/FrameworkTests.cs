@@ -171,6 +171,20 @@ public class MenuStatsTests
     }
 }
 
+public class MenuTextAlignTests
+{
+    [Fact]
+    public void CurrencyIconFollowsTheCurrencyTextsWidth()
+    {
+        Play.Launch();
+        RectTransform icon = Scene.Find<Image>("CurrencyIcon").GetComponent<RectTransform>();
+        Rig.Notify("UpdateCurrency", 925, 492876847);
+        Engine.Frame();
+        Assert.Equal(("1000", 20f), (Play.Shown("Currency"), icon.anchoredPosition.x));
+        Assert.Empty(Engine.Exceptions);
+    }
+}
+
 public class SettingsTests
 {
     static (float, float) Volumes(Scene s)
@@ -229,8 +243,7 @@ public class ProgressTests
     public void OverallPercentageCountsTheIncludedItemAndFollowsSetDirty()
     {
         Play.Launch();
-        Scene s = Scene.Build();
-        s.Characters.IncludeInProgress = false;
+        Play.Build().Characters.IncludeInProgress = false;
         Engine.Run(1.5f);
         Assert.Empty(ProgressManager.Instance.ProgressItems);
         Assert.Equal(0f, ProgressManager.Instance.ProgressPercentage);

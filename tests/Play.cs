@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Alrenix.StackJump.Level;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -23,8 +24,17 @@ static class Play
         Assert.Empty(Engine.Exceptions);
         Environment.SetEnvironmentVariable("STACKJUMP_DATA", Data);
         Environment.SetEnvironmentVariable("STACKJUMP_COHORT", cohort);
-        Scene scene = Scene.Build();
+        Scene scene = Build();
         Engine.Run(1.5f);
+        return scene;
+    }
+
+    // The scene with no fireballs: the tests' taps are timed for platforms. A test that wants one sets a chance.
+    public static Scene Build()
+    {
+        Scene scene = Scene.Build();
+        ChunksManager.instance.values.fireballChance = 0;
+        scene.Levels.categories.ForEach(c => c.levels.ForEach(l => l.fireballChance = 0));
         return scene;
     }
 

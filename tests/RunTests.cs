@@ -150,6 +150,31 @@ public class RunTests
         Assert.Empty(Engine.Exceptions);
     }
 
+    // The endless run takes the fireball chance from the chunks' values, a level run from its level.
+    [Theory]
+    [InlineData(null)]
+    [InlineData("Level1-4")]
+    public void LandingOnAFireballEndsTheRunWithTheFireOnThePlayer(string level)
+    {
+        Scene s = Play.Launch();
+        if (level == null)
+        {
+            ChunksManager.instance.values.fireballChance = 100;
+            Play.Click("Play");
+        }
+        else
+        {
+            s.Levels.categories[0].levels[3].fireballChance = 100;
+            StartLevel(level);
+        }
+        Engine.Run(0.2f);
+        Jumps(1);
+        Assert.NotNull(Player.Instance.transform.Find("FireParticles(Clone)"));
+        Assert.Equal(0, Score);
+        Assert.False(Player.Instance.canUpdate);
+        Assert.Empty(Engine.Exceptions);
+    }
+
     [Fact]
     public void PerfectStreakBringsFeverInNormalModeAndAMissEndsAPerfectJumpsRun()
     {

@@ -11,6 +11,7 @@ public class StartTests
         Environment.SetEnvironmentVariable("STACKJUMP_DATA", Path.Combine(Path.GetTempPath(), "stackjump-start-" + Guid.NewGuid()));
         Environment.SetEnvironmentVariable("STACKJUMP_COHORT", null);
         StringWriter output = new StringWriter();
+        Play.Build();
         Program.Run(new StringReader("wait 1.5\nscreen\nclick Play\nwait 0.2\ntap\nwait 0.85\ntap\nwait 0.85\ntap\nwait 3\nscreen\n"
             + "click NoThanks\nwait 3\nscreen\nclick Continue\nwait 1\nscreen\nquit\n"), output);
         string[] screens = output.ToString().Split("[screen]");

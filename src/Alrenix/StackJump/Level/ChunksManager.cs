@@ -133,9 +133,13 @@ namespace Alrenix.StackJump.Level
             return idx % 2 == 0 ? 1 : -1;
         }
 
+        /// <summary>
+        /// An endless run takes its chance from values, a level run from its level.
+        /// </summary>
         bool RollFireball()
         {
-            return Random.Range(0, 100) < values.fireballChance;
+            int chance = GameManager.instance.isEndless() ? values.fireballChance : LevelManager.LevelManager.instance.ActiveLevel.fireballChance;
+            return Random.Range(0, 100) < chance;
         }
 
         /// <summary>

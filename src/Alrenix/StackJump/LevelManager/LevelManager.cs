@@ -22,6 +22,11 @@ namespace Alrenix.StackJump.LevelManager
 
         List<Level.Level> completed = new List<Level.Level>();
 
+        public LevelData ActiveLevel
+        {
+            get { return levelSettings.categories[ActiveCategoryID].levels[ActiveLevelID]; }
+        }
+
         void Awake()
         {
             instance = this;
@@ -43,7 +48,7 @@ namespace Alrenix.StackJump.LevelManager
         /// </summary>
         public void StartGameWithLevelSettings()
         {
-            LevelData data = levelSettings.categories[ActiveCategoryID].levels[ActiveLevelID];
+            LevelData data = ActiveLevel;
             GameManager.instance.gameMode = data.gameMode;
             GameManager.instance.levelNumber = data.platformCount;
             Camera.main.GetComponent<CameraFollow>().StartAnimationFromCurrentPosition("toGameplay");
