@@ -217,19 +217,18 @@ public class SettingsTests
         Scene s = Play.Launch();
         Play.Click("Settings");
         Engine.Run(1f);
-        TextWriter stdout = Console.Out;
-        StringWriter console = new StringWriter();
-        Console.SetOut(console);
-        Play.Click("FollowUs");
-        Engine.Run(1.1f);
-        Play.Click("FollowUs");
-        Engine.Run(0.3f);
-        Engine.ApplicationPause(true);
-        Engine.ApplicationPause(false);
-        Engine.Run(1f);
-        Console.SetOut(stdout);
+        string printed = Play.Printed(() =>
+        {
+            Play.Click("FollowUs");
+            Engine.Run(1.1f);
+            Play.Click("FollowUs");
+            Engine.Run(0.3f);
+            Engine.ApplicationPause(true);
+            Engine.ApplicationPause(false);
+            Engine.Run(1f);
+        });
         string page = "[OpenURL] " + s.Settings.TwitterPage, web = "[OpenURL] " + s.Settings.TwitterURL;
-        Assert.Equal(new[] { page, web, page }, console.ToString().Split(Environment.NewLine).Where(l => l.StartsWith("[OpenURL]")));
+        Assert.Equal(new[] { page, web, page }, printed.Split(Environment.NewLine).Where(l => l.StartsWith("[OpenURL]")));
         Assert.Empty(Engine.Exceptions);
     }
 }

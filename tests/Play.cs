@@ -46,6 +46,17 @@ static class Play
 
     public static string Shown(string name) { return Scene.Find<Text>(name).text; }
 
+    // What the engine and the stand-ins printed while the action ran.
+    public static string Printed(Action action)
+    {
+        TextWriter stdout = Console.Out;
+        StringWriter console = new StringWriter();
+        Console.SetOut(console);
+        action();
+        Console.SetOut(stdout);
+        return console.ToString();
+    }
+
     public static void Tap()
     {
         Engine.Tap(new Vector2(540f, 960f));

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using Alrenix.Framework.Menu;
 using Alrenix.Module.Revive;
 using Alrenix.StackJump.Gameplay;
@@ -134,13 +132,12 @@ public class RunTests
         }
         else
         {
-            TextWriter stdout = Console.Out;
-            StringWriter console = new StringWriter();
-            Console.SetOut(console);
-            Play.Click(choice);
-            Engine.Frame();
-            Console.SetOut(stdout);
-            Assert.Equal(choice == "Video", console.ToString().Contains("rewarded video"));
+            string printed = Play.Printed(() =>
+            {
+                Play.Click(choice);
+                Engine.Frame();
+            });
+            Assert.Equal(choice == "Video", printed.Contains("rewarded video"));
             Assert.Equal(currency, Rig.Value("Currency"));
             Engine.Run(3.2f);
             Jumps(1);
