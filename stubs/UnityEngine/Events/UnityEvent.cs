@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): plain headless version, no rendering.
+// Stand-in for the Unity engine (UnityEngine.Events): plain headless version, no rendering.
 using System;
 using System.Collections.Generic;
 
