@@ -1,16 +1,15 @@
-using Alrenix.Framework.Events;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The click-spam guard on the scene's buttons that leave their screen open: Buy, the settings' links.
+// The click-spam guard, through the scene's Buy and FollowUs buttons.
 public class ButtonClickSpamPreventionTests
 {
     [Fact]
     public void ClickBlocksTheButtonForItsIgnoreDuration()
     {
         Play.Launch("Currency");
-        GameEventManager.Instance.Notify("UpdateCurrency", new GameEventArgs(400, 492876847));
+        Rig.Notify("UpdateCurrency", 400, 492876847);
         Play.Click("Characters");
         Engine.Run(1f);
         Button buy = Scene.Find<Button>("Buy");
