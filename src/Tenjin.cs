@@ -63,8 +63,14 @@ public static class Tenjin
 		go.hideFlags = HideFlags.HideAndDontSave;
 		UnityEngine.Object.DontDestroyOnLoad(go);
 
-		// This always builds the Android implementation, whatever the platform.
+		// Each platform builds its own implementation; the editor and other platforms get the debug one.
+#if UNITY_ANDROID && !UNITY_EDITOR
 		BaseTenjin instance = go.AddComponent<AndroidTenjin>();
+#elif UNITY_IOS && !UNITY_EDITOR
+		BaseTenjin instance = go.AddComponent<IosTenjin>();
+#else
+		BaseTenjin instance = go.AddComponent<DebugTenjin>();
+#endif
 
 		if (sharedSecret != null)
 		{

@@ -95,10 +95,14 @@ public class CharacterTests
 
         OpenCharacters();
         Engine.Click(Scene.Find<Switch>("Random").gameObject);
-        Engine.Drag(Scene.Find<CharacterSelectScroll>(null).gameObject, -400f);
+        RectTransform scroll = Scene.Find<CharacterSelectScroll>(null).GetComponent<RectTransform>();
+        Engine.Drag(scroll.gameObject, -400f);
         Engine.Run(1f);
         Play.Click("Back");
+        // The closing screen's scroll no longer moves.
+        Engine.Drag(scroll.gameObject, 400f);
         Engine.Run(1f);
+        Assert.Equal(-400f, scroll.offsetMin.x, 1f);
         Run();
         Run();
         Assert.Equal("Ball(Clone)", Player.Instance.name);

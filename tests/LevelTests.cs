@@ -57,6 +57,21 @@ public class LevelTests
         Assert.Empty(Engine.Exceptions);
     }
 
+    // A scene with no leveling manager: an endless run and a completed level play to the menu.
+    [Fact]
+    public void RunsPlayWithoutALevelingManager()
+    {
+        Scene s = Play.Launch();
+        UnityEngine.Object.Destroy(LevelingManager.Instance.gameObject);
+        LevelingManager.Instance = null;
+        ShortRun();
+        Assert.Equal(1, PlayerPrefs.GetInt("PPHighScore"));
+        Play.Click("Levels");
+        Engine.Run(1f);
+        CompleteNormalLevel(s);
+        Assert.Empty(Engine.Exceptions);
+    }
+
     [Fact]
     public void FailedLevelStartsAgainAndPaysNoRewardOutsideCurrencyCohort()
     {

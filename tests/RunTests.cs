@@ -1,3 +1,4 @@
+using Alrenix.Framework.Events;
 using Alrenix.Framework.Menu;
 using Alrenix.Module.Revive;
 using Alrenix.StackJump.Gameplay;
@@ -144,6 +145,20 @@ public class RunTests
             Assert.Equal(2, Score);
             Assert.True(s.GameManager.gameStarted);
         }
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // A destroyed offer no longer answers the ad's events.
+    [Fact]
+    public void ADestroyedReviveScreenIgnoresTheAdEvents()
+    {
+        Play.Launch();
+        Object.Destroy(Offer.gameObject);
+        Engine.Frame();
+        bool accepted = false;
+        GameEventManager.Instance.Subscribe("OnReviveAccepted", (sender, args) => accepted = true);
+        GameEventManager.Instance.Notify("OnReviveAdWatched", new GameEventArgs());
+        Assert.False(accepted);
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -21,6 +21,7 @@ public class SdkTests
         Assert.Same(plain, Tenjin.getInstance(key));
         Assert.Same(secret, Tenjin.getInstance(key, "S"));
         Assert.NotSame(plain, secret);
+        Assert.IsType<DebugTenjin>(plain);
         Assert.NotSame(secret, Tenjin.getInstance(key, "T"));
         Assert.NotSame(plain, Tenjin.getInstance(key, null));
         Assert.Equal(key, plain.ApiKey);

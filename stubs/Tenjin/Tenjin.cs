@@ -1,4 +1,4 @@
-// Stand-in for the Tenjin attribution SDK (global BaseTenjin, AndroidTenjin): components that keep what Init received.
+// Stand-in for the Tenjin attribution SDK (global BaseTenjin, AndroidTenjin, and DebugTenjin, the one the game builds off Android and iOS): components that keep what Init received.
 using UnityEngine;
 
 public abstract class BaseTenjin : MonoBehaviour
@@ -16,5 +16,9 @@ public abstract class BaseTenjin : MonoBehaviour
 }
 
 public class AndroidTenjin : BaseTenjin
+{
+}
+
+public class DebugTenjin : BaseTenjin
 {
 }

@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-    public class AndroidJavaClass
+    public class AndroidJavaClass : IDisposable
     {
         readonly string className;
 
@@ -16,6 +16,11 @@ namespace UnityEngine
         public void CallStatic(string methodName, params object[] args)
         {
             Console.WriteLine("[Android] " + className + "." + methodName + "(" + string.Join(", ", args) + ")");
+        }
+
+        public void Dispose()
+        {
+            Console.WriteLine("[Android] " + className + " disposed");
         }
     }
 }

@@ -325,9 +325,9 @@ namespace Alrenix.Module.Character
                     item.LikePanel.SetActive(false);
                     item.description.gameObject.SetActive(false);
 
-                    if (lockedCharacterMaterial != null)
+                    if (unlockedCharacterMaterial != null)
                     {
-                        item.Image.material = lockedCharacterMaterial;
+                        item.Image.material = unlockedCharacterMaterial;
                     }
                 }
                 else
@@ -422,9 +422,9 @@ namespace Alrenix.Module.Character
                         item.LikePanel.SetActive(false);
                     }
 
-                    if (unlockedCharacterMaterial != null)
+                    if (lockedCharacterMaterial != null)
                     {
-                        item.Image.material = unlockedCharacterMaterial;
+                        item.Image.material = lockedCharacterMaterial;
                     }
 
                     item.Image.color = Color.black;
@@ -480,8 +480,7 @@ namespace Alrenix.Module.Character
             {
                 menuCharacter.scroll.GoToCharacterID(GetCharacterArrayPos(menuCharacter.SelectedCharacter), true);
             }
-            // Calling the iterator without StartCoroutine runs none of its body.
-            UpdateChallengeDescription(menuCharacter.SelectedCharacter);
+            StartCoroutine(UpdateChallengeDescription(menuCharacter.SelectedCharacter));
             // Forces a scroll update at once so the holder and bounds match the new snap points in
             // this frame.
             menuCharacter.scroll.ForceUpdate();

@@ -99,6 +99,8 @@ namespace Alrenix.Module.Character
 
         public void OnBeginDrag(PointerEventData eventData)
         {
+            if (!enableScroll)
+                return;
             isDragging = true;
             isMoving = true;
             pos = eventData.position.x;
@@ -106,6 +108,8 @@ namespace Alrenix.Module.Character
 
         public void OnDrag(PointerEventData eventData)
         {
+            if (!enableScroll)
+                return;
             float change = pos - eventData.position.x;
 
             rectTransform.offsetMin -= new Vector2(change, 0);
@@ -154,6 +158,9 @@ namespace Alrenix.Module.Character
             {
                 rectTransform = GetComponent<RectTransform>();
             }
+
+            if (!enableScroll)
+                return;
 
             // Clamps to the ends and stops the fling there; this skips the holder update for the
             // frame.

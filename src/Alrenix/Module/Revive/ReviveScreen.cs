@@ -73,7 +73,7 @@ namespace Alrenix.Module.Revive
 
             // Past the first half second the step-two tween may be running, so it is paused and
             // the screen-only tween reversed as well.
-            if (time > 0.5)
+            if (maxTime - time > 0.5)
             {
                 DOTween.Pause("OpenReviveScreenStep2");
                 DOTween.PlayBackwards("OpenReviveScreenOnly");
@@ -192,7 +192,7 @@ namespace Alrenix.Module.Revive
             }
         }
 
-        void Destroy()
+        void OnDestroy()
         {
             //Unsubscribe event
             GameEventManager.Instance.Unsubscribe("OnReviveAdWatched", OnAdWatched);

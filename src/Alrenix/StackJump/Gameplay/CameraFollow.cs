@@ -234,8 +234,8 @@ namespace Alrenix.StackJump.Gameplay
 
 				// Each frame moves a curve-weighted fraction of the gap remaining from the current
 				// position, not from a fixed start point.
-				vec.y = sY + Math.Abs(sY-y) * delta;
-				vec.z = sZ + Math.Abs(sZ-z) * delta;
+				vec.y = sY + (y-sY) * delta;
+				vec.z = sZ + (z-sZ) * delta;
 
 				transform.position = vec;
 

@@ -202,7 +202,8 @@ namespace Alrenix.StackJump.Gameplay
 			if ((!LevelingManager.Instance || !LevelingManager.Instance.IsLevelingActive || (!LevelingManager.Instance.IsStillAlive && gameMode == LevelSettings.GameMode.Standard)))
 			{
 				ChunksManager.instance.Score = 0;
-				LevelingManager.Instance.ShowPanel();
+				if (LevelingManager.Instance)
+					LevelingManager.Instance.ShowPanel();
 			}
 			
 			currentPlatformsCount = 0;
@@ -212,17 +213,16 @@ namespace Alrenix.StackJump.Gameplay
 			Player.Instance.ResetAnimation();
 			rb = Player.Instance.GetComponent<Rigidbody>();
 
+			gameStartedTime = Time.fixedTime;
 			chunksManager.InitValues(gameStartedTime);
 			chunksManager.StartGame();
 
 			rb.constraints = RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotation;
-			// The start time is stamped after InitValues, so the chunks get the previous run's
-			// start time.
-			gameStartedTime = Time.fixedTime;
 			gameStarted = true;
 			Player.Instance.StartGame();
 			DalmevanSauce.OnGameStarted();
-			LevelingManager.Instance.IsStillAlive = true;
+			if (LevelingManager.Instance)
+				LevelingManager.Instance.IsStillAlive = true;
 			firstRun = false;
 		}
 
@@ -235,6 +235,7 @@ namespace Alrenix.StackJump.Gameplay
 		{
 			AndroidJavaClass businessLogicClass = new AndroidJavaClass("com.ting.ShowAds");
 			businessLogicClass.CallStatic("adsType","Play");
+			businessLogicClass.Dispose();
 
 
 			this.gameMode = LevelSettings.GameMode.Standard;
@@ -365,7 +366,7 @@ namespace Alrenix.StackJump.Gameplay
 			}
 			else
 			{
-				if(interstitialCheck() && !LevelingManager.Instance.IsStillAlive)
+				if(interstitialCheck() && (!LevelingManager.Instance || !LevelingManager.Instance.IsStillAlive))
 				{
 					// The ad is started at 0.5 s and the reset at 1 s, so the ad request goes out
 					// before the board is cleared.
@@ -386,7 +387,8 @@ namespace Alrenix.StackJump.Gameplay
 			chunksManager.DoReset();
 			CameraFollow.instance.resetDistance();
 			SingletonClass<GameEventManager>.Instance.NotifyWithPriority("OnGameEnd", new GameEventArgs(1, chunksManager.Score), true);
-			LevelingManager.Instance.UpdateIndicators();
+			if (LevelingManager.Instance)
+				LevelingManager.Instance.UpdateIndicators();
 			if (Singleton<ScoreIndicatorManager>.InstanceExists())
 			{
 				Singleton<ScoreIndicatorManager>.Instance.OnEnd();
@@ -451,6 +453,7 @@ namespace Alrenix.StackJump.Gameplay
 
 			AndroidJavaClass businessLogicClass = new AndroidJavaClass("com.ting.ShowAds");
 			businessLogicClass.CallStatic("adsType","GameOver");
+			businessLogicClass.Dispose();
 
 
 			Player.Instance.DisablePlayer();
@@ -576,7 +579,8 @@ namespace Alrenix.StackJump.Gameplay
 						Singleton<VibrationManager>.Instance.Vibrate(VibrationManager.VibrationType.Success);
 					}
 				}
-				LevelingManager.Instance.ResetProgressBar();
+				if (LevelingManager.Instance)
+					LevelingManager.Instance.ResetProgressBar();
 				UpdateTimeScale();
 				PerfectJumpCounterUI.instance.Hide();
 			}
@@ -637,7 +641,8 @@ namespace Alrenix.StackJump.Gameplay
 			else
 			{
 				levelNumber++;
-				LevelingManager.Instance.IsStillAlive = false;
+				if (LevelingManager.Instance)
+					LevelingManager.Instance.IsStillAlive = false;
 				if (fireworks)
 				{
 					GameObject fw = Instantiate(fireworks, Camera.main.transform);

@@ -131,9 +131,11 @@ namespace Alrenix.StackJump.Gameplay
             jumpCount = 0;
             perfectJumpCount = 0;
             currencyCount = 0;
+            reviveUsed = false;
             PerfectJumpCounterUI.instance.Hide();
             PerfectJumpCounter = 0;
             PerfectJumpActiveSequence = 0;
+            PerfectJumpTotal = 0;
             AudioController.ResetPitch("Perfect");
             canUpdate = true;
             rb.isKinematic = false;
@@ -335,7 +337,8 @@ namespace Alrenix.StackJump.Gameplay
 
         private void ReviveUnsuccesful(object sender, GameEventArgs args)
         {
-            LevelingManager.Instance.IsStillAlive =false;
+            if (LevelingManager.Instance)
+                LevelingManager.Instance.IsStillAlive =false;
             Platforms.Clear();
             GameManager.instance.GameOver(true);
         }
@@ -398,7 +401,7 @@ namespace Alrenix.StackJump.Gameplay
         /// </summary>
         public bool ShouldShowCountDown()
         {
-            if (!LevelingManager.Instance.IsLevelingActive)
+            if (!LevelingManager.Instance || !LevelingManager.Instance.IsLevelingActive)
                 return true;
 
             if (deathContact.gameObject.GetComponent<Platform>().idx >= LevelingManager.Instance.GetAmountOfStacks())
@@ -418,7 +421,7 @@ namespace Alrenix.StackJump.Gameplay
             handleEyes(deathContact.gameObject.GetComponent<Platform>().idx);
             Platforms.Clear();
             GameManager.instance.SetFrozen(false);
-            if (LevelingManager.Instance.IsLevelingActive)
+            if (LevelingManager.Instance && LevelingManager.Instance.IsLevelingActive)
                 onCollisionSuccess(null, deathContact.gameObject.GetComponent<Platform>());
         }
 
@@ -705,7 +708,7 @@ namespace Alrenix.StackJump.Gameplay
                         if (GameManager.instance.gameMode != LevelSettings.GameMode.PerfectJumps)
                         {
                             var bonusText = InstantiatePoolAlternate(PerfectJumpBonusText, new Vector3(0, platform.transform.position.y + 0.5f, transform.position.z - 0.65f), Quaternion.identity);
-                            bonusText.GetComponent<TextMesh>().text = "+" + (activeSeq.Score + LevelingManager.Instance.PerfectJumpScore);
+                            bonusText.GetComponent<TextMesh>().text = "+" + (activeSeq.Score + (LevelingManager.Instance ? LevelingManager.Instance.PerfectJumpScore : 0));
                         }
                     }
 

@@ -66,7 +66,7 @@ namespace Alrenix.StackJump.Level
         {
             running = true;
             frozen = false;
-            if (LevelingManager.Instance.IsLevelingActive)
+            if (LevelingManager.Instance && LevelingManager.Instance.IsLevelingActive)
             {
                 LevelingManager.Instance.UpdateProgressBar();
             }
@@ -115,7 +115,7 @@ namespace Alrenix.StackJump.Level
         {
             if (GameManager.instance.isEndless())
             {
-                return LevelingManager.Instance.IsLevelingActive && idx >= LevelingManager.Instance.GetAmountOfStacks();
+                return LevelingManager.Instance && LevelingManager.Instance.IsLevelingActive && idx >= LevelingManager.Instance.GetAmountOfStacks();
             }
             return idx >= GameManager.instance.levelNumber;
         }
@@ -167,10 +167,10 @@ namespace Alrenix.StackJump.Level
         {
             if (byCollision)
             {
-                Score += LevelingManager.Instance.BaseScore;
+                Score += LevelingManager.Instance ? LevelingManager.Instance.BaseScore : 1;
             }
             currentPlatformsCount++;
-            if (LevelingManager.Instance.IsLevelingActive)
+            if (LevelingManager.Instance && LevelingManager.Instance.IsLevelingActive)
             {
                 LevelingManager.Instance.LevelProgress(currentPlatformsCount);
             }

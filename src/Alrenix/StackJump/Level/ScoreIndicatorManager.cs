@@ -16,11 +16,11 @@ namespace Alrenix.StackJump.Level
         public void OnEnd()
         {
             ChunksManager chunks = ChunksManager.instance;
-            int start = LevelingManager.Instance.IsStillAlive ? chunks.Score : 0;
+            int start = LevelingManager.Instance && LevelingManager.Instance.IsStillAlive ? chunks.Score : 0;
             foreach (ScoreIndicator indicator in ScoreIndicator.indicators.Values)
             {
                 int score = indicator.kind == ScoreIndicator.Kind.Best ? chunks.highScore : indicator.kind == ScoreIndicator.Kind.Today ? chunks.todayScore : chunks.previousScore;
-                indicator.SetScore(score, chunks.GetLevelY((score - start) / LevelingManager.Instance.BaseScore));
+                indicator.SetScore(score, chunks.GetLevelY((score - start) / (LevelingManager.Instance ? LevelingManager.Instance.BaseScore : 1)));
             }
         }
     }
