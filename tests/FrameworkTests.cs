@@ -92,6 +92,26 @@ public class MenuScreenTests
         Assert.True(screen.canvasGroup.interactable && !screen.isAnimating);
     }
 
+    // Start narrows the in list by name, passing over an activator on a listed object; with removeDelays
+    // the close lasts as long as the longest in animation without its delay.
+    [Fact]
+    public void StartFiltersTheInListByNameAndTimesACloseWithoutDelays()
+    {
+        Rig.Fresh();
+        Rig.Menus();
+        MenuScreenBase screen = Screen("Shop", 0.3f, 0.5f, 0.2f, 0f);
+        AlrenixAnimation named = screen.inAnimations[0];
+        ((AlrenixAnimator)named).animationId = "MoveIn";
+        named.gameObject.AddComponent<AlrenixAnimationActivator>();
+        screen.inAnimationName = "movein";
+        screen.removeDelays = true;
+        Engine.Frame();
+        Assert.Empty(Engine.Exceptions);
+        Assert.Equal(new[] { named }, screen.inAnimations);
+        Assert.Equal(0.8f, screen.screenTransitionInDuration, 3);
+        Assert.Equal(0.3f, screen.screenTransitionOutDuration, 3);
+    }
+
     [Fact]
     public void BackClosesTheCurrentScreenThenReopensThePreviousOne()
     {
@@ -129,6 +149,18 @@ public class MenuScreenTests
         Assert.Same(b, manager.GetCurrentScreen);
         manager.GoToPreviousScreen();
         Assert.Same(a, manager.GetCurrentScreen);
+    }
+
+    // As a back press on the front menu, the trail's only screen.
+    [Fact]
+    public void BackFromTheTrailsOnlyScreenKeepsItOpen()
+    {
+        Scene s = Play.Launch();
+        MenuScreenManager.Instance.GoToPreviousScreen();
+        Engine.Run(1f);
+        Assert.Same(s.MainMenu, MenuScreenManager.Instance.GetCurrentScreen);
+        Assert.True(s.MainMenu.menuScreen.activeSelf);
+        Assert.Empty(Engine.Exceptions);
     }
 }
 

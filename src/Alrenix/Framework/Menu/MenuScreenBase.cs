@@ -101,7 +101,7 @@ namespace Alrenix.Framework.Menu
             }
             else if (removeDelays)
             {
-                screenTransitionOutDuration = CalculateLongestDuration(outAnimations, false);
+                screenTransitionOutDuration = CalculateLongestDuration(inAnimations, false);
             }
             else
             {
@@ -161,7 +161,7 @@ namespace Alrenix.Framework.Menu
             //..Play in animations
             DoMoveInAniamtions();
 
-            yield return Timing.WaitForSeconds(MenuScreenManager.moveDelay);
+            yield return Timing.WaitForSeconds(screenTransitionInDuration);
             // Resets the shared delay so the next delayed open waits for this screen's transition.
             MenuScreenManager.moveDelay = screenTransitionInDuration;
             
@@ -203,7 +203,7 @@ namespace Alrenix.Framework.Menu
             //..Play out animations
             DoMoveOutAnimations();
 
-            yield return Timing.WaitForSeconds(MenuScreenManager.moveDelay);
+            yield return Timing.WaitForSeconds(screenTransitionOutDuration);
             MenuScreenManager.moveDelay = screenTransitionOutDuration;
             
             //..Enabled buttons : Set interactable to true
@@ -283,12 +283,12 @@ namespace Alrenix.Framework.Menu
         }
 
         /// <summary>
-        /// Also stores the result in longestDuration, which GetBackwardsDelay uses. longestDuration
-        /// is never reset, so a later call returns at least the earlier maximum.
+        /// Also stores the result in longestDuration, which GetBackwardsDelay uses.
         /// </summary>
         public float CalculateLongestDuration(AlrenixAnimation[] animations, bool withDelay)
         {
             currentDuration = 0.0f;
+            longestDuration = 0.0f;
             for (int i = 0; i < animations.Length; i++)
             {
                 if (animations[i] is AlrenixAnimator)
@@ -354,10 +354,9 @@ namespace Alrenix.Framework.Menu
                     AlrenixAnimation[] chimpAnims = inAnimations[i].GetComponents<AlrenixAnimation>();
                     for (int j = 0; j < chimpAnims.Length; j++)
                     {
-                        // Every AlrenixAnimation on the object is cast to AlrenixAnimator, so
-                        // any other kind throws InvalidCastException here.
-                        var chimpAnim = ((AlrenixAnimator) chimpAnims[j]);
-                        if ((chimpAnim).animationId.ToLower().Contains(inAnimationName.ToLower()))
+                        // Only animators carry an animationId; other kinds are left out.
+                        var chimpAnim = chimpAnims[j] as AlrenixAnimator;
+                        if (chimpAnim != null && (chimpAnim).animationId.ToLower().Contains(inAnimationName.ToLower()))
                         {
                             validAnimations.Add(chimpAnim);
                         }
@@ -377,8 +376,8 @@ namespace Alrenix.Framework.Menu
                     AlrenixAnimation[] chimpAnims = outAnimations[i].GetComponents<AlrenixAnimation>();
                     for (int j = 0; j < chimpAnims.Length; j++)
                     {
-                        var chimpAnim = ((AlrenixAnimator)chimpAnims[j]);
-                        if ((chimpAnim).animationId.ToLower().Contains(outAnimationName.ToLower()))
+                        var chimpAnim = chimpAnims[j] as AlrenixAnimator;
+                        if (chimpAnim != null && (chimpAnim).animationId.ToLower().Contains(outAnimationName.ToLower()))
                         {
                             validAnimations.Add(chimpAnim);
                         }

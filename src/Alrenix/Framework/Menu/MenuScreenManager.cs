@@ -91,13 +91,15 @@ public class MenuScreenManager : Singleton<MenuScreenManager>
         {
                 Debug.unityLogger.Log( "MenuSettings.GotoPreviousScreen..." );
 
+                // With no other screen on the trail there is nothing to go back to, and the current one stays.
+                if( screensVisitedTrace.TrueForAll( x => x == currentScreen ) )
+                        return;
                 // Remove the current screen from the trace
                 screensVisitedTrace.Remove( currentScreen );
 
                 // The current screen closes without a delay and sets moveDelay; the previous one
                 // then opens after waiting that delay.
                 currentScreen.CloseMenu();
-                // Returns null with an empty trail, and the next line then throws.
                 currentScreen = GetLastScreen();
                 currentScreen.OpenMenuWithDelay();
         }
@@ -139,7 +141,7 @@ public class MenuScreenManager : Singleton<MenuScreenManager>
         void PromptToQuit()
         { 
                 Debug.unityLogger.Log( "MenuSettings. PromptToQuit  d..." );
-                NPBinding.UI.ShowAlertDialogWithMultipleButtons("Quit [game title]?", "Are you sure you want to stop playing [game title]?", new string[]{"No","Yes"}, quitDialog);
+                NPBinding.UI.ShowAlertDialogWithMultipleButtons("Quit [game title]?", "Are you sure you want to stop playing [game title]?", new string[]{"No","Yes"}, Quit);
                 // Always throws after showing the dialog.
                 throw new TODOException("Need to add the localization and game title reference!!");
         }

@@ -88,6 +88,7 @@ namespace Alrenix.Framework.Menu
         /// </summary>
         IEnumerator OpenTwitterPage()
         {
+            hasLeftApp = false;
             Application.OpenURL(TwitterPage);
             yield return new WaitForSeconds(1);
 
@@ -116,8 +117,8 @@ namespace Alrenix.Framework.Menu
         }
 
         /// <summary>
-        /// Set by OnApplicationPause and read by OpenTwitterPage; it stays true until that
-        /// coroutine consumes it.
+        /// Set by OnApplicationPause, cleared when OpenTwitterPage starts and read by it a second
+        /// later.
         /// </summary>
         bool hasLeftApp = false;
         private void OnApplicationPause()
