@@ -304,6 +304,12 @@ public class ProgressTests
         Engine.Run(0.5f);
         Assert.Equal(("40%", "2/5"), (Play.Shown("TotalPercentage"), Play.Shown("StatProgress")));
         Assert.Equal(0.4f, Scene.Find<Image>("CircleBar(Clone)").fillAmount, 3);
+        // An item registered after the bars were built: the one bar keeps its half of the circle.
+        Rig.Go("More").AddComponent<CharacterProgressItem>();
+        Engine.Frame();
+        ProgressManager.Instance.SetDirty();
+        Engine.Run(0.5f);
+        Assert.Equal(0.2f, Scene.Find<Image>("CircleBar(Clone)").fillAmount, 3);
         Assert.Empty(Engine.Exceptions);
     }
 }

@@ -206,7 +206,8 @@ namespace Alrenix.Framework.Progress
             TotalPercentageText.text = ProgressManager.Instance.ProgressPercentage.ToString("N0") + "%";
 
             float fraction = 0;
-            for (int i = 0; i < statCount; i++)
+            // An item registered after the bars were built has no bar.
+            for (int i = 0; i < ProgressStatBars.Length; i++)
             {
                 // Bars spawned by the coroutine may not exist yet, so empty slots are skipped.
                 if (ProgressStatBars[i].StatProgressText != null)
