@@ -356,7 +356,18 @@ public class RewardTests
 
         Make(false, 0, 10, 50, 10).GrantReward();
         int drawn = Rig.Value("Currency") - 25;
-        Assert.True(drawn % 10 == 0 && drawn >= 10 && drawn <= 40, "drawn " + drawn);
+        Assert.True(drawn % 10 == 0 && drawn >= 10 && drawn <= 50, "drawn " + drawn);
+        Assert.Equal(new object[] { drawn, 492876847 }, total);
+    }
+
+    [Theory]
+    [InlineData(10, 50, new[] { 10, 20, 30, 40, 50 })]
+    [InlineData(15, 47, new[] { 20, 30, 40 })]
+    public void DrawsEveryMultipleOfRoundToInsideTheRange(int min, int max, int[] values)
+    {
+        Rig.Fresh();
+        Reward reward = Make(false, 0, min, max, 10);
+        Assert.Equal(values, Enumerable.Range(0, 300).Select(i => reward.GetValue()).Distinct().OrderBy(v => v));
     }
 }
 

@@ -19,7 +19,7 @@ namespace Alrenix.Framework.Rewards
 
         public override void GrantReward(Reward reward)
         {
-            GameEventManager.Instance.Notify("UpdateCurrency", new GameEventArgs(reward.GetValue(), 492876847));
+            GameEventManager.Instance.Notify("UpdateCurrency", new GameEventArgs(reward.GrantedValue, 492876847));
         }
     }
 }

@@ -54,6 +54,11 @@ namespace Alrenix.Framework.Rewards
 
         public static Reward LastReward = null;
 
+        /// <summary>
+        /// The value the last GrantReward drew once for its event, grant and analytics.
+        /// </summary>
+        public int GrantedValue { get; private set; }
+
         public int GetValue()
         {
             int value = intValue;
@@ -88,9 +93,9 @@ namespace Alrenix.Framework.Rewards
                 // intValue is read as seconds. Example: 3725 shows 1:02:05, and 125 shows 2:05.
                 var timeSpan = new TimeSpan(0, 0, intValue);
 
-                if (timeSpan.Hours > 0)
+                if (timeSpan.TotalHours >= 1)
                 {
-                    return string.Format("{0:0}:{1:00}:{2:00}", timeSpan.Hours, timeSpan.Minutes, timeSpan.Seconds);
+                    return string.Format("{0:0}:{1:00}:{2:00}", (int)timeSpan.TotalHours, timeSpan.Minutes, timeSpan.Seconds);
                 }
                 else
                 {
@@ -116,18 +121,18 @@ namespace Alrenix.Framework.Rewards
         }
 
         /// <summary>
-        /// Unity's int Range excludes max. With roundTo set, it picks a multiple inside the range.
-        /// Example: 10 to 50 by 10 gives 10, 20 or 30.
+        /// Unity's int Range excludes max. With roundTo set, it picks a multiple inside the range,
+        /// both ends included. Example: 10 to 50 by 10 gives 10, 20, 30, 40 or 50.
         /// </summary>
         int RandomRewardValue(int min, int max, int roundTo)
         {
             if (roundTo == 0)
                 return UnityEngine.Random.Range(min, max);
 
-            int roundToRange = Mathf.RoundToInt(((min) / (float)roundTo) + 0.5f);
-            int roundToMax = Mathf.RoundToInt(((max) / (float)roundTo) - 0.5f);            
+            int roundToRange = Mathf.CeilToInt((min) / (float)roundTo);
+            int roundToMax = Mathf.FloorToInt((max) / (float)roundTo);            
 
-            return (UnityEngine.Random.Range(roundToRange, roundToMax) * roundTo);
+            return (UnityEngine.Random.Range(roundToRange, roundToMax + 1) * roundTo);
         }
 
         int GetValueFromRange()
@@ -163,17 +168,16 @@ namespace Alrenix.Framework.Rewards
         public void GrantReward()
         {
             LastReward = this;
+            GrantedValue = GetValue();
 
-            GameEventManager.Instance.Notify("RewardTotal" + rewardType.RewardTypeString, new GameEventArgs(intValue, 492876847));
+            GameEventManager.Instance.Notify("RewardTotal" + rewardType.RewardTypeString, new GameEventArgs(GrantedValue, 492876847));
 
             RewardType rewardScript = RewardType.GetRewardTypeFromName(GetRewardType());
             rewardScript.GrantReward(this);
 
             try
             {
-                // Analytics draws its own GetValue, which for random rewards may differ from the
-                // granted amount.
-                AnalyticsManager.RewardActivated(this, GetValue());
+                AnalyticsManager.RewardActivated(this, GrantedValue);
             }
             catch (System.NullReferenceException)
             {
