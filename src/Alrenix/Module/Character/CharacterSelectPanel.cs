@@ -111,7 +111,7 @@ namespace Alrenix.Module.Character
 
                 // Only unlocked characters become the menu selection, so scrolling over a locked
                 // one keeps the last unlocked choice selected.
-                if (Alrenix.Framework.Utility.Singleton<CharacterManager>.InstanceExists() && GetCurrentCharacterItem() != null && Alrenix.Framework.Utility.Singleton<CharacterManager>.Instance.UnlockData[GetCurrentCharacterItem().ID].CharacterUnlocked)
+                if (CharacterManager.InstanceExists() && GetCurrentCharacterItem() != null && CharacterManager.Instance.UnlockData[GetCurrentCharacterItem().ID].CharacterUnlocked)
                 {
                     menuCharacter.SelectedCharacter = GetCurrentCharacterItem();
                 }
@@ -196,20 +196,20 @@ namespace Alrenix.Module.Character
 
             Localize localize = challengeOverview.GetComponentInChildren<Localize>();
 
-            if (!Alrenix.Framework.Utility.Singleton<CharacterManager>.Instance.UnlockData[character.ID].CharacterUnlocked)
+            if (!CharacterManager.Instance.UnlockData[character.ID].CharacterUnlocked)
             {
                 challengeOverview.transform.Find("progressBar").gameObject.SetActive(true);
                 if (character.UnlockRequirement && character.Statistic != "TopScore")
                 {
-                    challengeOverview.transform.Find("progressBar").Find("progressText").GetComponentInChildren<Text>().text = Alrenix.Framework.Utility.Singleton<StatManager>.Instance.GetStatValue(character.Statistic).GetValue<int>().ToString() + " / " + character.Value.ToString();
+                    challengeOverview.transform.Find("progressBar").Find("progressText").GetComponentInChildren<Text>().text = StatManager.Instance.GetStatValue(character.Statistic).GetValue<int>().ToString() + " / " + character.Value.ToString();
                     // Fill is the stat divided by the target, e.g. 30 / 120 gives 0.25; it is not
                     // clamped, so a stat past the target gives a fill above 1.
-                    challengeOverview.transform.Find("progressBar").Find("progressBarFill").GetComponent<Image>().fillAmount = (float)Alrenix.Framework.Utility.Singleton<StatManager>.Instance.GetStatValue(character.Statistic).GetValue<int>() / (float)character.Value;
+                    challengeOverview.transform.Find("progressBar").Find("progressBarFill").GetComponent<Image>().fillAmount = (float)StatManager.Instance.GetStatValue(character.Statistic).GetValue<int>() / (float)character.Value;
                 }
                 else
                 {
-                    challengeOverview.transform.Find("progressBar").Find("progressText").GetComponentInChildren<Text>().text = Alrenix.Framework.Utility.Singleton<StatManager>.Instance.GetStatValue(character.Statistic).GetValue<int>().ToString() + " / " + character.Value.ToString();
-                    challengeOverview.transform.Find("progressBar").Find("progressBarFill").GetComponent<Image>().fillAmount = (float)Alrenix.Framework.Utility.Singleton<StatManager>.Instance.GetStatValue(character.Statistic).GetValue<int>() / (float)character.Value;
+                    challengeOverview.transform.Find("progressBar").Find("progressText").GetComponentInChildren<Text>().text = StatManager.Instance.GetStatValue(character.Statistic).GetValue<int>().ToString() + " / " + character.Value.ToString();
+                    challengeOverview.transform.Find("progressBar").Find("progressBarFill").GetComponent<Image>().fillAmount = (float)StatManager.Instance.GetStatValue(character.Statistic).GetValue<int>() / (float)character.Value;
                 }
                 character.SetUnlockDescription1(ref localize);
                 challengeActive = true;
@@ -248,7 +248,7 @@ namespace Alrenix.Module.Character
         /// </summary>
         public void Reload()
         {
-            CharacterItem[] characters = Alrenix.Framework.Utility.Singleton<CharacterManager>.Instance.CharacterSettings.Characters.ToArray();
+            CharacterItem[] characters = CharacterManager.Instance.CharacterSettings.Characters.ToArray();
 
             characterPanels = new Dictionary<int, CharacterPanelItem>();
 
@@ -298,7 +298,7 @@ namespace Alrenix.Module.Character
 
                 CharacterPanelItem item = panel.GetComponent<CharacterPanelItem>();
 
-                if (Alrenix.Framework.Utility.Singleton<CharacterManager>.Instance.UnlockData[c.ID].CharacterUnlocked)
+                if (CharacterManager.Instance.UnlockData[c.ID].CharacterUnlocked)
                 {
                     item.charName = c.Name;
 
@@ -340,9 +340,9 @@ namespace Alrenix.Module.Character
 
                     if (!Use3DModel)
                     {
-                        if (Alrenix.Framework.Utility.Singleton<CharacterManager>.Instance.CharacterSettings.GetCategoryFromID(c.CategoryInt).HideLockedCharacters)
+                        if (CharacterManager.Instance.CharacterSettings.GetCategoryFromID(c.CategoryInt).HideLockedCharacters)
                         {
-                            item.Image.sprite = Alrenix.Framework.Utility.Singleton<CharacterManager>.Instance.CharacterSettings.HiddenCharacterPreview;
+                            item.Image.sprite = CharacterManager.Instance.CharacterSettings.HiddenCharacterPreview;
                         }
                         else
                         {
@@ -403,7 +403,7 @@ namespace Alrenix.Module.Character
 
                     // The like-to-unlock character shows the like panel in place of the
                     // description; others show a description only when both texts are non-empty.
-                    bool isLikeToUnlock = (Alrenix.Framework.Utility.Singleton<CharacterManager>.Instance.CharacterSettings.LikeToUnlockCharacter == c);
+                    bool isLikeToUnlock = (CharacterManager.Instance.CharacterSettings.LikeToUnlockCharacter == c);
                     string maintargetText = item.description.GetMainTargetsText();
 
                     if (isLikeToUnlock)
@@ -496,9 +496,9 @@ namespace Alrenix.Module.Character
             // Takes the snap nearest to the current offset and clamps it into the character list,
             // so an empty snap list, which gives -1, yields the first character.
             int index = menuCharacter.scroll.GetNearestID(scrollBar.GetComponent<RectTransform>().offsetMin.x);
-            index = Mathf.Clamp(index, 0, Alrenix.Framework.Utility.Singleton<CharacterManager>.Instance.CharacterSettings.Characters.Count - 1);
+            index = Mathf.Clamp(index, 0, CharacterManager.Instance.CharacterSettings.Characters.Count - 1);
 
-            return (Alrenix.Framework.Utility.Singleton<CharacterManager>.Instance.CharacterSettings.Characters[index]);
+            return (CharacterManager.Instance.CharacterSettings.Characters[index]);
         }
 
         /// <summary>
@@ -506,9 +506,9 @@ namespace Alrenix.Module.Character
         /// </summary>
         public int GetCharacterArrayPos(CharacterItem ci)
         {
-            for (int i = 0; i < Alrenix.Framework.Utility.Singleton<CharacterManager>.Instance.CharacterSettings.Characters.Count; i++)
+            for (int i = 0; i < CharacterManager.Instance.CharacterSettings.Characters.Count; i++)
             {
-                if (Alrenix.Framework.Utility.Singleton<CharacterManager>.Instance.CharacterSettings.Characters[i].ID == ci.ID)
+                if (CharacterManager.Instance.CharacterSettings.Characters[i].ID == ci.ID)
                 {
                     return i;
                 }

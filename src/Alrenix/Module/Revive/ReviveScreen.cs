@@ -65,7 +65,7 @@ namespace Alrenix.Module.Revive
 
         public override void CloseMenu()
         {
-            Singleton<LoadingIndicatorController>.Instance.HideIndicator();
+            LoadingIndicatorController.Instance.HideIndicator();
             GetComponent<CanvasGroup>().interactable = false;
             GetComponent<CanvasGroup>().blocksRaycasts = false;
 
@@ -224,13 +224,13 @@ namespace Alrenix.Module.Revive
             // skips work while waiting.
             if(!waitingForAdToFinish && responsive)
             {
-                Singleton<LoadingIndicatorController>.Instance.ShowIndicator();
+                LoadingIndicatorController.Instance.ShowIndicator();
                 Debug.Log("I wanna watch an ad! Sending request for video add.");
 
                 waitingForAdToFinish = true;
                 GameEventManager.Instance.Notify("OnReviveAdRequestEvent", new GameEventArgs());
                 GameManager.instance.lastInterstitialTime = Time.time;
-                Singleton<Ad>.Instance.PlayRewardAd(OnAdWatched, OnAdClosedEarly);
+                Ad.Instance.PlayRewardAd(OnAdWatched, OnAdClosedEarly);
                 AudioController.Stop("secondChance");
             }
         }

@@ -29,9 +29,9 @@ namespace Alrenix.StackJump.Gameplay {
     /// </summary>
     void OpenEndScreen (object sender, GameEventArgs args) {
       // The flag is consumed once. When an unlock happens, neither menu is opened here.
-      if (OpenPrompt && Singleton<CharacterManager>.Instance.CanUnlockRandomCharacter ()) {
+      if (OpenPrompt && CharacterManager.Instance.CanUnlockRandomCharacter ()) {
         OpenPrompt = false;;
-        Singleton<CharacterManager>.Instance.UnlockRandomCharacter (-1, true);
+        CharacterManager.Instance.UnlockRandomCharacter (-1, true);
       } else {
         if (GameManager.instance.isEndless ()) {
           MainMenu.instance.Open ();

@@ -132,7 +132,7 @@ namespace Alrenix.StackJump.Gameplay
 			// * New player handling * //
 			if(PlayerPrefs.GetInt("PPFirstTime", 1) == 1)
 			{
-				SingletonClass<GameEventManager>.Instance.Notify("UpdateCurrency", new GameEventArgs(StartCurrency , 492876847 ));
+				GameEventManager.Instance.Notify("UpdateCurrency", new GameEventArgs(StartCurrency , 492876847 ));
 				PlayerPrefs.SetInt ("PPFirstTime",0);
 				PlayerPrefs.Save ();
 				firstOpen = true;
@@ -175,8 +175,8 @@ namespace Alrenix.StackJump.Gameplay
 			playerStartingPosition = playerGO.transform.position;
 			playerStartingRotation = playerGO.transform.rotation;
 
-			Singleton<StatManager>.Instance.SaveAllStatsAsyncDelay();
-			Singleton<CharacterManager>.Instance.UnlockCharactersBasedOnUnlockRequirements();
+			StatManager.Instance.SaveAllStatsAsyncDelay();
+			CharacterManager.Instance.UnlockCharactersBasedOnUnlockRequirements();
 		}
 
 		void Update()
@@ -193,7 +193,7 @@ namespace Alrenix.StackJump.Gameplay
 			if (isEndless())
 			{
 				cachedLevelNumber = levelNumber;
-				SingletonClass<GameEventManager>.Instance.Notify("OnGameStart", new GameEventArgs());
+				GameEventManager.Instance.Notify("OnGameStart", new GameEventArgs());
 
 			}
 
@@ -386,12 +386,12 @@ namespace Alrenix.StackJump.Gameplay
 			forceQuit = false;
 			chunksManager.DoReset();
 			CameraFollow.instance.resetDistance();
-			SingletonClass<GameEventManager>.Instance.NotifyWithPriority("OnGameEnd", new GameEventArgs(1, chunksManager.Score), true);
+			GameEventManager.Instance.NotifyWithPriority("OnGameEnd", new GameEventArgs(1, chunksManager.Score), true);
 			if (LevelingManager.Instance)
 				LevelingManager.Instance.UpdateIndicators();
-			if (Singleton<ScoreIndicatorManager>.InstanceExists())
+			if (ScoreIndicatorManager.InstanceExists())
 			{
-				Singleton<ScoreIndicatorManager>.Instance.OnEnd();
+				ScoreIndicatorManager.Instance.OnEnd();
 			}
 		}
 
@@ -399,11 +399,11 @@ namespace Alrenix.StackJump.Gameplay
         {
 			bool interCheck = true;
 			
-			int totalRuns = Singleton<StatManager>.Instance.GetStatValue("TotalRuns").GetValue<int>();
+			int totalRuns = StatManager.Instance.GetStatValue("TotalRuns").GetValue<int>();
 			float currentTime = Time.time;
 			// All of the run count, ad availability, minimum time since the last interstitial and
 			// the ads setting must hold.
-			if(totalRuns >= minRunsForInterstitial && Dalmevan.Sauce.Internal.Ads.DalmevanAds.IsInterstitialAvailable() && (currentTime - lastInterstitialTime) >= interstitialMinTime && Singleton<Ad>.Instance.AdsEnabled == interCheck)
+			if(totalRuns >= minRunsForInterstitial && Dalmevan.Sauce.Internal.Ads.DalmevanAds.IsInterstitialAvailable() && (currentTime - lastInterstitialTime) >= interstitialMinTime && Ad.Instance.AdsEnabled == interCheck)
 			{
 				return true;
 			}
@@ -412,21 +412,21 @@ namespace Alrenix.StackJump.Gameplay
 		void doInterstitialCheck()
         {
 			float currentTime = Time.time;
-			if ((currentTime - lastInterstitialTime) >= interstitialMinTime && Singleton<Ad>.Instance.AdsEnabled)
+			if ((currentTime - lastInterstitialTime) >= interstitialMinTime && Ad.Instance.AdsEnabled)
 			{
 				// The time is stamped before the ad plays so a second check inside the interval
 				// cannot start another.
 				lastInterstitialTime = Time.time;
-				Singleton<Ad>.Instance.PlayInterstitialAd(InterstitialFinished);
-				if (Singleton<Ad>.Instance.AdsEnabled)
+				Ad.Instance.PlayInterstitialAd(InterstitialFinished);
+				if (Ad.Instance.AdsEnabled)
 				{
-					Singleton<LoadingIndicatorController>.Instance.ShowIndicator();
+					LoadingIndicatorController.Instance.ShowIndicator();
 				}
 			}
 		}
 		void InterstitialFinished()
 		{
-			Singleton<LoadingIndicatorController>.Instance.HideIndicator();
+			LoadingIndicatorController.Instance.HideIndicator();
 			// Resets the render state after the ad returns control.
 			GL.InvalidateState();
 		}
@@ -521,27 +521,27 @@ namespace Alrenix.StackJump.Gameplay
 					GameAnalytics.NewDesignEvent("Score:" + (Mathf.RoundToInt(currentScore / 5f) * 5), currentScore);
 
 
-					SingletonClass<GameEventManager>.Instance.Notify("UpdateJumps", new GameEventArgs(Player.Instance.jumpCount));
-					SingletonClass<GameEventManager>.Instance.Notify("UpdatePerfectJumps", new GameEventArgs(Player.Instance.perfectJumpCount));
-					SingletonClass<GameEventManager>.Instance.Notify("UpdateScore", new GameEventArgs(currentScore));
-					SingletonClass<GameEventManager>.Instance.Notify("UpdateCurrency", new GameEventArgs(Player.Instance.currencyCount ));
-					SingletonClass<GameEventManager>.Instance.Notify("UpdateRuns", new GameEventArgs(1));
-					SingletonClass<GameEventManager>.Instance.Notify("OnDeath", new GameEventArgs());
+					GameEventManager.Instance.Notify("UpdateJumps", new GameEventArgs(Player.Instance.jumpCount));
+					GameEventManager.Instance.Notify("UpdatePerfectJumps", new GameEventArgs(Player.Instance.perfectJumpCount));
+					GameEventManager.Instance.Notify("UpdateScore", new GameEventArgs(currentScore));
+					GameEventManager.Instance.Notify("UpdateCurrency", new GameEventArgs(Player.Instance.currencyCount ));
+					GameEventManager.Instance.Notify("UpdateRuns", new GameEventArgs(1));
+					GameEventManager.Instance.Notify("OnDeath", new GameEventArgs());
 					// Read after "UpdateRuns" has been sent, so the milestone check sees the run
 					// count including this run.
-					int totalRuns = Singleton<StatManager>.Instance.GetStatValue("TotalRuns").GetValue<int>();
+					int totalRuns = StatManager.Instance.GetStatValue("TotalRuns").GetValue<int>();
 					OnAddTotalRunCounter(totalRuns);
 
 
-					Singleton<StatManager>.Instance.SaveAllStatsAsyncDelay(0.5f);
-					Singleton<CharacterManager>.Instance.UnlockCharactersBasedOnUnlockRequirements();
+					StatManager.Instance.SaveAllStatsAsyncDelay(0.5f);
+					CharacterManager.Instance.UnlockCharactersBasedOnUnlockRequirements();
 				}
 
 				if (isEndless())
 				{
 					if(!instant)
 					{
-						Singleton<VibrationManager>.Instance.Vibrate(VibrationManager.VibrationType.Heavy);
+						VibrationManager.Instance.Vibrate(VibrationManager.VibrationType.Heavy);
 					}
 					if (instant)
 					{
@@ -567,7 +567,7 @@ namespace Alrenix.StackJump.Gameplay
 					LevelManager.LevelManager.instance.SendLevelFailedAnalytics();
 					if (!instant)
 					{
-						Singleton<VibrationManager>.Instance.Vibrate(VibrationManager.VibrationType.Heavy);
+						VibrationManager.Instance.Vibrate(VibrationManager.VibrationType.Heavy);
 					}
 
 				}
@@ -576,7 +576,7 @@ namespace Alrenix.StackJump.Gameplay
 					AudioController.Play(ThemeBuilder.ThemeString("theme{X}Cheer"));
 					if (!instant)
 					{
-						Singleton<VibrationManager>.Instance.Vibrate(VibrationManager.VibrationType.Success);
+						VibrationManager.Instance.Vibrate(VibrationManager.VibrationType.Success);
 					}
 				}
 				if (LevelingManager.Instance)
@@ -656,9 +656,9 @@ namespace Alrenix.StackJump.Gameplay
 				if (instance.gameMode != LevelSettings.GameMode.Standard && !LevelManager.LevelManager.instance.GetLevelCompleted(LevelManager.LevelManager.instance.ActiveCategoryID, LevelManager.LevelManager.instance.ActiveLevelID) && CurrencyEnabled()) 
 				{
 					int totalCurrency = Player.Instance.currencyCount + levelCompleteReward;
-					SingletonClass<GameEventManager>.Instance.Notify("UpdateCurrency", new GameEventArgs(totalCurrency, 492876847 ));
+					GameEventManager.Instance.Notify("UpdateCurrency", new GameEventArgs(totalCurrency, 492876847 ));
 					CurrencyRewardText.Instance.SetCurrency(levelCompleteReward);
-					Singleton<StatManager>.Instance.SaveAllStatsAsyncDelay();
+					StatManager.Instance.SaveAllStatsAsyncDelay();
 					if (CurrencyPanel.instance)
 					{
 						CurrencyPanel.instance.Show();
@@ -682,8 +682,8 @@ namespace Alrenix.StackJump.Gameplay
 			Player.Instance.RunFinished();
 
 			this.GameOver();
-			Singleton<StatManager>.Instance.SaveAllStatsAsyncDelay(0.5f);
-			Singleton<CharacterManager>.Instance.UnlockCharactersBasedOnUnlockRequirements();
+			StatManager.Instance.SaveAllStatsAsyncDelay(0.5f);
+			CharacterManager.Instance.UnlockCharactersBasedOnUnlockRequirements();
         }
 
 		public void exitRun()
@@ -737,9 +737,9 @@ namespace Alrenix.StackJump.Gameplay
 
 			//check stats system
 
-			if (Singleton<StatManager>.InstanceExists())
+			if (StatManager.InstanceExists())
 			{
-				Singleton<StatManager>.Instance.GetStatFromName("DaysPlayedInARow").SetStatValue(count);
+				StatManager.Instance.GetStatFromName("DaysPlayedInARow").SetStatValue(count);
 			}
 			else
 			{
