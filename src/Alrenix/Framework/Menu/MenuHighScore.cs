@@ -52,10 +52,9 @@ namespace Alrenix.Framework.Menu {
 			// event sends other types.
 			int minReqScore = (int)args.GetArg(0);
 			int score = (int)args.GetArg(1);
-			float accuracy = (float)score;
 			int highscore = Stats.StatManager.Instance.GetStatValue("TopScore").GetValue<int>();
 			
-			CheckScore(minReqScore, score, highscore, (int)accuracy);
+			CheckScore(minReqScore, score, highscore, score);
 		}
 
 		public void OnScreenShotTakenEndPoint(object sender, GameEventArgs args){

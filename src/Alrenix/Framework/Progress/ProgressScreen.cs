@@ -118,7 +118,7 @@ namespace Alrenix.Framework.Progress
                 StatTransform.anchoredPosition += new Vector2(0, -120 * i);
                 StatTransform.localScale = Vector3.one;
 
-                ProgressStatBars[i].BackgroundBar = StatBarObject.GetComponentInChildren<Image>(true); ;
+                ProgressStatBars[i].BackgroundBar = StatBarObject.GetComponentInChildren<Image>(true);
                 StatBarObject.SetActive(true);
 
                 StatBarObject.name += "(" + i + ")";

@@ -137,8 +137,7 @@ namespace Alrenix.Framework.Rewards
 
         int GetValueFromRange()
         {
-            int value = UnityEngine.Random.Range(minValue, maxValue + 1);
-            return value;
+            return UnityEngine.Random.Range(minValue, maxValue + 1);
         }
 
         /// <summary>
@@ -146,15 +145,12 @@ namespace Alrenix.Framework.Rewards
         /// </summary>
         int RoundValue(int value)
         {
-            int r_value = value;
             if (roundTo > 0)
             {
-                r_value = value = (value / roundTo);
-                r_value *= roundTo;
-                value = r_value;
+                value = (value / roundTo) * roundTo;
             }
 
-            return r_value;
+            return value;
         }
 
 		public static string[] GetRewardTypeStrings()

@@ -273,7 +273,6 @@ namespace Alrenix.Module.Character
         public bool CanAffordCharacterBuy()
         {
             Stat totalCurrency = StatManager.Instance.GetStatFromName("TotalCurrency");
-            int playerCurrency = totalCurrency.value.GetValue<int>();
             if (CharacterManager.Instance.CanUnlockRandomCharacter() &&
                 totalCurrency.CanSpendCurrency(CharacterManager.Instance.CharacterBuyCost))
             {

@@ -63,8 +63,7 @@ namespace Alrenix.Module.Character
 
         public bool IsAvailable()
         {
-            bool active = true;
-            return (gameObject.activeInHierarchy == active);
+            return gameObject.activeInHierarchy;
         }
 
         void OnEnable()
@@ -457,7 +456,6 @@ namespace Alrenix.Module.Character
                 item.Model.transform.localEulerAngles = Vector3.up * 180;
 
                 GameObject gn = Instantiate(CharacterNameTag, item.Model.transform);
-                Localize loc = gn.GetComponentInChildren<Localize>();
 
                 gn.transform.localEulerAngles = Vector3.up * 180;
 

@@ -30,7 +30,7 @@ namespace Alrenix.StackJump.Gameplay {
     void OpenEndScreen (object sender, GameEventArgs args) {
       // The flag is consumed once. When an unlock happens, neither menu is opened here.
       if (OpenPrompt && CharacterManager.Instance.CanUnlockRandomCharacter ()) {
-        OpenPrompt = false;;
+        OpenPrompt = false;
         CharacterManager.Instance.UnlockRandomCharacter (-1, true);
       } else {
         if (GameManager.instance.isEndless ()) {

@@ -397,13 +397,11 @@ namespace Alrenix.StackJump.Gameplay
 
 		bool interstitialCheck()
         {
-			bool interCheck = true;
-			
 			int totalRuns = StatManager.Instance.GetStatValue("TotalRuns").GetValue<int>();
 			float currentTime = Time.time;
 			// All of the run count, ad availability, minimum time since the last interstitial and
 			// the ads setting must hold.
-			if(totalRuns >= minRunsForInterstitial && Dalmevan.Sauce.Internal.Ads.DalmevanAds.IsInterstitialAvailable() && (currentTime - lastInterstitialTime) >= interstitialMinTime && Ad.Instance.AdsEnabled == interCheck)
+			if(totalRuns >= minRunsForInterstitial && Dalmevan.Sauce.Internal.Ads.DalmevanAds.IsInterstitialAvailable() && (currentTime - lastInterstitialTime) >= interstitialMinTime && Ad.Instance.AdsEnabled)
 			{
 				return true;
 			}

@@ -774,7 +774,7 @@ namespace Alrenix.StackJump.Gameplay
             {
                 // A freshly created instance gets no hide timer, so it stays active until it is
                 // reused.
-                return poolInstance = Instantiate(prefab, pos, rot) as GameObject;
+                return poolInstance = Instantiate(prefab, pos, rot);
             }
             else
 
@@ -808,7 +808,7 @@ namespace Alrenix.StackJump.Gameplay
             {
                 if (poolInstance1 == null)
                 {
-                    return poolInstance1 = Instantiate(prefab, pos, rot) as GameObject;
+                    return poolInstance1 = Instantiate(prefab, pos, rot);
                 }
                 else
 
@@ -834,7 +834,7 @@ namespace Alrenix.StackJump.Gameplay
             {
                 if (poolInstance2 == null)
                 {
-                    return poolInstance2 = Instantiate(prefab, pos, rot) as GameObject;
+                    return poolInstance2 = Instantiate(prefab, pos, rot);
                 }
                 else
 
@@ -969,11 +969,7 @@ namespace Alrenix.StackJump.Gameplay
 
             // This waits here until a landing re-arms jumping. Only then is a queued jump fired
             // from the coroutine.
-            yield return new WaitUntil(() =>
-            {
-                var canJump = true;
-                return iCanJump == canJump;
-            });
+            yield return new WaitUntil(() => iCanJump);
 
             rb.velocity = Vector3.zero;
             rb.angularVelocity = Vector3.zero;
