@@ -351,14 +351,14 @@ namespace Alrenix.Framework.Menu
 
                 for (int i = 0; i < inAnimations.Length; i++)
                 {
-                    AlrenixAnimation[] chimpAnims = inAnimations[i].GetComponents<AlrenixAnimation>();
-                    for (int j = 0; j < chimpAnims.Length; j++)
+                    AlrenixAnimation[] anims = inAnimations[i].GetComponents<AlrenixAnimation>();
+                    for (int j = 0; j < anims.Length; j++)
                     {
                         // Only animators carry an animationId; other kinds are left out.
-                        var chimpAnim = chimpAnims[j] as AlrenixAnimator;
-                        if (chimpAnim != null && (chimpAnim).animationId.ToLower().Contains(inAnimationName.ToLower()))
+                        var anim = anims[j] as AlrenixAnimator;
+                        if (anim != null && anim.animationId.ToLower().Contains(inAnimationName.ToLower()))
                         {
-                            validAnimations.Add(chimpAnim);
+                            validAnimations.Add(anim);
                         }
                     }
                 }
@@ -373,13 +373,13 @@ namespace Alrenix.Framework.Menu
 
                 for (int i = 0; i < outAnimations.Length; i++)
                 {
-                    AlrenixAnimation[] chimpAnims = outAnimations[i].GetComponents<AlrenixAnimation>();
-                    for (int j = 0; j < chimpAnims.Length; j++)
+                    AlrenixAnimation[] anims = outAnimations[i].GetComponents<AlrenixAnimation>();
+                    for (int j = 0; j < anims.Length; j++)
                     {
-                        var chimpAnim = chimpAnims[j] as AlrenixAnimator;
-                        if (chimpAnim != null && (chimpAnim).animationId.ToLower().Contains(outAnimationName.ToLower()))
+                        var anim = anims[j] as AlrenixAnimator;
+                        if (anim != null && anim.animationId.ToLower().Contains(outAnimationName.ToLower()))
                         {
-                            validAnimations.Add(chimpAnim);
+                            validAnimations.Add(anim);
                         }
                     }
                 }

@@ -154,9 +154,9 @@ namespace Alrenix.Framework.Rewards
 				{
 					var rProp = rType.GetProperty("GetRewardType");
 					var rChildInstance = Activator.CreateInstance(rType);
-					var RewardType = rProp.GetValue(rChildInstance, null).ToString();
+					var typeName = rProp.GetValue(rChildInstance, null).ToString();
 
-					rewardString[i] = RewardType;
+					rewardString[i] = typeName;
 					i++;
 				}
                 rewardTypesCache = rewardString;
@@ -180,9 +180,9 @@ namespace Alrenix.Framework.Rewards
             {
                 var rProp = rType.GetProperty("GetRewardType");
                 var rChildInstance = Activator.CreateInstance(rType);
-                var RewardType = rProp.GetValue(rChildInstance, null).ToString();
+                var typeName = rProp.GetValue(rChildInstance, null).ToString();
 
-                if (RewardType == name)
+                if (typeName == name)
                 {
                     return rType;
                 }
@@ -203,10 +203,10 @@ namespace Alrenix.Framework.Rewards
             {
                 var rProp = rType.GetProperty("GetRewardType");
                 var rChildInstance = Activator.CreateInstance(rType);
-                var RewardType = rProp.GetValue(rChildInstance, null).ToString();
+                var typeName = rProp.GetValue(rChildInstance, null).ToString();
 
                 // Keeps scanning after a match, so the last matching type wins.
-                if (RewardType == name)
+                if (typeName == name)
                 {
                     rProp = rType.GetProperty("IsTranslatable");
                     output = (bool)rProp.GetValue(rChildInstance, null);

@@ -31,7 +31,7 @@ namespace Alrenix.Module.Character
         /// <summary>
         /// The description term may hold {0} for the target value.
         /// </summary>
-        public void SetUnlockDescription1(ref Localize l)
+        public void SetUnlockDescription(ref Localize l)
         {
             l.SetTerm(DescriptionTermData);
             Text text = l.GetComponent<Text>();

@@ -210,7 +210,7 @@ namespace Alrenix.Module.Character
                     challengeOverview.transform.Find("progressBar").Find("progressText").GetComponentInChildren<Text>().text = StatManager.Instance.GetStatValue(character.Statistic).GetValue<int>().ToString() + " / " + character.Value.ToString();
                     challengeOverview.transform.Find("progressBar").Find("progressBarFill").GetComponent<Image>().fillAmount = (float)StatManager.Instance.GetStatValue(character.Statistic).GetValue<int>() / (float)character.Value;
                 }
-                character.SetUnlockDescription1(ref localize);
+                character.SetUnlockDescription(ref localize);
                 challengeActive = true;
 
                 for (int i = 0; i < objectsToScale.Length; i++)
@@ -278,10 +278,10 @@ namespace Alrenix.Module.Character
                 // character.
                 if (currentCategory >= 0 && c.CategoryInt != currentCategory)
                 {
-                    GameObject panel1 = Instantiate(dividerPrefab, scrollBar.transform);
-                    panel1.SetActive(true);
-                    panel1.transform.localScale = Vector3.one;
-                    panel1.transform.localPosition = new Vector3(panel1.transform.localPosition.x, panel1.transform.localPosition.y, 0);
+                    GameObject divider = Instantiate(dividerPrefab, scrollBar.transform);
+                    divider.SetActive(true);
+                    divider.transform.localScale = Vector3.one;
+                    divider.transform.localPosition = new Vector3(divider.transform.localPosition.x, divider.transform.localPosition.y, 0);
                     // Each divider adds 100 and each character 400: with category 0,0,1 the snaps
                     // are 0, 400, 900.
                     currentPos += 100;
@@ -354,43 +354,43 @@ namespace Alrenix.Module.Character
                         c.Model.SetActive(false);
                         item.Model = GameObject.Instantiate(c.Model, CharacterHolder.instance.transform);
                         Destroy(item.Model.GetComponent<Alrenix.StackJump.Gameplay.Player>());
-                        var smr = item.Model.GetComponentsInChildren<SkinnedMeshRenderer>(true);
-                        foreach (var sm in smr)
+                        var skinnedMeshRenderers = item.Model.GetComponentsInChildren<SkinnedMeshRenderer>(true);
+                        foreach (var skinnedMeshRenderer in skinnedMeshRenderers)
                         {
-                            for (int j = 0; j < sm.materials.Length; j++)
+                            for (int j = 0; j < skinnedMeshRenderer.materials.Length; j++)
                             {
                                 // Only the shader and colors of each material are replaced, so the
                                 // model keeps its meshes and the locked look comes from
                                 // lockedCharacterMaterial.
-                                sm.materials[j].shader = lockedCharacterMaterial.shader;
+                                skinnedMeshRenderer.materials[j].shader = lockedCharacterMaterial.shader;
 
-                                if (sm.materials[j].HasProperty("_Color") && lockedCharacterMaterial.HasProperty("_Color"))
+                                if (skinnedMeshRenderer.materials[j].HasProperty("_Color") && lockedCharacterMaterial.HasProperty("_Color"))
                                 {
-                                    sm.materials[j].color = lockedCharacterMaterial.color;
+                                    skinnedMeshRenderer.materials[j].color = lockedCharacterMaterial.color;
                                 }
 
-                                if (sm.materials[j].HasProperty("_UnlitColor") && lockedCharacterMaterial.HasProperty("_UnlitColor"))
+                                if (skinnedMeshRenderer.materials[j].HasProperty("_UnlitColor") && lockedCharacterMaterial.HasProperty("_UnlitColor"))
                                 {
-                                    sm.materials[j].SetColor("_UnlitColor", lockedCharacterMaterial.GetColor("_UnlitColor"));
+                                    skinnedMeshRenderer.materials[j].SetColor("_UnlitColor", lockedCharacterMaterial.GetColor("_UnlitColor"));
                                 }
                             }
                         }
 
-                        var mr = item.Model.GetComponentsInChildren<MeshRenderer>(true);
-                        foreach (var mat in mr)
+                        var meshRenderers = item.Model.GetComponentsInChildren<MeshRenderer>(true);
+                        foreach (var meshRenderer in meshRenderers)
                         {
-                            for (int j = 0; j < mat.materials.Length; j++)
+                            for (int j = 0; j < meshRenderer.materials.Length; j++)
                             {
-                                mat.materials[j].shader = lockedCharacterMaterial.shader;
+                                meshRenderer.materials[j].shader = lockedCharacterMaterial.shader;
 
-                                if (mat.materials[j].HasProperty("_Color") && lockedCharacterMaterial.HasProperty("_Color"))
+                                if (meshRenderer.materials[j].HasProperty("_Color") && lockedCharacterMaterial.HasProperty("_Color"))
                                 {
-                                    mat.materials[j].color = lockedCharacterMaterial.color;
+                                    meshRenderer.materials[j].color = lockedCharacterMaterial.color;
                                 }
 
-                                if (mat.materials[j].HasProperty("_UnlitColor") && lockedCharacterMaterial.HasProperty("_UnlitColor"))
+                                if (meshRenderer.materials[j].HasProperty("_UnlitColor") && lockedCharacterMaterial.HasProperty("_UnlitColor"))
                                 {
-                                    mat.materials[j].SetColor("_UnlitColor", lockedCharacterMaterial.GetColor("_UnlitColor"));
+                                    meshRenderer.materials[j].SetColor("_UnlitColor", lockedCharacterMaterial.GetColor("_UnlitColor"));
                                 }
                             }
                         }
@@ -455,14 +455,14 @@ namespace Alrenix.Module.Character
                 item.Model.transform.localPosition = new Vector3(snaps[i] / distance * 3, 0, -8.7f);
                 item.Model.transform.localEulerAngles = Vector3.up * 180;
 
-                GameObject gn = Instantiate(CharacterNameTag, item.Model.transform);
+                GameObject nameTag = Instantiate(CharacterNameTag, item.Model.transform);
 
-                gn.transform.localEulerAngles = Vector3.up * 180;
+                nameTag.transform.localEulerAngles = Vector3.up * 180;
 
-                gn.transform.localPosition = Vector3.zero;
+                nameTag.transform.localPosition = Vector3.zero;
 
-                gn.transform.Find("challengeText").GetComponent<UnityEngine.UI.Text>().text = string.Empty;
-                gn.transform.Find("progressBar").gameObject.SetActive(false);
+                nameTag.transform.Find("challengeText").GetComponent<UnityEngine.UI.Text>().text = string.Empty;
+                nameTag.transform.Find("progressBar").gameObject.SetActive(false);
             }
 
 

@@ -103,10 +103,10 @@ namespace Alrenix.StackJump.Gameplay
         public GameObject FeverModeEffect;
 
         /// <summary>
-        /// This holds the y euler angle of the last perfectly landed platform, not an x position.
-        /// The next landing is measured against it.
+        /// The y euler angle of the last perfectly landed platform. The next landing is measured
+        /// against it.
         /// </summary>
-        private float PerfectLastJumpX;
+        private float PerfectLastJumpAngle;
         private int PerfectJumpCounter;
         private int PerfectJumpActiveSequence;
 
@@ -605,11 +605,11 @@ namespace Alrenix.StackJump.Gameplay
 
         /// <summary>
         /// Returns true when the landing extends the perfect streak. It returns false for a miss
-        /// and for landing on the same platform again. Despite its name, wrongJump means a success.
+        /// and for landing on the same platform again.
         /// </summary>
         private bool HandlePerfectJump(Platform platform)
         {
-            bool wrongJump = false;
+            bool isPerfect = false;
 
             // Landing again on the platform that was just counted neither scores nor breaks the
             // streak.
@@ -625,14 +625,14 @@ namespace Alrenix.StackJump.Gameplay
 
             float delta = Mathf.Abs(
                 platform.GetDirection() >= 0 ?
-                    PerfectLastJumpX - perfectJumpGoal :
-                    perfectJumpGoal - PerfectLastJumpX
+                    PerfectLastJumpAngle - perfectJumpGoal :
+                    perfectJumpGoal - PerfectLastJumpAngle
                 );
 
             bool firstJump = PerfectJumpActiveSequence == 0 && PerfectJumpCounter == 0;
 
             // A miss resets the streak but becomes the first landing of a new one. Because
-            // wrongJump stays false, the landing reports not perfect.
+            // isPerfect stays false, the landing reports not perfect.
             if (!firstJump && delta >= perfectLenience)
             {
                 //reset
@@ -642,12 +642,12 @@ namespace Alrenix.StackJump.Gameplay
                 PerfectJumpTotal = 0;
                 Platforms.Clear();
                 firstJump = true;
-                wrongJump = false;
+                isPerfect = false;
                 AudioController.ResetPitch("Perfect");
             }
             else
             {
-                wrongJump = true;
+                isPerfect = true;
             }
 
             if (firstJump || delta < perfectLenience)
@@ -657,7 +657,7 @@ namespace Alrenix.StackJump.Gameplay
 
                 //increment totals
                 PerfectJumpTotal++;
-                PerfectLastJumpX = perfectJumpGoal;
+                PerfectLastJumpAngle = perfectJumpGoal;
 
                 // activeSeq is read before the tier can advance, so this landing scores at its old
                 // tier.
@@ -725,12 +725,12 @@ namespace Alrenix.StackJump.Gameplay
             }
 
             // Fever mode ends on any landing that is not perfect.
-            if (!wrongJump && enableFeverMode)
+            if (!isPerfect && enableFeverMode)
             {
                 DisableFeverMode();
             }
 
-            return wrongJump;
+            return isPerfect;
         }
 
         private void EnableFeverMode()
