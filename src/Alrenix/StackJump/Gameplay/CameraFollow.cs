@@ -293,7 +293,7 @@ namespace Alrenix.StackJump.Gameplay
 		public void StartAnimationFromCurrentPosition(string id){
 			// Pauses every DOTween animation on this object, and re-bases only the matching one on
 			// the current transform before it restarts.
-			foreach(DOTweenAnimation anim in base.GetComponents<DOTweenAnimation>()){
+			foreach(DOTweenAnimation anim in GetComponents<DOTweenAnimation>()){
 				anim.DOPause();
 				if(anim.id == id){
 					anim.ReEvaluateRelativeTweenStart();
@@ -303,7 +303,7 @@ namespace Alrenix.StackJump.Gameplay
 		}
 
 		public void SetZPosForAnimation(float zpos,string id){
-			foreach(DOTweenAnimation anim in base.GetComponents<DOTweenAnimation>()){
+			foreach(DOTweenAnimation anim in GetComponents<DOTweenAnimation>()){
 				if(anim.id == id && anim.animationType == DG.Tweening.Core.DOTweenAnimationType.Move){
 					// Only Move animations with this id are changed. The new z applies the next
 					// time the tween is built or restarted.

@@ -9,11 +9,11 @@ namespace Dalmevan.Sauce.Internal.Ads
     [Serializable]
     public class AdUnits
     {   
-        [TooltipAttribute("Leave blank if you don't want banner ads in your game")]
+        [Tooltip("Leave blank if you don't want banner ads in your game")]
         public string BannerAdUnit = string.Empty;
-        [TooltipAttribute("Leave blank if you don't want interstitial ads in your game")]
+        [Tooltip("Leave blank if you don't want interstitial ads in your game")]
         public string InterstitialAdUnit = string.Empty;
-        [TooltipAttribute("Leave blank if you don't want rewarded video ads in your game")]
+        [Tooltip("Leave blank if you don't want rewarded video ads in your game")]
         public string RewardedVideoAdUnit = string.Empty;
 
         /// <summary>
